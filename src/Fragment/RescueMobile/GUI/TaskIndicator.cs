@@ -1,0 +1,62 @@
+using Fragment.RescueMobile.AI;
+using UnityEngine;
+
+namespace Fragment.RescueMobile.GUI
+{
+    /// <summary>
+    /// Label that destroys itself once its task ends as aborted, completed or failed.
+    /// </summary>
+    public class TaskIndicator : MonoBehaviour
+    {
+        private AITask _task;
+
+        public AITask Task
+        {
+            get { return _task; }
+            set
+            {
+                _task = value;
+                RegisterEventHandlers();
+            }
+        }
+        protected virtual void OnDestroy()
+        {
+            UnregisterEventHandlers();
+        }
+
+        private void RegisterEventHandlers()
+        {
+            // Drops the old task's handler first so reassigning Task never leaves two
+            // subscriptions.
+            UnregisterEventHandlers();
+            if (_task != null)
+            {
+                _task.StatusChanged += HandleStatusChanged;
+            }
+        }
+
+        private void UnregisterEventHandlers()
+        {
+            if (_task != null)
+            {
+                _task.StatusChanged -= HandleStatusChanged;
+            }
+
+        }
+
+        private void HandleStatusChanged(IUnitTask sender)
+        {
+            switch(sender.Status)
+            {
+                case TaskStatus.Aborted:
+                case TaskStatus.Completed:
+                case TaskStatus.Failed:
+                    // Unsubscribes before destroying so the finished task no longer refers to this
+                    // object.
+                    UnregisterEventHandlers();
+                    Destroy(gameObject);
+                    break;
+            }
+        }
+    }
+}

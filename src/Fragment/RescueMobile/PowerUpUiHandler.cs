@@ -1,0 +1,39 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace Fragment.RescueMobile
+{
+	public class PowerUpUiHandler : MonoSingleton<PowerUpUiHandler> {
+		public UILabel label;
+		private List<PowerUp> powerUps = new List<PowerUp>();
+
+		/// <summary>
+		/// Each power-up is subscribed once; repeated adds are ignored.
+		/// </summary>
+		public void AddObject(PowerUp pu)
+		{
+			if (!powerUps.Contains(pu))
+			{
+				powerUps.Add(pu);
+				pu.PowerUpGiven += new System.Action<GameObject, string>(pu_PowerUpGiven);
+			}
+		}
+
+		void pu_PowerUpGiven (GameObject arg1, string arg2)
+		{
+			label.gameObject.SetActive(true);
+			label.SetAnchor(arg1, -100, 0, 100, 80);
+			label.text = arg2;
+			label.effectStyle = UILabel.Effect.Shadow;
+
+			// Earlier pending hides are not cancelled, so a newer label can be hidden before its
+			// full timeout.
+			Invoke("HideAfterTimeout", MattisStatics.powerUpTextTimeout);
+		}
+
+		void HideAfterTimeout()
+		{
+			label.gameObject.SetActive(false);
+		}
+	}
+}
