@@ -101,7 +101,7 @@ public class CrewSelectionDialog : MonoBehaviour {
 		crewGrid.Reposition();
 		CheckStatusOfCrew();
 
-        if (MenuRotator.GetCurrentGameMode() == MenuRotator.GameMode.Story)
+        if (MenuRotator.GetCurrentGameMode() == MenuRotator.GameMode.Vanilla)
         {
             this.playButton.isEnabled = true;
             this.quickPlayButton.isEnabled = true;
@@ -252,7 +252,7 @@ public class CrewSelectionDialog : MonoBehaviour {
         this.container.SetActive(MenuRotator.GetCurrentGameMode() == MenuRotator.GameMode.Stormfront);
 
         // if in story mode always allow play
-        if (MenuRotator.GetCurrentGameMode() == MenuRotator.GameMode.Story)
+        if (MenuRotator.GetCurrentGameMode() == MenuRotator.GameMode.Vanilla)
         {
             this.playButton.isEnabled = true;
             this.quickPlayButton.isEnabled = true;

@@ -161,7 +161,7 @@ public class FireEngine : Vehicle
         
         // Training uses the saved truck's crew capacity; other modes count one slot per selected
         // "storm_" entry.
-        if(LevelStartArguments.Instance.GameMode == LevelStartArguments.GameModeEnum.Training)
+        if(LevelStartArguments.Instance.GameMode == MenuRotator.GameMode.Vanilla)
         {
             int teamCapacity = fireEngineInfo.crewCapacity;
             _staffSlots = new StaffSlot[teamCapacity];

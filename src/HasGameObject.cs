@@ -15,6 +15,8 @@ public abstract class HasGameObject : IHasGameObject {
     protected HasGameObject() {
     }
 
+    public GameObject GameObject { get { return _gameObject; } }
+
     public void AddMonoBehaviour( MonoBehaviour obj ) {
         _monoBehaviour = obj;
         // Both fields are set here, so DestroyGameObject works for objects built by any of the

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Fragment.Audio;
+using Fragment.RescueMobile;
 using Fragment.Utility.TransformExtensions;
 using Holoville.HOTween;
 

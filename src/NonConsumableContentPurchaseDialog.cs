@@ -1,4 +1,5 @@
 using UnityEngine;
+using Fragment.RescueMobile;
 using Fragment.RescueMobile.Localization;
 
 /// <summary>

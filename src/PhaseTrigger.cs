@@ -6,6 +6,7 @@
 using UnityEngine;
 using System;
 using Fragment.Utility;
+using Fragment.RescueMobile;
 
 public class PhaseTrigger : MonoBehaviour
 {

@@ -4,8 +4,6 @@
  * under the object at once. The AI accessor finds the UnitAI on the same object and caches it.
  */
 using UnityEngine;
-using CommandTypes = CommandServerEvents.CommandTypes;
-using DataElements;
 using Fragment.RescueMobile.AI;
 using System;
 

@@ -6,7 +6,6 @@
  */
 using UnityEngine;
 using Fragment;
-using CommandTypes = CommandServerEvents.CommandTypes;
 
 public class VehicleObject : UnitObject
 {

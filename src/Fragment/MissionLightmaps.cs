@@ -1,4 +1,5 @@
 using UnityEngine;
+using Fragment.RescueMobile;
 
 namespace Fragment
 {

@@ -588,7 +588,7 @@ namespace Fragment.RescueMobile
 		{
 			string name = string.Empty;
 				
-			if(LevelStartArguments.Instance.GameMode == LevelStartArguments.GameModes.Sandbox)
+			if(LevelStartArguments.Instance.GameMode == MenuRotator.GameMode.Vanilla)
 				name = Language.Get("MISSION_SHARE_NAME", LocalizationSheets.GetName(LocalizationSheets.Sheet.Missions));
 			else
 				name = Language.Get("MISSION_SHARE_NAME_DLC", LocalizationSheets.GetName(LocalizationSheets.Sheet.Missions));

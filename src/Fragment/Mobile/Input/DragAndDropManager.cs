@@ -1,9 +1,7 @@
 using Assets.Plugins.FingerGestures.Scripts.Base;
-using Fragment.Mobile.Core;
 using Fragment.Mobile.Input;
 using Fragment.Utility;
 using Fragment.RescueMobile.SelectionSystem;
-using Fragment.RescueMobile.Utility.Extensions;
 using UnityEngine;
 
 namespace Fragment.Mobile.Input

@@ -1,5 +1,4 @@
 using Assets.Plugins.FingerGestures.Scripts.Base;
-using Fragment.RescueMobile.Utility.Extensions;
 using UnityEngine;
 
 namespace Fragment.Mobile.Input

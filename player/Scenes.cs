@@ -1,0 +1,44 @@
+// The build scenes, as Unity's build settings would hold them, each built in code from the game's
+// own components with only the objects and inspector fields that the code reads. Art is left blank.
+using UnityEngine;
+
+public static class Scenes
+{
+    public static void Register()
+    {
+        UnityHost.RegisterScene(0, "Splash", Splash);
+        UnityHost.RegisterScene(1, "MainMenu", MainMenu);
+    }
+
+    /// <summary>
+    /// Scene 0: two logo panels that the splash cross-fades before it loads scene 1.
+    /// </summary>
+    static void Splash()
+    {
+        SplashScreen splash = new GameObject("SplashScreen").AddComponent<SplashScreen>();
+        splash.rondoPanel = Panel("rondoPanel");
+        splash.fragPanel = Panel("fragPanel");
+    }
+
+    /// <summary>
+    /// Scene 1: the main menu.
+    /// </summary>
+    static void MainMenu()
+    {
+        new GameObject("MainMenu");
+    }
+
+    static UIPanel Panel(string name)
+    {
+        UIPanel panel = new GameObject(name).AddComponent<UIPanel>();
+        Child(panel.gameObject, "logo").AddComponent<UISprite>().spriteName = "logo";
+        return panel;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        return child;
+    }
+}

@@ -1,0 +1,27 @@
+// Stand-in for NGUI's TweenScale: tweens the transform's local scale from one value to another.
+using UnityEngine;
+
+public class TweenScale : UITweener
+{
+    public Vector3 from = Vector3.one;
+    public Vector3 to = Vector3.one;
+
+    public Vector3 value
+    {
+        get { return transform.localScale; }
+        set { transform.localScale = value; }
+    }
+
+    /// <summary>
+    /// Starts the next play from the scale the object has now.
+    /// </summary>
+    public void SetStartToCurrentValue()
+    {
+        from = value;
+    }
+
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        value = from * (1f - factor) + to * factor;
+    }
+}

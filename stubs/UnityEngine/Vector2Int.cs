@@ -1,0 +1,20 @@
+// Stand-in for Unity's Vector2Int: a pair of ints (grid sizes).
+namespace UnityEngine
+{
+    public struct Vector2Int
+    {
+        public int x;
+        public int y;
+
+        public Vector2Int(int x, int y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+
+        public override string ToString()
+        {
+            return "(" + x + ", " + y + ")";
+        }
+    }
+}
