@@ -4,10 +4,19 @@ using UnityEngine;
 
 public static class Scenes
 {
+    const int MissionScenes = 12;
+
     public static void Register()
     {
         UnityHost.RegisterScene(0, "Splash", Splash);
-        UnityHost.RegisterScene(1, "MainMenu", MainMenu);
+        UnityHost.RegisterScene(1, "triangleMenu", MenuScene.Build);
+        UnityHost.RegisterScene(2, "LoadingScreen", MenuScene.LoadingScreen);
+        // The mission scenes that the menu loads by IxberioStatics.LevelOffset + region * 3 + area
+        // share one level.
+        for (int i = 0; i < MissionScenes; i++)
+        {
+            UnityHost.RegisterScene(IxberioStatics.LevelOffset + i, "Mission" + (i + 1), MissionScene.Build);
+        }
     }
 
     /// <summary>
@@ -20,22 +29,14 @@ public static class Scenes
         splash.fragPanel = Panel("fragPanel");
     }
 
-    /// <summary>
-    /// Scene 1: the main menu.
-    /// </summary>
-    static void MainMenu()
-    {
-        new GameObject("MainMenu");
-    }
-
-    static UIPanel Panel(string name)
+    public static UIPanel Panel(string name)
     {
         UIPanel panel = new GameObject(name).AddComponent<UIPanel>();
         Child(panel.gameObject, "logo").AddComponent<UISprite>().spriteName = "logo";
         return panel;
     }
 
-    static GameObject Child(GameObject parent, string name)
+    public static GameObject Child(GameObject parent, string name)
     {
         GameObject child = new GameObject(name);
         child.transform.parent = parent.transform;

@@ -24,7 +24,7 @@ public class FireEngineObject : VehicleObject
     public GameObject turret;
     public int engineId;
 
-    public SupportVehicleDialog.SpecialVehicleType currentSpecialType = SupportVehicleDialog.SpecialVehicleType.none;
+    public SupportVehicleDialog.SpecialVehicleType currentSpecialType = SupportVehicleDialog.SpecialVehicleType.None;
 
     private PumpObject _pump;
 

@@ -5,10 +5,9 @@ using Fragment.RescueMobile.Audio;
 using Fragment.RescueMobile.GUI;
 using Fragment.RescueMobile.IAP;
 using Fragment.RescueMobile.Localization;
-using Fragment.RescueMobile.PowerUp;
+using static Fragment.RescueMobile.PowerUp;
 using Fragment.RescueMobile.Social;
 using Fragment.RescueMobile.Tracking;
-using Fragment.RescueMobile.Utils;
 using Fragment.Utility.TransformExtensions;
 using Holoville.HOTween;
 using UnityEngine;
@@ -184,7 +183,7 @@ public class MenuRotator : MonoBehaviour
             Debug.LogError("Serialized data version is incorrect, do merge");
             if (PlayerPrefs.GetInt("serializedDataVersion", 0) == 2)
             {
-                int missions = (int)Missions.COUNT;
+                int missions = (int)Missions.Last;
                 for (int i = 0; i < missions; i++)
                 {
                     PlayerPrefs.DeleteKey("Level_" + ((Missions)i) + "_passTime");
@@ -200,7 +199,7 @@ public class MenuRotator : MonoBehaviour
                     try
                     {
                         DateTime firstRunTime = DateTime.Parse(firstRun);
-                        PlayerPrefs.SetString("firstRun", firstRunTime.ToOADate().ToString());
+                        PlayerPrefs.SetString("firstRunDate", firstRunTime.ToOADate().ToString());
                     }
                     //If it does not parse, no time was saved it seems, then the daily mission anniversary thing wont work out for people who doesnt have the saved date
                     catch (Exception)
@@ -208,7 +207,7 @@ public class MenuRotator : MonoBehaviour
                     }
                 }
                 //Migrate level pass dates
-                for (int i = 0; i < (int)Missions.COUNT; i++)
+                for (int i = 0; i < (int)Missions.Last; i++)
                 {
                     string passDate = PlayerPrefs.GetString("Level_" + ((Missions)i) + "_passedDate", DateTime.Now.ToString());
                     if (passDate != string.Empty)
@@ -527,7 +526,7 @@ public class MenuRotator : MonoBehaviour
                     }
 
                     bool regionOpened = false;
-                    for (int missionNumber = 1; missionNumber < (int)Missions.COUNT; missionNumber++)
+                    for (int missionNumber = 1; missionNumber < (int)Missions.Last; missionNumber++)
                     {
                         MissionObjective.MissionDescription mdscr = MissionObjective.GetMissionInfo((Missions)missionNumber);
                         if (mdscr != null && !mdscr.Locked && regionSelectParent.transform.GetChild(i).GetComponent<ButtonMessage>() != null)
@@ -576,7 +575,7 @@ public class MenuRotator : MonoBehaviour
             List<MissionObjective.MissionDescription> nonPassedButNotLockedMissions = new List<MissionObjective.MissionDescription>();
             List<MissionObjective.MissionDescription> lockedMissions = new List<MissionObjective.MissionDescription>();
             List<MissionObjective.MissionDescription> restMissions = new List<MissionObjective.MissionDescription>();
-            for (int i = 0; i < (int)Missions.COUNT; i++)
+            for (int i = 0; i < (int)Missions.Last; i++)
             {
                 MissionObjective.MissionDescription mdscr = MissionObjective.GetMissionInfo((Missions)i);
                 
@@ -893,7 +892,7 @@ public class MenuRotator : MonoBehaviour
 
     public void SetPassLevelButton()
     {
-        for (int missionNumber = 0; missionNumber < (int)Missions.COUNT; missionNumber++)
+        for (int missionNumber = 0; missionNumber < (int)Missions.Last; missionNumber++)
         {
             Missions mmi = (Missions)missionNumber;
             MissionObjective.MissionDescription mdsc = MissionObjective.GetMissionInfo(mmi);
@@ -1266,7 +1265,7 @@ public class MenuRotator : MonoBehaviour
             MissionObjective.MissionDescription prevreqs = MissionObjective.GetMissionInfo(descr.requiredMissionPass);
 
             //Stormfront missions do not collect requirements from the standard missions before them
-            if (descr.mission >= Missions.COS_01 && prevreqs.mission < Missions.COS_01)
+            if (descr.mission >= Missions.Storm_mission1 && prevreqs.mission < Missions.Storm_mission1)
             {
                 return;
             }
@@ -1470,7 +1469,7 @@ public class MenuRotator : MonoBehaviour
 
         bool jumpToUpgradeWhenTutorial2 = false;
 
-        if (lastPassedLevelNumber == (int)Missions.RI_SR_10)
+        if (lastPassedLevelNumber == (int)Missions.Last)
         {
             this.PlayRandomMission();
             return;
@@ -1479,7 +1478,7 @@ public class MenuRotator : MonoBehaviour
         if (_currentGameMode == GameMode.Stormfront)
         {            
         
-                for (int i = (int)Missions.COS_01; i < (int)Missions.COUNT; i++)
+                for (int i = (int)Missions.Storm_mission1; i < (int)Missions.Last; i++)
                 {
                     MissionObjective.MissionDescription mdscr = MissionObjective.GetMissionInfo((Missions)i);
                     if (mdscr != null && !mdscr.Locked && !mdscr.LevelPassed) //Play first "not started and not passed mission button"
@@ -1531,7 +1530,7 @@ public class MenuRotator : MonoBehaviour
                 else
                 {
                     bool startedNonRandomLevel = false;
-                    for (int i = 0; i < (int)Missions.COS_01; i++)
+                    for (int i = 0; i < (int)Missions.Storm_mission1; i++)
                     {
                         MissionObjective.MissionDescription mdscr = MissionObjective.GetMissionInfo((Missions)i);
                         if (mdscr != null && !mdscr.Locked && !mdscr.LevelPassed) //Play first "not started and not passed mission button"
@@ -1958,7 +1957,7 @@ public class MenuRotator : MonoBehaviour
 
         //Powerups
         Dictionary<PowerUps, int> powerups = new Dictionary<PowerUps, int>();
-        for (int i = 0; i < (int)PowerUps.COUNT; i++)
+        for (int i = 0; i < (int)PowerUps.Last; i++)
         {
             int amount = PlayerPrefs.GetInt(((PowerUps)i).ToString() + "_amount", 0);
             powerups.Add((PowerUps)i, amount);
@@ -1976,7 +1975,7 @@ public class MenuRotator : MonoBehaviour
         PlayerPrefs.DeleteKey("TotalFiresAmount");
         PlayerPrefs.DeleteKey("TotalVictimsAmount");
         PlayerPrefs.DeleteKey("lastPassedLevel");
-        for (int missionNumber = 0; missionNumber < (int)Missions.COUNT; missionNumber++)
+        for (int missionNumber = 0; missionNumber < (int)Missions.Last; missionNumber++)
         {
             Missions mmi = (Missions)missionNumber;
             PlayerPrefs.DeleteKey("Level_" + mmi + "_passed");

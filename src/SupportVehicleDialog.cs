@@ -1,4 +1,5 @@
 using UnityEngine;
+using Fragment.RescueMobile;
 
 /// <summary>
 /// Lets the player call one support vehicle at a time; while one is out, only its own button stays

@@ -9,7 +9,6 @@
  */
 using System;
 using System.Linq;
-using System.Runtime.Remoting.Messaging;
 using Fragment;
 using Fragment.RescueMobile;
 using Fragment.RescueMobile.Audio;
@@ -67,7 +66,7 @@ public abstract class Vehicle : Unit
         InitStaffSlots();
         InitEquipmentInVehicle();
         int outputWater = PlayerData.Instance.PumpOutputs.GetValue(GetType());
-        _pump = new Pump(1, outputWater);
+        _pump = new Pump(1, outputWater, Config.GetExtinguishingPower(ToolType.WaterPump), Config.GetExtinguishantAmount(ToolType.WaterPump), true, false);
         Id = GetNewId();
     }
     /// <summary>

@@ -1,5 +1,5 @@
 using System;
-using Fragment.RescueMobile.PowerUp;
+using static Fragment.RescueMobile.PowerUp;
 using UnityEngine;
 
 public class InAppCategory : MonoBehaviour

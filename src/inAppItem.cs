@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Fragment.RescueMobile.StatusBar;
 
 public class InAppItem : MonoBehaviour
 {

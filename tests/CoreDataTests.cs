@@ -73,10 +73,6 @@ public class CoreDataTests
         Assert.Equal(0f, CurrencyUtility.GetFloat("unitBL", 0f));
     }
 
-#if MISSION_START_BUILT
-    // FireEngineInfo, MenuRotator and MissionObjective (which LevelStartArguments needs) are left
-    // out of the game's build until their own gaps are filled; define MISSION_START_BUILT (or
-    // drop this #if) once they compile.
     [Fact]
     public void FireTruckStatsAreSavedAndLoadedByFireEngineInfo()
     {
@@ -138,5 +134,4 @@ public class CoreDataTests
         Assert.Equal(MissionObjective.Missions.Storm_mission1, LevelStartArguments.Instance.startMission);
         Assert.Equal(1, LevelStartArguments.Instance.sceneNumber);
     }
-#endif
 }

@@ -5,9 +5,6 @@ using Xunit;
 [Collection("engine")]
 public class InputTests
 {
-#if CAMERA_DRAG_PAN_BUILDS
-    // CameraDragPan.cs is left out of the game's build until IDragHandler (GAPS D7), Unit, Staff,
-    // OverviewMode and Vector2.SqrMagnitude() exist; remove this #if and its #endif then.
     [Fact]
     public void DragGesturePansCameraWithinMoveArea()
     {
@@ -53,7 +50,6 @@ public class InputTests
         UnityHost.SetMouse(new Vector3(toX, 360, 0), false);
         UnityHost.Run(1f);
     }
-#endif
 
     [Fact]
     public void BackKeyQuitsThroughBackButtonExit()

@@ -110,7 +110,7 @@ namespace Fragment
 				_pump.hoseLenght = hoseLenght;
 				
 				//attach an extinguisher object
-				ExtinguisherObject extObj = gameObject.AddComponent<ExtinguisherObject>();
+				global::ExtinguisherObject extObj = gameObject.AddComponent<global::ExtinguisherObject>();
 				_pump.ToolObject = gameObject;
 				extObj.RelatedTool = _pump;
 				// Hooks into the pump's Connected and Disconnected events, so it must come after

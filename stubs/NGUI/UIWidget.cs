@@ -51,7 +51,7 @@ public class UIWidget : UIRect
         {
             if (mKeepAspectRatio == AspectRatioSource.BasedOnWidth)
             {
-                SetDimensions(value, Mathf.RoundToInt(value / aspectRatio));
+                SetDimensions(value, aspectRatio != 0f ? Mathf.RoundToInt(value / aspectRatio) : mHeight);
             }
             else if (mKeepAspectRatio == AspectRatioSource.BasedOnHeight)
             {
@@ -193,6 +193,16 @@ public class UIWidget : UIRect
         {
             transform.localPosition = newPos;
         }
-        SetDimensions(Mathf.RoundToInt(rt - lt), Mathf.RoundToInt(tt - bt));
+        int w = Mathf.RoundToInt(rt - lt);
+        int h = Mathf.RoundToInt(tt - bt);
+        if (mKeepAspectRatio == AspectRatioSource.BasedOnHeight)
+        {
+            w = Mathf.RoundToInt(h * aspectRatio);
+        }
+        else if (mKeepAspectRatio == AspectRatioSource.BasedOnWidth && aspectRatio != 0f)
+        {
+            h = Mathf.RoundToInt(w / aspectRatio);
+        }
+        SetDimensions(w, h);
     }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Fragment.Core;
 using Fragment.RescueMobile.Audio;
 using Fragment.RescueMobile.FireSimulation;
 using Vectrosity;

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Fragment.RescueMobile
 {
-    using Firefighter;
+    using static Firefighter;
     using AI;
 	using DragPaths;
     using Interaction;

@@ -1,6 +1,5 @@
 using Fragment.Mobile.Input;
 using Fragment.RescueMobile.Localization;
-using Fragment.RescueMobile.RescueDistrict.Controllers;
 using System.Collections.Generic;
 using UnityEngine;
 namespace Fragment.RescueMobile

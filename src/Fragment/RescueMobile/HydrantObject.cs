@@ -1,4 +1,3 @@
-using Fragment.Core;
 using Fragment.RescueMobile.DragPaths;
 using UnityEngine;
 
@@ -44,7 +43,7 @@ namespace Fragment.RescueMobile
                 _hydrant = new FireHydrant(outputs, maxPower);
                 _hydrant.SetToolObject(gameObject);
 
-                ExtinguisherObject extObj = gameObject.AddComponent<ExtinguisherObject>();
+                global::ExtinguisherObject extObj = gameObject.AddComponent<global::ExtinguisherObject>();
                 extObj.RelatedTool = _hydrant;
 
                 RegisterEventHandlers();

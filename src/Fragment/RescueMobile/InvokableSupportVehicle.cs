@@ -43,7 +43,7 @@ namespace Fragment.RescueMobile
 
             switch (vType)
             {
-                case Fragment.RescueMobile.SupportVehicleDialog.SpecialVehicleType.Ladder:
+                case SupportVehicleDialog.SpecialVehicleType.Ladder:
                     truckObj = NGUITools.AddChild(truckParent, this.LadderVehicle);
                     info = truckObj.GetComponent<FireEngineInfo>();
                     if (info != null)
@@ -58,11 +58,11 @@ namespace Fragment.RescueMobile
                     follower.SetMovementTargetForHeightDifferences();
                     break;
 
-                case Fragment.RescueMobile.SupportVehicleDialog.SpecialVehicleType.Ambulance:
+                case SupportVehicleDialog.SpecialVehicleType.Ambulance:
                     truckObj = NGUITools.AddChild(truckParent, this.SupportAmbulance);
                     break;
 
-                case Fragment.RescueMobile.SupportVehicleDialog.SpecialVehicleType.Crane:
+                case SupportVehicleDialog.SpecialVehicleType.Crane:
                     truckObj = NGUITools.AddChild(truckParent, this.CraneVehicle);
                     info = truckObj.GetComponent<FireEngineInfo>();
                     if (info != null)
@@ -72,7 +72,7 @@ namespace Fragment.RescueMobile
                     }
                     break;
 
-                case Fragment.RescueMobile.SupportVehicleDialog.SpecialVehicleType.WaterCarrier:
+                case SupportVehicleDialog.SpecialVehicleType.WaterCarrier:
                     truckObj = NGUITools.AddChild(truckParent, this.WaterCarrier);
 
                     hydrantObject.SetActive(true);

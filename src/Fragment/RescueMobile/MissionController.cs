@@ -1594,7 +1594,7 @@ namespace Fragment.RescueMobile
 					
 						if (obje.relatedMission.Contains(mission))
 						{
-							Fragment.RescueMobile.FlammableObject fireObj = st.GetComponent<Fragment.RescueMobile.FlammableObject>();
+							FlammableObject fireObj = st.GetComponent<FlammableObject>();
 							if (fireObj != null && obje.fireHealth != 0)
 							{
 								fireObj.Mass = obje.fireHealth;

@@ -411,7 +411,7 @@ namespace Fragment.RescueMobile
         private void PlayWinLoseSound(bool won)
         {
             // The true flag is passed through to the audio manager.
-            AudioManager.Instance.PlayGeneralSound(won ? GeneralNotificationSound.Command.MissionPassed : GeneralNotificationSound.Command.MissionFailed, true);
+            AudioManager.Instance.PlayGeneralSound(won ? GeneralNotificationSound.Command.LevelWin : GeneralNotificationSound.Command.LevelLose, true);
         }
 
         public void  CleanUp()

@@ -2,12 +2,8 @@ using Assets.Plugins.FingerGestures.Scripts;
 using Assets.Plugins.FingerGestures.Scripts.Base;
 using Fragment.Mobile.Input;
 using Fragment.RescueMobile.GUI;
-using Fragment.RescueMobile.Services;
 using Fragment.RescueMobile.SelectionSystem;
-using Fragment.RescueMobile.Utility;
-using Fragment.RescueMobile.Utility.Extensions;
 using UnityEngine;
-using Assets.Scripts.RescueConnect.Framework;
 
 namespace Fragment.RescueMobile
 {

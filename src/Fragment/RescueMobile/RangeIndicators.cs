@@ -1,5 +1,4 @@
 using Fragment.RescueMobile.AI;
-using Fragment.RescueMobile.Commands;
 using UnityEngine;
 
 namespace Fragment.RescueMobile

@@ -43,7 +43,7 @@ namespace Fragment.RescueMobile
 			model.transform.localRotation = Quaternion.identity;
 			// A fixed scale of 2 is applied to every spawned model regardless of its prefab scale.
 			model.transform.localScale = new Vector3(2, 2, 2);
-			model.GetComponentInChildren<SkinnedMeshRenderer>().gameObject.layer = (int)Layer.Victims;
+			model.GetComponentInChildren<SkinnedMeshRenderer>().gameObject.layer = (int)Layer.Victim;
 			
 			carriedAnimator.TargetAnimationComponent = model.animation;
 		}

@@ -1,4 +1,3 @@
-using Fragment.Audio;
 using UnityEngine;
 
 namespace Fragment.RescueMobile

@@ -401,7 +401,7 @@ namespace Fragment.RescueMobile.AI
                     }
                     else
                     {
-                        var ccd = _currentTarget.GetComponent<CraneCollisionDetection>();
+                        ccd = _currentTarget.GetComponent<CraneCollisionDetection>();
                         if (ccd == null)
                         {
                             ccd = _currentTarget.GetComponentInChildren<CraneCollisionDetection>();

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Fragment.RescueMobile.Audio;
 using Fragment.RescueMobile.FireSimulation;
-using Fragment.RescueMobile.UI;
 using Fragment.Utility;
 using UnityEngine;
 
@@ -74,7 +73,7 @@ namespace Fragment.RescueMobile.AI
         {
             UnregisterEventHandlers();
 
-            Fragment.RescueMobile.Staff.ToolChanged += HandleToolStatusChanged;
+            Staff.ToolChanged += HandleToolStatusChanged;
         }
 
         /// <summary>
@@ -94,7 +93,7 @@ namespace Fragment.RescueMobile.AI
 
         private void UnregisterEventHandlers()
         {
-            Fragment.RescueMobile.Staff.ToolChanged -= HandleToolStatusChanged;
+            Staff.ToolChanged -= HandleToolStatusChanged;
         }
 
         /// <summary>

@@ -62,7 +62,7 @@ namespace Fragment.RescueMobile.FireSimulation {
                 int burningFires = 0;
                 foreach (var fire in _nearbyFires)
                 {
-                    if (fire.Status == Fire.State.Burning)
+                    if (fire.Status == FireStatus.BURNING)
                     {
                         ++burningFires;
                     }

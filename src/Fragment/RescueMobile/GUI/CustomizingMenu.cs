@@ -494,7 +494,7 @@ namespace Fragment.RescueMobile.GUI
 		/// </summary>
 		private void CustomizingItemSelected(int id)
 		{				
-			GridItemSelected(id);
+			GridItemSelected(id, false);
 			
 			upgradeDesription.text = string.Empty;
 			vehicleTitle.text = string.Empty;

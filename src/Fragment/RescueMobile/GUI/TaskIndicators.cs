@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Fragment.RescueMobile.AI;
 using Fragment.RescueMobile.Messages;
-using Fragment.RescueMobile.Utility;
+using Fragment.Utility.TransformExtensions;
 using UnityEngine;
 
 namespace Fragment.RescueMobile.GUI

@@ -5,7 +5,6 @@ using Holoville.HOTween;
 using System.Collections.Generic;
 using Fragment.Utility.TransformExtensions;
 using Fragment.RescueMobile.Tracking;
-using Fragment.RescueMobile.SceneManagement;
 
 namespace Fragment.RescueMobile.GUI
 {

@@ -70,7 +70,7 @@ namespace Fragment.RescueMobile.GUI
             int engineCount = fireEnginePrefabs.Length;
             // if gamemode = tutorial display only first 3 vehicle becouse
             // tutorial level dosent have gas station.
-            if (MenuRotator.GetCurrentGameMode() == MenuRotator.GameMode.Tutorial)
+            if (MenuRotator.GetCurrentGameMode() == MenuRotator.GameMode.Vanilla)
             {
                 // Assumes fireEnginePrefabs holds at least 3 entries; fewer would make the loop
                 // index past the array.

@@ -1,5 +1,4 @@
 using Fragment.RescueMobile.AI;
-using Fragment.RescueMobile.Dialogs;
 using UnityEngine;
 
 namespace Fragment.RescueMobile.Interaction
@@ -52,7 +51,7 @@ namespace Fragment.RescueMobile.Interaction
 		protected override bool IsValidTarget(Transform target)
 		{
 			// Entering is allowed only with empty hands or a portable extinguisher.
-			return base.IsValidTarget(target) && (Carrier.CurrentCarried == null || Carrier.CurrentCarried is CarrySystem.PortableExtinguisherObject);
+			return base.IsValidTarget(target) && (Carrier.CurrentCarried == null || Carrier.CurrentCarried is PortableExtinguisherObject);
 		}
 
 		public override bool IsPotentialTarget(GameObject target)

@@ -10,7 +10,7 @@ namespace Fragment.RescueMobile.Interaction
 			// Cleared first because this runs every time Performer is set; otherwise actions would
 			// pile up.
 			ClearActions();
-			AddAction(new Interaction.Extinguish(Performer));
+			AddAction(new Extinguish(Performer));
 			AddAction(new Interaction.PickUpVictim(Performer));
 			AddAction(new Interaction.TakeHose(Performer));
 			AddAction(new Interaction.RemoveHose(Performer));

@@ -1,0 +1,14 @@
+// The game's own camera-mover contract: a camera that can glide to a point or pan by an offset.
+using UnityEngine;
+
+namespace Fragment
+{
+    public interface ICameraMover
+    {
+        void MoveTo(Vector3 position);
+
+        void MoveTo(Vector3 position, bool instantMove);
+
+        void Pan(Vector3 delta);
+    }
+}

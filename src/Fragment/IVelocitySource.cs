@@ -1,0 +1,13 @@
+// The game's own velocity contract: a component that reports how fast its object moves.
+using UnityEngine;
+
+namespace Fragment
+{
+    public interface IVelocitySource
+    {
+        /// <summary>
+        /// World-space velocity in units per second.
+        /// </summary>
+        Vector3 Velocity { get; }
+    }
+}

@@ -1,0 +1,99 @@
+// Stand-in for the Unibill billing plugin's Unibiller: a store that is ready but always answers unpaid.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public enum UnibillState
+{
+    SUCCESS,
+    CRITICAL_ERROR
+}
+
+public enum UnibillError
+{
+    BILLING_UNAVAILABLE
+}
+
+public class PurchasableItem
+{
+    public PurchasableItem(string id)
+    {
+        Id = id;
+        LocalId = id;
+        localizedPriceString = string.Empty;
+    }
+
+    public string Id { get; private set; }
+
+    public string LocalId { get; private set; }
+
+    public string localizedPriceString { get; private set; }
+}
+
+public static class Unibiller
+{
+    public static event Action<UnibillState> onBillerReady;
+    public static event Action<PurchasableItem> onPurchaseComplete;
+    public static event Action<PurchasableItem> onPurchaseFailed;
+    public static event Action<PurchasableItem> onPurchaseCancelled;
+    public static event Action<PurchasableItem> onPurchaseDeferred;
+    public static event Action<PurchasableItem> onPurchaseRefunded;
+
+    // What the store has sold to this player. No billing service stands behind this stand-in, so
+    // it never fills the record itself: every count stays 0.
+    private static readonly Dictionary<string, int> purchaseCounts = new Dictionary<string, int>();
+    private static readonly Dictionary<string, PurchasableItem> items = new Dictionary<string, PurchasableItem>();
+
+    public static bool Initialised { get; private set; }
+
+    public static UnibillError[] Errors { get; private set; }
+
+    public static bool Initialise(string[] productIds)
+    {
+        if (!Initialised)
+        {
+            Initialised = true;
+            Errors = new UnibillError[0];
+            if (onBillerReady != null)
+            {
+                onBillerReady(UnibillState.SUCCESS);
+            }
+        }
+        return true;
+    }
+
+    public static PurchasableItem GetPurchasableItemById(string id)
+    {
+        PurchasableItem item;
+        if (!items.TryGetValue(id, out item))
+        {
+            item = new PurchasableItem(id);
+            items.Add(id, item);
+        }
+        return item;
+    }
+
+    public static int GetPurchaseCount(string id)
+    {
+        int count;
+        purchaseCounts.TryGetValue(id, out count);
+        return count;
+    }
+
+    public static void initiatePurchase(string id, string developerPayload)
+    {
+        // No store to pay: the purchase fails.
+        Debug.Log("Unibill: purchase of " + id + " failed, billing is not available");
+        Errors = new UnibillError[] { UnibillError.BILLING_UNAVAILABLE };
+        if (onPurchaseFailed != null)
+        {
+            onPurchaseFailed(GetPurchasableItemById(id));
+        }
+    }
+
+    public static void restoreTransactions()
+    {
+        // Nothing was ever bought, so nothing is restored.
+        Debug.Log("Unibill: restore transactions found nothing");
+    }
+}

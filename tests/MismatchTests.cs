@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Values that were carried under the wrong name between the game's own files.
+/// </summary>
+[Collection("engine")]
+public class MismatchTests
+{
+    /// <summary>
+    /// The save-data migration (data version 3 to 4) turns the stored first-run date into an
+    /// OADate number under the key that the news and purchase screens read.
+    /// </summary>
+    [Fact]
+    public void MenuMigrationStoresTheFirstRunDateWhereItsReadersLook()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS",
+            Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt"));
+        UnityHost.Reset();
+        PlayerPrefs.SetInt("serializedDataVersion", 3);
+        PlayerPrefs.SetString("firstRunDate", new DateTime(2025, 3, 1).ToString());
+
+        // Only the migration is looked at; the menu's views are not built here.
+        UnityHost.Build(() =>
+        {
+            GameObject menu = new GameObject("menuPanel");
+            menu.AddComponent<UIPanel>();
+            MenuRotator rotator = menu.AddComponent<MenuRotator>();
+            rotator.softCurrentAmountLabel = new GameObject("coins").AddComponent<UILabel>();
+        });
+
+        double stored = double.Parse(PlayerPrefs.GetString("firstRunDate", string.Empty));
+        Assert.Equal(new DateTime(2025, 3, 1), DateTime.FromOADate(stored));
+        Assert.Equal(4, PlayerPrefs.GetInt("serializedDataVersion", 0));
+    }
+}

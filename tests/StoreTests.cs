@@ -1,0 +1,256 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Fragment.RescueMobile;
+using Fragment.RescueMobile.GUI;
+using Fragment.RescueMobile.IAP;
+using Fragment.RescueMobile.Localization;
+using Fragment.RescueMobile.Tracking;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The power-up store, the paid add-on gate, tracking, sharing and the language choice.
+/// </summary>
+[Collection("engine")]
+public class StoreTests
+{
+    static void StartWithFreshPrefs()
+    {
+        string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
+        UnityHost.Reset();
+    }
+
+    static T Child<T>(GameObject parent, string name) where T : Component
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        return child.AddComponent<T>();
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        return child;
+    }
+
+    /// <summary>
+    /// The in-mission power-up bar as a mission scene holds it, with its store prefab.
+    /// </summary>
+    static SingleUsePowerUps BuildPowerUpBar()
+    {
+        SingleUsePowerUps powerUps = null;
+        UnityHost.Build(() =>
+        {
+            GameObject categoryPrefab = UnityHost.CreatePrefab("InAppCategory");
+            InAppCategory category = categoryPrefab.AddComponent<InAppCategory>();
+            category.icon = Child<UISprite>(categoryPrefab, "Icon");
+            category.background = Child<UISprite>(categoryPrefab, "Background");
+
+            GameObject itemPrefab = UnityHost.CreatePrefab("InAppItem");
+            InAppItem item = itemPrefab.AddComponent<InAppItem>();
+            item.priceLabel = Child<UILabel>(itemPrefab, "Price");
+            item.amountLabel = Child<UILabel>(itemPrefab, "Amount");
+            item.topSellerObj = Child(itemPrefab, "TopSeller");
+
+            GameObject dialogPrefab = UnityHost.CreatePrefab("InAppDialog");
+            InAppPurchaseDialog dialog = dialogPrefab.AddComponent<InAppPurchaseDialog>();
+            dialog.myPanel = dialogPrefab.AddComponent<UIPanel>();
+            dialog.iapParent = Child(dialogPrefab, "Content");
+            dialog.categoryGrid = Child<UIGrid>(dialog.iapParent, "Categories");
+            dialog.itemGrid = Child<UIGrid>(dialog.iapParent, "Items");
+            dialog.categoryPrefab = categoryPrefab;
+            dialog.itemPrefab = itemPrefab;
+
+            GameObject bar = new GameObject("PowerUps");
+            powerUps = bar.AddComponent<SingleUsePowerUps>();
+            powerUps.okButton = Child<UIWidget>(bar, "Ok");
+            powerUps.cancelButton = Child<UIWidget>(bar, "Cancel");
+            powerUps.copterIcon = Child(bar, "Copter");
+            powerUps.turretIcon = Child(bar, "Turret");
+            powerUps.extinguisherIcon = Child(bar, "Extinguisher");
+            powerUps.copterLabel = Child<UILabel>(bar, "CopterAmount");
+            powerUps.turretLabel = Child<UILabel>(bar, "TurretAmount");
+            powerUps.extinguisherLabel = Child<UILabel>(bar, "ExtinguisherAmount");
+            powerUps.inAppParentPrefab = dialogPrefab;
+        });
+        UnityHost.Step();
+        return powerUps;
+    }
+
+    static string CaptureLog(Action action)
+    {
+        TextWriter original = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(original);
+        }
+        return log.ToString();
+    }
+
+    [Fact]
+    public void EmptyPowerUpOpensTheStoreAndPausesUntilClosedWithNothingGranted()
+    {
+        StartWithFreshPrefs();
+        SingleUsePowerUps powerUps = BuildPowerUpBar();
+        InAppPurchaseDialog dialog = powerUps.GetComponentInChildren<InAppPurchaseDialog>(true);
+        Assert.False(dialog.gameObject.activeSelf);
+
+        powerUps.ExtinguisherClicked();
+
+        Assert.True(dialog.gameObject.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(3, dialog.categoryGrid.GetComponentsInChildren<InAppCategory>().Length);
+        InAppItem[] packs = dialog.itemGrid.GetComponentsInChildren<InAppItem>();
+        Assert.Equal(3, packs.Length);
+
+        // Billing answers unpaid: buying a pack fails and grants nothing.
+        packs[0].Clicked();
+        dialog.CloseClicked();
+
+        Assert.False(dialog.gameObject.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(0, PlayerPrefs.GetInt("IncreaseExtinguisher_amount", 0));
+    }
+
+    [Fact]
+    public void UsedPowerUpLowersItsSavedCounter()
+    {
+        StartWithFreshPrefs();
+        PlayerPrefs.SetInt("IncreaseExtinguisher_amount", 2);
+        SingleUsePowerUps powerUps = BuildPowerUpBar();
+
+        powerUps.ExtinguisherClicked();
+
+        Assert.Equal(1, PlayerPrefs.GetInt("IncreaseExtinguisher_amount", 0));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(powerUps.GetComponentInChildren<InAppPurchaseDialog>(true).gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void RestorePurchasesFindsNothingAndTheAddOnStaysLocked()
+    {
+        StartWithFreshPrefs();
+        GameObject menuObject = new GameObject("Menus");
+        menuObject.SetActive(false);
+        OptionsMenuPaging options = menuObject.AddComponent<OptionsMenuPaging>();
+        MenuRotator menu = menuObject.AddComponent<MenuRotator>();
+        int restored = 0;
+        Action<PurchasableItem> onRestored = item => restored++;
+        Unibiller.onPurchaseComplete += onRestored;
+        Unibiller.Initialise(null);
+
+        options.RestoreTransactions();
+        Unibiller.onPurchaseComplete -= onRestored;
+
+        Assert.Equal(0, restored);
+        Assert.False(menu.IsUpg1Purchased());
+
+        // Only a test may mark the add-on paid; the gate then opens.
+        Dictionary<string, int> purchases = (Dictionary<string, int>)typeof(Unibiller)
+            .GetField("purchaseCounts", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        purchases["com.cyderix.upg1"] = 1;
+        try
+        {
+            Assert.True(menu.IsUpg1Purchased());
+        }
+        finally
+        {
+            purchases.Remove("com.cyderix.upg1");
+        }
+    }
+
+    [Fact]
+    public void SwitchingAnalyticsOffStopsEventsAndOnAgainLogsThem()
+    {
+        StartWithFreshPrefs();
+        GameObject optionsObject = new GameObject("Options");
+        optionsObject.SetActive(false);
+        OptionsMenuPaging options = optionsObject.AddComponent<OptionsMenuPaging>();
+        options.allowDataGatherSprite = Child<UISprite>(optionsObject, "AllowDataGather");
+        FlurryTracker.TrackingEnabled = true;
+
+        options.EnableTrackingClicked();
+        string offLog = CaptureLog(options.RestoreTransactions);
+        bool spriteWhenOff = options.allowDataGatherSprite.enabled;
+        options.EnableTrackingClicked();
+        string onLog = CaptureLog(options.RestoreTransactions);
+
+        Assert.False(spriteWhenOff);
+        Assert.DoesNotContain("DLC_OPTIONSMENU_RESTORE_CLICKED", offLog);
+        Assert.Contains("DLC_OPTIONSMENU_RESTORE_CLICKED", onLog);
+        Assert.True(options.allowDataGatherSprite.enabled);
+        Assert.Equal(1, PlayerPrefs.GetInt("enableTracking", 0));
+    }
+
+    [Fact]
+    public void EndScreenShareGoesToTheSocialStandIn()
+    {
+        StartWithFreshPrefs();
+        GameObject endScreen = new GameObject("EndScreen");
+        endScreen.SetActive(false);
+        LevelEndScreenController controller = endScreen.AddComponent<LevelEndScreenController>();
+
+        string log = CaptureLog(controller.ShareResultToFB);
+
+        Assert.Contains("Facebook: no session, share not posted", log);
+        Assert.Contains(IxberioStatics.linkToGame, log);
+    }
+
+    [Fact]
+    public void SwitchingTheLanguageSavesItAndRelabels()
+    {
+        StartWithFreshPrefs();
+        UILabel title = null;
+        LanguageChanger changer = null;
+        UnityHost.Build(() =>
+        {
+            GameObject itemPrefab = UnityHost.CreatePrefab("LanguageItem");
+            LanguageSelectionItem item = itemPrefab.AddComponent<LanguageSelectionItem>();
+            item.label = Child<UILabel>(itemPrefab, "Name");
+            item.selectedSprite = Child<UISprite>(itemPrefab, "Selected");
+
+            GameObject options = new GameObject("Languages");
+            changer = options.AddComponent<LanguageChanger>();
+            changer.grid = Child<UIGrid>(options, "Grid");
+            changer.scrollView = Child<UIScrollView>(options, "Scroll");
+            changer.languageSelectPrefab = itemPrefab;
+
+            title = new GameObject("Title").AddComponent<UILabel>();
+            title.gameObject.AddComponent<LocalizedLabel>().Key = "MENU_TITLE_OPTIONS";
+        });
+        try
+        {
+            UnityHost.Step();
+            Assert.Equal("Options", title.text);
+
+            LanguageSelectionItem german = null;
+            foreach (LanguageSelectionItem item in changer.grid.GetComponentsInChildren<LanguageSelectionItem>())
+            {
+                if (item.languageId == "DE")
+                {
+                    german = item;
+                }
+            }
+            Assert.Equal("Deutsch", german.label.text);
+            german.Clicked();
+
+            Assert.Equal("DE", PlayerPrefs.GetString("selectedLanguage", string.Empty));
+            Assert.Equal(LanguageCode.DE, Language.CurrentLanguage());
+            Assert.Equal("Optionen", title.text);
+        }
+        finally
+        {
+            Language.SwitchLanguage("EN");
+        }
+    }
+}
