@@ -255,7 +255,6 @@ public class TaskTests
         Assert.Equal(MissionStatusManager.MissionFailType.FirefightersInjured, MissionStatusManager.Instance.FailType);
     }
 
-
     /// <summary>
     /// The mission's state holder, which owns the VictimManager the victims register with.
     /// </summary>

@@ -131,6 +131,7 @@ namespace UnityEngine
                 }
             }
             Component component = (Component)Activator.CreateInstance(componentType, true);
+            UnityHost.FillSerializedFields(component, 0);
             component.owner = this;
             components.Add(component);
             UnityHost.Sync(this);

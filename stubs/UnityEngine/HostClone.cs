@@ -113,6 +113,44 @@ namespace UnityEngine
             }
         }
 
+        // As Unity's serializer leaves them for a script: no serialized string, array, list or
+        // [Serializable] class field is null.
+        internal static void FillSerializedFields(object target, int depth)
+        {
+            for (Type type = target.GetType(); type != null && type.Assembly != engineAssembly; type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(FieldFlags))
+                {
+                    if (!IsSerialized(field) || field.GetValue(target) != null)
+                    {
+                        continue;
+                    }
+                    Type fieldType = field.FieldType;
+                    if (fieldType == typeof(string))
+                    {
+                        field.SetValue(target, string.Empty);
+                    }
+                    else if (fieldType.IsArray)
+                    {
+                        field.SetValue(target, Array.CreateInstance(fieldType.GetElementType(), 0));
+                    }
+                    else if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
+                    {
+                        field.SetValue(target, Activator.CreateInstance(fieldType));
+                    }
+                    else if (depth < MaxCopyDepth && fieldType.IsClass && !fieldType.IsAbstract && fieldType.IsSerializable
+                        && !fieldType.IsGenericType && fieldType.Assembly != typeof(object).Assembly
+                        && !typeof(Object).IsAssignableFrom(fieldType) && !typeof(Delegate).IsAssignableFrom(fieldType)
+                        && fieldType.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        object value = Activator.CreateInstance(fieldType);
+                        FillSerializedFields(value, depth + 1);
+                        field.SetValue(target, value);
+                    }
+                }
+            }
+        }
+
         private static bool IsEngineBase(Type type)
         {
             return type == typeof(Object) || type == typeof(Component) || type == typeof(Behaviour)
