@@ -39,6 +39,10 @@ public class ExtinguishingSystemGraph
         source.AttachHose(hose, Hose.ConnectionType.Output);
         nozzle.AttachHose(hose, Hose.ConnectionType.Input);
 
+        // The message names the points by the end of them the hose takes: the nozzle's input and
+        // the source's output.
+        Fragment.RescueMobile.GlobalMessageBus.Instance.Publish(new Fragment.RescueMobile.HoseConnectedMessage(nozzle, source));
+
         return true;
     }
 

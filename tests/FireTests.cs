@@ -10,6 +10,7 @@ using Fragment.RescueMobile.GUI;
 using Fragment.RescueMobile.Interaction;
 using UnityEngine;
 using Xunit;
+using Crew = Rigs.Crew;
 
 /// <summary>
 /// Fire, water and tools as a mission scene runs them: fires heat flammables, firefighters pick an
@@ -19,26 +20,12 @@ using Xunit;
 [Collection("engine")]
 public class FireTests
 {
-    private class Crew
-    {
-        public Firefighter Unit;
-        public GameObject Body;
-        public ObjectCarrier Carrier;
-        public ActionPerformer Performer;
-
-        public void Choose<T>() where T : PerformableAction
-        {
-            Performer.ActionSelector.SelectedAction = Performer.ActionSelector.AllActions.OfType<T>().First();
-        }
-    }
-
     [Fact]
     public void FireHeatsNearbyFlammableUntilItIgnitesAndIsCounted()
     {
         Fire fire = null;
         Flammable crate = null;
-        UnityHost.Reset();
-        UnityHost.Build(() =>
+        Rigs.Scene(() =>
         {
             Mission();
             fire = Fire(new Vector3(0, 0, 0), 300f);
@@ -68,8 +55,7 @@ public class FireTests
     {
         Fire fire = null;
         Crew crew = null;
-        UnityHost.Reset();
-        UnityHost.Build(() =>
+        Rigs.Scene(() =>
         {
             Mission();
             RegisterHandExtinguisherPrefab();
@@ -104,8 +90,7 @@ public class FireTests
         Fire fire = null;
         Crew crew = null;
         PumpObject pump = null;
-        UnityHost.Reset();
-        UnityHost.Build(() =>
+        Rigs.Scene(() =>
         {
             Mission();
             crew = Firefighter(new Vector3(0, 0, 0));
@@ -140,8 +125,7 @@ public class FireTests
         Crew crew = null;
         PumpObject pump = null;
         HydrantObject hydrant = null;
-        UnityHost.Reset();
-        UnityHost.Build(() =>
+        Rigs.Scene(() =>
         {
             Mission();
             crew = Firefighter(new Vector3(0, 0, 0));
@@ -178,21 +162,18 @@ public class FireTests
         ActionPerformer performer = null;
         ActionSelector selector = null;
         TurretObject turret = null;
-        UnityHost.Reset();
-        UnityHost.Build(() =>
+        Rigs.Scene(() =>
         {
             Mission();
             pump = Truck(new Vector3(0, 0, 0));
             GameObject truck = pump.transform.parent.gameObject;
             truck.AddComponent<UnitAI>();
             performer = truck.AddComponent<ActionPerformer>();
-            GameObject selectorObject = new GameObject("ActionSelector");
-            selectorObject.transform.parent = truck.transform;
+            GameObject selectorObject = Rigs.Child(truck, "ActionSelector");
             selectorObject.transform.localPosition = Vector3.zero;
             selector = selectorObject.AddComponent<FireEngineActionSelector>();
             selector.autoUpdateCollider = true;
-            GameObject turretObject = new GameObject("Turret");
-            turretObject.transform.parent = truck.transform;
+            GameObject turretObject = Rigs.Child(truck, "Turret");
             turretObject.transform.localPosition = new Vector3(0, 2, 0);
             turret = turretObject.AddComponent<TurretObject>();
             fire = Fire(new Vector3(7, 0, 0), 100f);
@@ -232,16 +213,14 @@ public class FireTests
         Crew crew = null;
         PumpObject pump = null;
         DisconnectHosesButton button = null;
-        UnityHost.Reset();
-        UnityHost.Build(() =>
+        Rigs.Scene(() =>
         {
             Mission();
             crew = Firefighter(new Vector3(0, 0, 0));
             pump = Truck(new Vector3(-2, 0, 0));
             GameObject buttons = new GameObject("VehicleButtons");
             buttons.AddComponent<UIGrid>();
-            GameObject buttonObject = new GameObject("DisconnectHoses");
-            buttonObject.transform.parent = buttons.transform;
+            GameObject buttonObject = Rigs.Child(buttons, "DisconnectHoses");
             button = buttonObject.AddComponent<DisconnectHosesButton>();
         });
         UnityHost.Run(0.2f);
@@ -270,21 +249,11 @@ public class FireTests
 
     private static void Mission()
     {
-        GameObject cameraObject = new GameObject("Main Camera");
-        cameraObject.tag = "MainCamera";
-        cameraObject.transform.position = new Vector3(0, 20, 0);
-        cameraObject.transform.rotation = Quaternion.Euler(90, 0, 0);
-        Camera camera = cameraObject.AddComponent<Camera>();
-        camera.orthographic = true;
-        camera.orthographicSize = 10;
+        Rigs.TopDownCamera();
 
         UnityHost.RegisterResource("Materials/HoseMaterial", new Material(Shader.Find("Diffuse")));
 
-        GameObject audio = new GameObject("AudioManager");
-        audio.tag = "audioManager";
-        audio.AddComponent<AudioManager>().generalSounds = new GeneralNotificationSound[0];
-
-        new GameObject("GameManager").AddComponent<GameManager>();
+        Rigs.AudioAndGameManager();
         GameObject mission = new GameObject("Mission");
         mission.AddComponent<MissionStatusManager>();
         mission.AddComponent<MissionController>();
@@ -313,8 +282,8 @@ public class FireTests
 
         GameObject glowPrefab = UnityHost.CreatePrefab("IgnitionGlow");
         IgnitionEffect effect = glowPrefab.AddComponent<IgnitionEffect>();
-        effect.glow = Particles(glowPrefab, "Glow");
-        effect.smoke = Particles(glowPrefab, "Smoke");
+        effect.glow = Rigs.Child<ParticleSystem>(glowPrefab, "Glow");
+        effect.smoke = Rigs.Child<ParticleSystem>(glowPrefab, "Smoke");
 
         GameObject crate = new GameObject("Crate");
         crate.transform.position = position;
@@ -323,13 +292,6 @@ public class FireTests
         flammable.firePrefab = firePrefab;
         flammable.glowPrefab = glowPrefab;
         return flammable;
-    }
-
-    private static ParticleSystem Particles(GameObject parent, string name)
-    {
-        GameObject particles = new GameObject(name);
-        particles.transform.parent = parent.transform;
-        return particles.AddComponent<ParticleSystem>();
     }
 
     /// <summary>
@@ -341,8 +303,7 @@ public class FireTests
         truck.transform.position = position;
         truck.AddComponent<RestrictedMovement>();
         truck.AddComponent<Rigidbody>().isKinematic = true;
-        GameObject pumpObject = new GameObject("Pump");
-        pumpObject.transform.parent = truck.transform;
+        GameObject pumpObject = Rigs.Child(truck, "Pump");
         pumpObject.transform.localPosition = Vector3.zero;
         pumpObject.AddComponent<SphereCollider>().radius = 1f;
         return pumpObject.AddComponent<PumpObject>();
@@ -363,62 +324,16 @@ public class FireTests
     }
 
     /// <summary>
-    /// A firefighter as the fireman prefab holds him: carrier, animator, AI, action performer and
-    /// a movement target that carries his action selector.
+    /// A firefighter as the fireman prefab holds him: carrier, animator, AI with its hose audio,
+    /// action performer and a movement target that carries his action selector.
     /// </summary>
     private static Crew Firefighter(Vector3 position)
     {
-        GameObject targetPrefab = UnityHost.CreatePrefab("FiremanTarget");
-        targetPrefab.AddComponent<MovementTarget>();
-        targetPrefab.AddComponent<Rigidbody>().isKinematic = true;
-        GameObject selectorObject = new GameObject("ActionSelector");
-        selectorObject.transform.parent = targetPrefab.transform;
-        selectorObject.AddComponent<FiremanActionSelector>().autoUpdateCollider = true;
-
-        GameObject body = new GameObject("Fireman");
-        body.transform.position = position;
-        body.AddComponent<Animation>();
-        body.AddComponent<AnimatedObjectCarrier>();
-        FiremanAnimator animator = body.AddComponent<FiremanAnimator>();
-        animator.idleAnimation = Clip("idle", 1f);
-        animator.movingAnimation = Clip("walk", 1f);
-        animator.runAnimation = Clip("run", 1f);
-        animator.pickUpAnimation = Clip("pickUp", 0.5f);
-        animator.placeAnimation = Clip("place", 0.5f);
-        animator.examineAnimation = Clip("examine", 1f);
-        animator.triageAnimation = Clip("triage", 1f);
-        animator.extractVictimAnimation = Clip("extract", 1f);
-        animator.useToolAnimation = Clip("useTool", 1f);
-        StaffAI ai = body.AddComponent<StaffAI>();
-        ai.collapseAnimations = new[] { Clip("collapse", 1f) };
-        GameObject hoseAudio = new GameObject("HoseAudio");
-        hoseAudio.transform.parent = body.transform;
+        GameObject targetPrefab = Rigs.FiremanTargetPrefab(false);
+        GameObject body = Rigs.FiremanBody(position);
+        GameObject hoseAudio = Rigs.Child(body, "HoseAudio");
         hoseAudio.AddComponent<AudioSource>();
-        ai.hoseAudio = hoseAudio.AddComponent<Nozzle_audio>();
-        body.AddComponent<ActionPerformer>();
-        body.AddComponent<FollowMovementTarget>().targetPrefab = targetPrefab;
-        GameObject heat = new GameObject("HeatReceiver");
-        heat.transform.parent = body.transform;
-        heat.transform.localPosition = Vector3.zero;
-        heat.AddComponent<HeatReceiver>();
-
-        Firefighter unit = new Firefighter();
-        unit.InitView(body);
-
-        return new Crew
-        {
-            Unit = unit,
-            Body = body,
-            Carrier = body.GetComponent<ObjectCarrier>(),
-            Performer = body.GetComponent<ActionPerformer>()
-        };
-    }
-
-    private static AnimationClip Clip(string name, float length)
-    {
-        AnimationClip clip = new AnimationClip();
-        clip.name = name;
-        clip.length = length;
-        return clip;
+        body.GetComponent<StaffAI>().hoseAudio = hoseAudio.AddComponent<Nozzle_audio>();
+        return Rigs.Enlist(body, Rigs.FiremanControls(body, targetPrefab));
     }
 }

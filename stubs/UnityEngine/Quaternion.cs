@@ -69,8 +69,15 @@ namespace UnityEngine
             return new Vector3(NormalizeAngle(ex * Mathf.Rad2Deg), NormalizeAngle(ey * Mathf.Rad2Deg), NormalizeAngle(ez * Mathf.Rad2Deg));
         }
 
+        // A float conversion gives 89.99999 for 90; as the angles a transform was given read back whole
+        // in Unity, an angle this close to a whole degree is that degree.
         private static float NormalizeAngle(float angle)
         {
+            float whole = (float)Math.Round(angle);
+            if (Math.Abs(angle - whole) < 0.001f)
+            {
+                angle = whole;
+            }
             angle = angle % 360f;
             if (angle < 0f)
             {

@@ -56,12 +56,13 @@ namespace Fragment.RescueMobile.AI
 
         private void RegisterEventHandlers()
         {
+            GlobalMessageBus.Instance.Subscribe<HoseConnectedMessage>(HandleHoseConnected);
         }
 
 
         private void UnregisterEventHandlers()
         {
-            // do nothing
+            GlobalMessageBus.Instance.Unsubscribe<HoseConnectedMessage>(HandleHoseConnected);
         }
 
 

@@ -1,0 +1,210 @@
+using System;
+using System.IO;
+using System.Linq;
+using Fragment.RescueMobile;
+using Fragment.RescueMobile.GUI;
+using Fragment.RescueMobile.Tracking;
+using UnityEngine;
+using Xunit;
+using Missions = MissionObjective.Missions;
+
+/// <summary>
+/// The main menu as the player drives it: upgrades, the vehicle shop, customizing, the options and
+/// the mission map, through the menu scene and the loading screen.
+/// </summary>
+[Collection("engine")]
+public class MenuTests
+{
+    /// <summary>
+    /// Starts a fresh engine with the build scenes, its PlayerPrefs in the given file (a "new
+    /// process" when the file was saved before).
+    /// </summary>
+    static string StartProcess(string prefs = null)
+    {
+        prefs = prefs ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+        // The menus left from the last run save their prefs as they close, so they close first.
+        UnityHost.Reset();
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
+        UnityHost.Reset();
+        // A new process starts the menu facing the lobby (the menu keeps its last face in a static).
+        MenuRotator.previousYRotation = 0f;
+        Scenes.Register();
+        return prefs;
+    }
+
+    static void OpenMenu()
+    {
+        Application.LoadLevel(1);
+        UnityHost.Run(1f);
+    }
+
+    /// <summary>
+    /// A tap on the active object of that name, then time for the menu's tweens to settle.
+    /// </summary>
+    static void Click(string name)
+    {
+        Click(UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).First(g => g.name == name));
+    }
+
+    static void Click(GameObject go)
+    {
+        go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        UnityHost.Run(1f);
+    }
+
+    static void ClickTile<T>(Func<T, bool> which) where T : Component
+    {
+        Click(UnityEngine.Object.FindObjectsOfType<T>().First(which).gameObject);
+    }
+
+    static bool IsActive(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType<Transform>().Any(t => t.gameObject.name == name);
+    }
+
+    [Fact]
+    public void UpgradeBoughtWithCoinsIsSaved()
+    {
+        string prefs = StartProcess();
+        CurrencyUtility.AdjustSoftCurrencyAmount(250);
+        OpenMenu();
+
+        Click("RightButton");
+        Click("RightButton");
+        Click("UpgradesButton");
+        Click("BuyButton");
+        Click("OkButton");
+        Click("DeepMenuBackButton");
+        StartProcess(prefs);
+
+        Assert.Equal(250 - IxberioStatics.scCostPerUpgrade, CurrencyUtility.GetSoftCurrencyValue());
+        Assert.Equal(IxberioStatics.increasePrecentage, CurrencyUtility.LoadVehicleUpgradeData(0).tankCapacityIncrease, 4);
+    }
+
+    /// <summary>
+    /// Without the coins the buy button is disabled: a tap opens no dialog and charges nothing.
+    /// </summary>
+    [Fact]
+    public void UpgradeIsNotSoldWithoutEnoughCoins()
+    {
+        StartProcess();
+        CurrencyUtility.AdjustSoftCurrencyAmount(IxberioStatics.scCostPerUpgrade - 1);
+        OpenMenu();
+
+        Click("RightButton");
+        Click("RightButton");
+        Click("UpgradesButton");
+        Click("BuyButton");
+
+        Assert.False(IsActive("OkButton"));
+        Assert.Equal(IxberioStatics.scCostPerUpgrade - 1, CurrencyUtility.GetSoftCurrencyValue());
+        Assert.Equal(0f, CurrencyUtility.LoadVehicleUpgradeData(0).tankCapacityIncrease);
+    }
+
+    [Fact]
+    public void LockedFireEngineIsBoughtAndOwnedOneSelected()
+    {
+        StartProcess();
+        CurrencyUtility.AdjustSoftCurrencyAmount(2000);
+        OpenMenu();
+
+        Click("RightButton");
+        Click("RightButton");
+        Click("VehicleShopButton");
+        ClickTile<VehicleGridSelecting>(t => t.index == 1);
+        Click("BuyButton");
+        Click("OkButton");
+
+        Assert.Equal(500, CurrencyUtility.GetSoftCurrencyValue());
+        Assert.Equal(1, PlayerPrefs.GetInt("currentFireEngine", 0));
+        Assert.Contains("isUnlocked=\"true\"", CurrencyUtility.GetDecryptedStringFromPrefs(IxberioStatics.ffTruckData + 1));
+
+        ClickTile<VehicleGridSelecting>(t => t.index == 0);
+        Assert.Equal(PurchaseButton.ButtonMode.Select, UnityEngine.Object.FindObjectOfType<VehicleInfo>().buyButton.Mode);
+        Click("BuyButton");
+
+        Assert.Equal(0, PlayerPrefs.GetInt("currentFireEngine", 0));
+        Assert.Equal(500, CurrencyUtility.GetSoftCurrencyValue());
+    }
+
+    [Fact]
+    public void BodyColourAndCostumeAreBoughtAndSelected()
+    {
+        StartProcess();
+        CurrencyUtility.AdjustSoftCurrencyAmount(2 * IxberioStatics.costPerCustomization);
+        OpenMenu();
+
+        Click("RightButton");
+        Click("RightButton");
+        Click("CustomizeButton");
+        ClickTile<ColorSelect>(c => c.colorId == (int)CustomizingMenu.UsableColors.Blue);
+        Click("BuyButton");
+        Click("OkButton");
+
+        Assert.Equal((int)CustomizingMenu.UsableColors.Blue, PlayerPrefs.GetInt("vehicle_Body_Cl", 0));
+        Assert.Equal(IxberioStatics.costPerCustomization, CurrencyUtility.GetSoftCurrencyValue());
+
+        ClickTile<ColorSelect>(c => c.colorId == (int)CustomizingMenu.UsableColors.Red);
+        Click("BuyButton");
+        Assert.Equal((int)CustomizingMenu.UsableColors.Red, PlayerPrefs.GetInt("vehicle_Body_Cl", -1));
+
+        Click("FirefighterTabButton");
+        ClickTile<ColorSelect>(c => c.colorId == (int)CustomizingMenu.UnitCustomizations.English);
+        Click("BuyButton");
+        Click("OkButton");
+
+        Assert.Equal((int)CustomizingMenu.UnitCustomizations.English, PlayerPrefs.GetInt("selectedUnitCustomization", 0));
+        Assert.Equal(1, PlayerPrefs.GetInt("English_purhased", 0));
+        Assert.Equal(0, CurrencyUtility.GetSoftCurrencyValue());
+    }
+
+    [Fact]
+    public void OptionsSwitchPageAndAnalytics()
+    {
+        StartProcess();
+        OpenMenu();
+
+        Click("OptionsButton");
+        OptionsMenuPaging paging = UnityEngine.Object.FindObjectOfType<OptionsMenuPaging>();
+        ClickTile<VehicleGridSelecting>(t => t.index == 1);
+
+        Assert.Equal(new[] { false, true, false }, paging.pages.Select(p => p.gameObject.activeSelf).ToArray());
+
+        ClickTile<VehicleGridSelecting>(t => t.index == 0);
+        Click("AnalyticsButton");
+
+        Assert.False(FlurryTracker.TrackingEnabled);
+        Assert.Equal(0, PlayerPrefs.GetInt("enableTracking", 1));
+        Assert.False(paging.allowDataGatherSprite.enabled);
+    }
+
+    [Fact]
+    public void MissionListShowsOpenMissionsAndChosenOneLoadsThroughLoadingScreen()
+    {
+        StartProcess();
+        PlayerPrefs.SetInt("lastPassedLevel", (int)Missions.Tutorial2);
+        PlayerPrefs.SetInt("Level_" + Missions.Tutorial1 + "_passed", 1);
+        PlayerPrefs.SetInt("Level_" + Missions.Tutorial2 + "_passed", 1);
+        OpenMenu();
+
+        Click("RightButton");
+        Click("Region0");
+        MissionInfo[] cards = UnityEngine.Object.FindObjectsOfType<MissionInfo>().Where(c => c.name == "MissionButton").ToArray();
+        MissionInfo open = cards.Single(c => c.infoBtnMessage.relatedMission == Missions.HouseAndVictim_1);
+        MissionInfo locked = cards.Single(c => c.infoBtnMessage.relatedMission == Missions.ForrestFire_2);
+
+        Assert.False(open.lockedLabel.gameObject.activeSelf);
+        Assert.True(locked.lockedLabel.gameObject.activeSelf);
+
+        Click(open.infoBtnMessage.gameObject);
+        UnityEngine.Object.FindObjectsOfType<Transform>().First(t => t.name == "PlayMissionButton").SendMessage("OnClick");
+        UnityHost.Step();
+
+        Assert.Equal("LoadingScreen", Application.loadedLevelName);
+        UnityHost.Run(1f);
+
+        Assert.Equal(IxberioStatics.LevelOffset, Application.loadedLevel);
+        Assert.Equal(IxberioStatics.LevelOffset, LevelStartArguments.Instance.sceneNumber);
+        Assert.Equal(Missions.HouseAndVictim_1, LevelStartArguments.Instance.startMission);
+    }
+}

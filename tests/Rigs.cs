@@ -1,0 +1,214 @@
+// Shared test rigs: the scene parts, prefabs, saved-data files and input gestures that several test classes build the same way.
+using System;
+using System.IO;
+using System.Linq;
+using Fragment;
+using Fragment.RescueMobile;
+using Fragment.RescueMobile.AI;
+using Fragment.RescueMobile.Audio;
+using Fragment.RescueMobile.CarrySystem;
+using Fragment.RescueMobile.FireSimulation;
+using Fragment.RescueMobile.Interaction;
+using UnityEngine;
+
+public static class Rigs
+{
+    /// <summary>
+    /// A firefighter built by Enlist, with the parts of him that the tests drive and check.
+    /// </summary>
+    public class Crew
+    {
+        public Firefighter Unit;
+        public GameObject Body;
+        public ObjectCarrier Carrier;
+        public ActionPerformer Performer;
+        public HeatReceiver Heat;
+
+        public ActionSelector Selector
+        {
+            get { return Performer.ActionSelector; }
+        }
+
+        /// <summary>
+        /// Picks an action as the action menu does.
+        /// </summary>
+        public void Choose<T>() where T : PerformableAction
+        {
+            Selector.SelectedAction = Selector.AllActions.OfType<T>().First();
+        }
+    }
+
+    /// <summary>
+    /// Starts a fresh engine and builds a scene from the given parts, as a scene load does.
+    /// </summary>
+    public static void Scene(Action build)
+    {
+        UnityHost.Reset();
+        UnityHost.Build(build);
+    }
+
+    /// <summary>
+    /// Starts a fresh engine whose PlayerPrefs live in the given file (a "new process" when the
+    /// file was saved before).
+    /// </summary>
+    public static void StartProcess(string prefsFile)
+    {
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefsFile);
+        UnityHost.Reset();
+    }
+
+    public static string NewPrefsFile()
+    {
+        return Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+    }
+
+    public static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        return child;
+    }
+
+    public static T Child<T>(GameObject parent, string name) where T : Component
+    {
+        return Child(parent, name).AddComponent<T>();
+    }
+
+    public static AnimationClip Clip(string name, float length)
+    {
+        AnimationClip clip = new AnimationClip();
+        clip.name = name;
+        clip.length = length;
+        return clip;
+    }
+
+    /// <summary>
+    /// The mission scene's main camera: orthographic, looking straight down from 20 up.
+    /// </summary>
+    public static Camera TopDownCamera()
+    {
+        GameObject cameraObject = new GameObject("Main Camera");
+        cameraObject.tag = "MainCamera";
+        cameraObject.transform.position = new Vector3(0, 20, 0);
+        cameraObject.transform.rotation = Quaternion.Euler(90, 0, 0);
+        Camera camera = cameraObject.AddComponent<Camera>();
+        camera.orthographic = true;
+        camera.orthographicSize = 10;
+        return camera;
+    }
+
+    /// <summary>
+    /// The audio manager (with no notification sounds) and the GameManager a mission scene holds.
+    /// </summary>
+    public static void AudioAndGameManager()
+    {
+        GameObject audio = new GameObject("AudioManager");
+        audio.tag = "audioManager";
+        audio.AddComponent<AudioManager>().generalSounds = new GeneralNotificationSound[0];
+
+        new GameObject("GameManager").AddComponent<GameManager>();
+    }
+
+    /// <summary>
+    /// The movement target prefab a fireman follows, carrying his action selector; its kinematic
+    /// rigid body sits on the target itself or on the selector.
+    /// </summary>
+    public static GameObject FiremanTargetPrefab(bool bodyOnSelector)
+    {
+        GameObject targetPrefab = UnityHost.CreatePrefab("FiremanTarget");
+        targetPrefab.AddComponent<MovementTarget>();
+        if (!bodyOnSelector)
+        {
+            targetPrefab.AddComponent<Rigidbody>().isKinematic = true;
+        }
+        GameObject selectorObject = Child(targetPrefab, "ActionSelector");
+        selectorObject.AddComponent<FiremanActionSelector>().autoUpdateCollider = true;
+        if (bodyOnSelector)
+        {
+            selectorObject.AddComponent<Rigidbody>().isKinematic = true;
+        }
+        return targetPrefab;
+    }
+
+    /// <summary>
+    /// The fireman prefab's body: animation, carrier, animator with its clips and the StaffAI.
+    /// </summary>
+    public static GameObject FiremanBody(Vector3 position)
+    {
+        GameObject body = new GameObject("Fireman");
+        body.transform.position = position;
+        body.AddComponent<Animation>();
+        body.AddComponent<AnimatedObjectCarrier>();
+        FiremanAnimator animator = body.AddComponent<FiremanAnimator>();
+        animator.idleAnimation = Clip("idle", 1f);
+        animator.movingAnimation = Clip("walk", 1f);
+        animator.runAnimation = Clip("run", 1f);
+        animator.pickUpAnimation = Clip("pickUp", 0.5f);
+        animator.placeAnimation = Clip("place", 0.5f);
+        animator.examineAnimation = Clip("examine", 1f);
+        animator.triageAnimation = Clip("triage", 1f);
+        animator.extractVictimAnimation = Clip("extract", 1f);
+        animator.useToolAnimation = Clip("useTool", 1f);
+        StaffAI ai = body.AddComponent<StaffAI>();
+        ai.collapseAnimations = new[] { Clip("collapse", 1f) };
+        return body;
+    }
+
+    /// <summary>
+    /// The fireman's action performer, his follower of the movement target prefab and the heat
+    /// receiver below him.
+    /// </summary>
+    public static HeatReceiver FiremanControls(GameObject body, GameObject targetPrefab)
+    {
+        body.AddComponent<ActionPerformer>();
+        body.AddComponent<FollowMovementTarget>().targetPrefab = targetPrefab;
+        GameObject heat = Child(body, "HeatReceiver");
+        heat.transform.localPosition = Vector3.zero;
+        return heat.AddComponent<HeatReceiver>();
+    }
+
+    /// <summary>
+    /// Makes the built fireman body a Firefighter unit, as the game does when it spawns him.
+    /// </summary>
+    public static Crew Enlist(GameObject body, HeatReceiver heat)
+    {
+        Firefighter unit = new Firefighter();
+        unit.InitView(body);
+
+        return new Crew
+        {
+            Unit = unit,
+            Body = body,
+            Carrier = body.GetComponent<ObjectCarrier>(),
+            Performer = body.GetComponent<ActionPerformer>(),
+            Heat = heat
+        };
+    }
+
+    /// <summary>
+    /// A tap at a screen point: pressed for one frame, released the next.
+    /// </summary>
+    public static void Tap(Vector3 screen)
+    {
+        UnityHost.SetMouse(screen, true);
+        UnityHost.Step();
+        UnityHost.SetMouse(screen, false);
+        UnityHost.Step();
+    }
+
+    /// <summary>
+    /// A drag between two screen points over twenty frames, released on the last.
+    /// </summary>
+    public static void Drag(Vector3 from, Vector3 to)
+    {
+        UnityHost.SetMouse(from, true);
+        UnityHost.Step();
+        for (int i = 1; i <= 20; i++)
+        {
+            UnityHost.SetMouse(Vector3.Lerp(from, to, i / 20f), true);
+            UnityHost.Step();
+        }
+        UnityHost.SetMouse(to, false);
+        UnityHost.Step();
+    }
+}
