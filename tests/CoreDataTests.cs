@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Fragment.RescueMobile;
 using UnityEngine;
 using Xunit;
@@ -11,26 +10,11 @@ using Xunit;
 [Collection("engine")]
 public class CoreDataTests
 {
-    /// <summary>
-    /// Starts a fresh engine whose PlayerPrefs live in the given file (a "new process" when the
-    /// file was saved before).
-    /// </summary>
-    static void StartProcess(string prefsFile)
-    {
-        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefsFile);
-        UnityHost.Reset();
-    }
-
-    static string NewPrefsFile()
-    {
-        return Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
-    }
-
     [Fact]
     public void CoinsEarnedAndSpentAreReadBackInANewProcess()
     {
-        string prefs = NewPrefsFile();
-        StartProcess(prefs);
+        string prefs = Rigs.NewPrefsFile();
+        Rigs.StartProcess(prefs);
         int changes = 0;
         Action counter = () => changes++;
         CurrencyUtility.SoftCurrencyAmountChanged += counter;
@@ -38,7 +22,7 @@ public class CoreDataTests
         CurrencyUtility.AdjustSoftCurrencyAmount(-IxberioStatics.costPerCustomization);
         CurrencyUtility.SoftCurrencyAmountChanged -= counter;
 
-        StartProcess(prefs);
+        Rigs.StartProcess(prefs);
 
         Assert.Equal(2, changes);
         Assert.Equal(250 - IxberioStatics.costPerCustomization, CurrencyUtility.GetSoftCurrencyValue());
@@ -50,7 +34,7 @@ public class CoreDataTests
     [Fact]
     public void NotEnoughCoinsWhenThePriceIsAboveTheBalance()
     {
-        StartProcess(NewPrefsFile());
+        Rigs.StartProcess(Rigs.NewPrefsFile());
         CurrencyUtility.AdjustSoftCurrencyAmount(99);
 
         Assert.False(CurrencyUtility.CheckIfEnoughSoftCurrency(100));
@@ -60,7 +44,7 @@ public class CoreDataTests
     [Fact]
     public void EncryptedValueReadsBackButIsNotStoredAsPlainText()
     {
-        StartProcess(NewPrefsFile());
+        Rigs.StartProcess(Rigs.NewPrefsFile());
         string plain = 0.3f.ToString();
 
         CurrencyUtility.EncryptValueToPrefs("unitStr", plain);
@@ -76,8 +60,8 @@ public class CoreDataTests
     [Fact]
     public void FireTruckStatsAreSavedAndLoadedByFireEngineInfo()
     {
-        string prefs = NewPrefsFile();
-        StartProcess(prefs);
+        string prefs = Rigs.NewPrefsFile();
+        Rigs.StartProcess(prefs);
         FireEngineInfo first = NewTruckInfo(2, 300, 1000);
         first.currentInfo.power = 450;
         first.currentInfo.tankSize = 1800;
@@ -86,7 +70,7 @@ public class CoreDataTests
         CurrencyUtility.StoreVehicleUpgradeData(2, new IxberioStatics.FireTruckUpgradeData { tankCapacityIncrease = 0.2f });
         PlayerPrefs.Save();
 
-        StartProcess(prefs);
+        Rigs.StartProcess(prefs);
         FireEngineInfo second = NewTruckInfo(2, 300, 1000);
 
         Assert.Equal(450, second.power);
@@ -114,7 +98,7 @@ public class CoreDataTests
     [Fact]
     public void StartArgumentsSurviveTheLoadOfTheMissionScene()
     {
-        StartProcess(NewPrefsFile());
+        Rigs.StartProcess(Rigs.NewPrefsFile());
         UnityHost.RegisterScene(0, "TestMenu", () => new GameObject("menuPanel"));
         UnityHost.RegisterScene(1, "TestMission", () => new GameObject("missionMap"));
         Application.LoadLevel(0);

@@ -1,4 +1,3 @@
-using System.Linq;
 using Fragment;
 using Fragment.RescueMobile;
 using Fragment.RescueMobile.AI;

@@ -8,9 +8,8 @@ public class InputTests
     [Fact]
     public void DragGesturePansCameraWithinMoveArea()
     {
-        UnityHost.Reset();
         Transform cameraTransform = null;
-        UnityHost.Build(() =>
+        Rigs.Scene(() =>
         {
             var area = new GameObject("MoveArea").AddComponent<BoxCollider>();
             area.size = new Vector3(20, 10, 20);
@@ -54,8 +53,7 @@ public class InputTests
     [Fact]
     public void BackKeyQuitsThroughBackButtonExit()
     {
-        UnityHost.Reset();
-        UnityHost.Build(() => new GameObject("Exit").AddComponent<BackButtonExit>());
+        Rigs.Scene(() => new GameObject("Exit").AddComponent<BackButtonExit>());
         UnityHost.Step();
         Assert.False(UnityHost.QuitRequested);
 

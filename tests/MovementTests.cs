@@ -24,17 +24,10 @@ public class MovementTests
     /// </summary>
     private void BuildMission()
     {
-        UnityHost.Reset();
-        UnityHost.Build(() =>
+        Rigs.Scene(() =>
         {
-            var cameraObject = new GameObject("Main Camera");
-            cameraObject.tag = "MainCamera";
-            cameraObject.transform.position = new Vector3(0, 20, 0);
-            cameraObject.transform.rotation = Quaternion.Euler(90, 0, 0);
-            _camera = cameraObject.AddComponent<Camera>();
-            _camera.orthographic = true;
-            _camera.orthographicSize = 10;
-            cameraObject.AddComponent<CameraDragPan>();
+            _camera = Rigs.TopDownCamera();
+            _camera.gameObject.AddComponent<CameraDragPan>();
 
             var ground = new GameObject("Ground");
             ground.layer = Layer.Ground.ToInt();
@@ -81,9 +74,8 @@ public class MovementTests
         unit.AddComponent<AnimatedObjectCarrier>();
         unit.AddComponent<FollowMovementTarget>().targetPrefab = targetPrefab;
 
-        var touch = new GameObject("Touch");
+        var touch = Rigs.Child(unit, "Touch");
         touch.layer = Layer.TouchReceiver.ToInt();
-        touch.transform.parent = unit.transform;
         touch.transform.localPosition = Vector3.zero;
         touch.AddComponent<SphereCollider>().radius = 1f;
         touch.AddComponent<TouchReceiver>();
@@ -95,27 +87,6 @@ public class MovementTests
         return _camera.WorldToScreenPoint(world);
     }
 
-    private static void Tap(Vector3 screen)
-    {
-        UnityHost.SetMouse(screen, true);
-        UnityHost.Step();
-        UnityHost.SetMouse(screen, false);
-        UnityHost.Step();
-    }
-
-    private static void Drag(Vector3 from, Vector3 to)
-    {
-        UnityHost.SetMouse(from, true);
-        UnityHost.Step();
-        for (int i = 1; i <= 20; i++)
-        {
-            UnityHost.SetMouse(Vector3.Lerp(from, to, i / 20f), true);
-            UnityHost.Step();
-        }
-        UnityHost.SetMouse(to, false);
-        UnityHost.Step();
-    }
-
     [Fact]
     public void TapSelectsUnitAndSecondTapMovesSelectionOn()
     {
@@ -125,12 +96,12 @@ public class MovementTests
         SelectionController.ActiveInstance.SelectionChanged += onChanged;
         try
         {
-            Tap(ScreenOf(_unitA.transform.position));
+            Rigs.Tap(ScreenOf(_unitA.transform.position));
             Assert.Same(_unitA.GetComponent<Selectable>(), SelectionController.ActiveInstance.CurrentSelection);
             Assert.Same(_unitA.GetComponent<Selectable>(), changedTo);
             Assert.Same(_unitA.GetComponent<StaffObject>().CurrentUnit, Unit.SelectedUnit);
 
-            Tap(ScreenOf(_unitA.transform.position));
+            Rigs.Tap(ScreenOf(_unitA.transform.position));
             Assert.Same(_unitB.GetComponent<Selectable>(), SelectionController.ActiveInstance.CurrentSelection);
             Assert.Same(_unitB.GetComponent<Selectable>(), changedTo);
             Assert.Same(_unitB.GetComponent<StaffObject>().CurrentUnit, Unit.SelectedUnit);
@@ -148,7 +119,7 @@ public class MovementTests
         var follower = _unitA.GetComponent<FollowMovementTarget>();
         Vector3 end = new Vector3(-6, 0, 5);
 
-        Drag(ScreenOf(_unitA.transform.position), ScreenOf(end));
+        Rigs.Drag(ScreenOf(_unitA.transform.position), ScreenOf(end));
         Assert.Same(_unitA.GetComponent<Selectable>(), SelectionController.ActiveInstance.CurrentSelection);
         Assert.True(follower.Target.IsActive);
         Assert.True(follower.Target.IsStationary);
@@ -167,7 +138,7 @@ public class MovementTests
         Vector3 cameraBefore = _camera.transform.position;
         Vector3 unitBefore = _unitA.transform.position;
 
-        Drag(ScreenOf(new Vector3(-10, 0, -5)), ScreenOf(new Vector3(-4, 0, -5)));
+        Rigs.Drag(ScreenOf(new Vector3(-10, 0, -5)), ScreenOf(new Vector3(-4, 0, -5)));
         UnityHost.Run(1f);
 
         Assert.True(Vector3.Distance(cameraBefore, _camera.transform.position) > 1f, "camera at " + _camera.transform.position);
@@ -186,7 +157,7 @@ public class MovementTests
         nozzle.SetRestriction(5f);
         Assert.True(nozzle.PickUp(_unitA.GetComponent<ObjectCarrier>()));
 
-        Drag(ScreenOf(_unitA.transform.position), ScreenOf(new Vector3(12, 0, 0)));
+        Rigs.Drag(ScreenOf(_unitA.transform.position), ScreenOf(new Vector3(12, 0, 0)));
         UnityHost.Run(5f);
 
         float reach = Vector3.Distance(anchor.position, _unitA.transform.position);

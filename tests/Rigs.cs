@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using Fragment;
 using Fragment.RescueMobile;
 using Fragment.RescueMobile.AI;
 using Fragment.RescueMobile.Audio;
@@ -183,6 +182,22 @@ public static class Rigs
             Performer = body.GetComponent<ActionPerformer>(),
             Heat = heat
         };
+    }
+
+    /// <summary>
+    /// A victim as the victim prefab holds it: a touch collider, its animation and the clips for
+    /// lying (or standing) and being carried.
+    /// </summary>
+    public static VictimObject Victim(Vector3 position, string notCarriedClip)
+    {
+        GameObject victimObject = new GameObject("Victim");
+        victimObject.transform.position = position;
+        victimObject.AddComponent<SphereCollider>().radius = 0.5f;
+        victimObject.AddComponent<Animation>();
+        VictimObject victim = victimObject.AddComponent<VictimObject>();
+        victim.notCarriedAnimation = Clip(notCarriedClip, 1f);
+        victim.carriedAnimation = Clip("carried", 1f);
+        return victim;
     }
 
     /// <summary>

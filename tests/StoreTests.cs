@@ -16,27 +16,6 @@ using Xunit;
 [Collection("engine")]
 public class StoreTests
 {
-    static void StartWithFreshPrefs()
-    {
-        string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
-        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
-        UnityHost.Reset();
-    }
-
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child.AddComponent<T>();
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
-    }
-
     /// <summary>
     /// The in-mission power-up bar as a mission scene holds it, with its store prefab.
     /// </summary>
@@ -47,34 +26,34 @@ public class StoreTests
         {
             GameObject categoryPrefab = UnityHost.CreatePrefab("InAppCategory");
             InAppCategory category = categoryPrefab.AddComponent<InAppCategory>();
-            category.icon = Child<UISprite>(categoryPrefab, "Icon");
-            category.background = Child<UISprite>(categoryPrefab, "Background");
+            category.icon = Rigs.Child<UISprite>(categoryPrefab, "Icon");
+            category.background = Rigs.Child<UISprite>(categoryPrefab, "Background");
 
             GameObject itemPrefab = UnityHost.CreatePrefab("InAppItem");
             InAppItem item = itemPrefab.AddComponent<InAppItem>();
-            item.priceLabel = Child<UILabel>(itemPrefab, "Price");
-            item.amountLabel = Child<UILabel>(itemPrefab, "Amount");
-            item.topSellerObj = Child(itemPrefab, "TopSeller");
+            item.priceLabel = Rigs.Child<UILabel>(itemPrefab, "Price");
+            item.amountLabel = Rigs.Child<UILabel>(itemPrefab, "Amount");
+            item.topSellerObj = Rigs.Child(itemPrefab, "TopSeller");
 
             GameObject dialogPrefab = UnityHost.CreatePrefab("InAppDialog");
             InAppPurchaseDialog dialog = dialogPrefab.AddComponent<InAppPurchaseDialog>();
             dialog.myPanel = dialogPrefab.AddComponent<UIPanel>();
-            dialog.iapParent = Child(dialogPrefab, "Content");
-            dialog.categoryGrid = Child<UIGrid>(dialog.iapParent, "Categories");
-            dialog.itemGrid = Child<UIGrid>(dialog.iapParent, "Items");
+            dialog.iapParent = Rigs.Child(dialogPrefab, "Content");
+            dialog.categoryGrid = Rigs.Child<UIGrid>(dialog.iapParent, "Categories");
+            dialog.itemGrid = Rigs.Child<UIGrid>(dialog.iapParent, "Items");
             dialog.categoryPrefab = categoryPrefab;
             dialog.itemPrefab = itemPrefab;
 
             GameObject bar = new GameObject("PowerUps");
             powerUps = bar.AddComponent<SingleUsePowerUps>();
-            powerUps.okButton = Child<UIWidget>(bar, "Ok");
-            powerUps.cancelButton = Child<UIWidget>(bar, "Cancel");
-            powerUps.copterIcon = Child(bar, "Copter");
-            powerUps.turretIcon = Child(bar, "Turret");
-            powerUps.extinguisherIcon = Child(bar, "Extinguisher");
-            powerUps.copterLabel = Child<UILabel>(bar, "CopterAmount");
-            powerUps.turretLabel = Child<UILabel>(bar, "TurretAmount");
-            powerUps.extinguisherLabel = Child<UILabel>(bar, "ExtinguisherAmount");
+            powerUps.okButton = Rigs.Child<UIWidget>(bar, "Ok");
+            powerUps.cancelButton = Rigs.Child<UIWidget>(bar, "Cancel");
+            powerUps.copterIcon = Rigs.Child(bar, "Copter");
+            powerUps.turretIcon = Rigs.Child(bar, "Turret");
+            powerUps.extinguisherIcon = Rigs.Child(bar, "Extinguisher");
+            powerUps.copterLabel = Rigs.Child<UILabel>(bar, "CopterAmount");
+            powerUps.turretLabel = Rigs.Child<UILabel>(bar, "TurretAmount");
+            powerUps.extinguisherLabel = Rigs.Child<UILabel>(bar, "ExtinguisherAmount");
             powerUps.inAppParentPrefab = dialogPrefab;
         });
         UnityHost.Step();
@@ -100,7 +79,7 @@ public class StoreTests
     [Fact]
     public void EmptyPowerUpOpensTheStoreAndPausesUntilClosedWithNothingGranted()
     {
-        StartWithFreshPrefs();
+        Rigs.StartProcess(Rigs.NewPrefsFile());
         SingleUsePowerUps powerUps = BuildPowerUpBar();
         InAppPurchaseDialog dialog = powerUps.GetComponentInChildren<InAppPurchaseDialog>(true);
         Assert.False(dialog.gameObject.activeSelf);
@@ -125,7 +104,7 @@ public class StoreTests
     [Fact]
     public void UsedPowerUpLowersItsSavedCounter()
     {
-        StartWithFreshPrefs();
+        Rigs.StartProcess(Rigs.NewPrefsFile());
         PlayerPrefs.SetInt("IncreaseExtinguisher_amount", 2);
         SingleUsePowerUps powerUps = BuildPowerUpBar();
 
@@ -139,7 +118,7 @@ public class StoreTests
     [Fact]
     public void RestorePurchasesFindsNothingAndTheAddOnStaysLocked()
     {
-        StartWithFreshPrefs();
+        Rigs.StartProcess(Rigs.NewPrefsFile());
         GameObject menuObject = new GameObject("Menus");
         menuObject.SetActive(false);
         OptionsMenuPaging options = menuObject.AddComponent<OptionsMenuPaging>();
@@ -172,11 +151,11 @@ public class StoreTests
     [Fact]
     public void SwitchingAnalyticsOffStopsEventsAndOnAgainLogsThem()
     {
-        StartWithFreshPrefs();
+        Rigs.StartProcess(Rigs.NewPrefsFile());
         GameObject optionsObject = new GameObject("Options");
         optionsObject.SetActive(false);
         OptionsMenuPaging options = optionsObject.AddComponent<OptionsMenuPaging>();
-        options.allowDataGatherSprite = Child<UISprite>(optionsObject, "AllowDataGather");
+        options.allowDataGatherSprite = Rigs.Child<UISprite>(optionsObject, "AllowDataGather");
         FlurryTracker.TrackingEnabled = true;
 
         options.EnableTrackingClicked();
@@ -195,7 +174,7 @@ public class StoreTests
     [Fact]
     public void EndScreenShareGoesToTheSocialStandIn()
     {
-        StartWithFreshPrefs();
+        Rigs.StartProcess(Rigs.NewPrefsFile());
         GameObject endScreen = new GameObject("EndScreen");
         endScreen.SetActive(false);
         LevelEndScreenController controller = endScreen.AddComponent<LevelEndScreenController>();
@@ -209,20 +188,20 @@ public class StoreTests
     [Fact]
     public void SwitchingTheLanguageSavesItAndRelabels()
     {
-        StartWithFreshPrefs();
+        Rigs.StartProcess(Rigs.NewPrefsFile());
         UILabel title = null;
         LanguageChanger changer = null;
         UnityHost.Build(() =>
         {
             GameObject itemPrefab = UnityHost.CreatePrefab("LanguageItem");
             LanguageSelectionItem item = itemPrefab.AddComponent<LanguageSelectionItem>();
-            item.label = Child<UILabel>(itemPrefab, "Name");
-            item.selectedSprite = Child<UISprite>(itemPrefab, "Selected");
+            item.label = Rigs.Child<UILabel>(itemPrefab, "Name");
+            item.selectedSprite = Rigs.Child<UISprite>(itemPrefab, "Selected");
 
             GameObject options = new GameObject("Languages");
             changer = options.AddComponent<LanguageChanger>();
-            changer.grid = Child<UIGrid>(options, "Grid");
-            changer.scrollView = Child<UIScrollView>(options, "Scroll");
+            changer.grid = Rigs.Child<UIGrid>(options, "Grid");
+            changer.scrollView = Rigs.Child<UIScrollView>(options, "Scroll");
             changer.languageSelectPrefab = itemPrefab;
 
             title = new GameObject("Title").AddComponent<UILabel>();

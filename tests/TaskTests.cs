@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Fragment;
 using Fragment.RescueMobile;
 using Fragment.RescueMobile.AI;
@@ -9,6 +8,7 @@ using Fragment.RescueMobile.FireSimulation;
 using Fragment.RescueMobile.Interaction;
 using UnityEngine;
 using Xunit;
+using Crew = Rigs.Crew;
 
 /// <summary>
 /// Unit tasks run as a mission scene runs them: the firefighter's action selector finds its
@@ -18,36 +18,17 @@ using Xunit;
 [Collection("engine")]
 public class TaskTests
 {
-    private class Crew
-    {
-        public Firefighter Unit;
-        public GameObject Body;
-        public ActionSelector Selector
-        {
-            get { return Performer.ActionSelector; }
-        }
-        public ObjectCarrier Carrier;
-        public ActionPerformer Performer;
-        public HeatReceiver Heat;
-
-        public void Choose<T>() where T : PerformableAction
-        {
-            Selector.SelectedAction = Selector.AllActions.OfType<T>().First();
-        }
-    }
-
     [Fact]
     public void FirefighterCarriesVictimToRescueAreaAndHandsItOver()
     {
         StateObjectHolder holder = null;
         Crew crew = null;
         VictimObject victim = null;
-        UnityHost.Reset();
-        UnityHost.Build(() =>
+        Rigs.Scene(() =>
         {
             holder = MissionHolder();
             crew = Firefighter(new Vector3(0, 0, 0));
-            victim = Victim(new Vector3(1.5f, 0, 0));
+            victim = Rigs.Victim(new Vector3(1.5f, 0, 0), "lying");
             RescueArea(new Vector3(30, 0, 0));
         });
         UnityHost.Run(0.2f);
@@ -76,12 +57,11 @@ public class TaskTests
     {
         Crew crew = null;
         VictimObject victim = null;
-        UnityHost.Reset();
-        UnityHost.Build(() =>
+        Rigs.Scene(() =>
         {
             MissionHolder();
             crew = Firefighter(new Vector3(0, 0, 0));
-            victim = Victim(new Vector3(1.5f, 0, 0));
+            victim = Rigs.Victim(new Vector3(1.5f, 0, 0), "lying");
         });
         UnityHost.Run(0.2f);
         crew.Choose<PickUpVictim>();
@@ -105,8 +85,7 @@ public class TaskTests
     {
         Crew crew = null;
         BreakableObject door = null;
-        UnityHost.Reset();
-        UnityHost.Build(() =>
+        Rigs.Scene(() =>
         {
             MissionHolder();
             AxePrefab();
@@ -141,8 +120,7 @@ public class TaskTests
         Crew crew = null;
         Dependency valve = null;
         GuiHighlightableObject guarded = null;
-        UnityHost.Reset();
-        UnityHost.Build(() =>
+        Rigs.Scene(() =>
         {
             MissionHolder();
             crew = Firefighter(new Vector3(0, 0, 0));
@@ -170,8 +148,7 @@ public class TaskTests
     {
         Crew crew = null;
         PowerUp crate = null;
-        UnityHost.Reset();
-        UnityHost.Build(() =>
+        Rigs.Scene(() =>
         {
             MissionHolder();
             UILabel text = new GameObject("PowerUpText").AddComponent<UILabel>();
@@ -209,12 +186,10 @@ public class TaskTests
             GameObject truck = new GameObject("FireTruck");
             truck.transform.position = new Vector3(3, 0, 0);
             truck.AddComponent<VehicleObject>();
-            GameObject exit = new GameObject("DisembarkArea");
-            exit.transform.parent = truck.transform;
+            GameObject exit = Rigs.Child(truck, "DisembarkArea");
             exit.AddComponent<DisembarkArea>();
-            GameObject door = new GameObject("Door");
+            GameObject door = Rigs.Child(truck, "Door");
             door.tag = "FireEngine";
-            door.transform.parent = truck.transform;
             door.transform.localPosition = Vector3.zero;
             door.AddComponent<BoxCollider>();
         });
@@ -233,8 +208,7 @@ public class TaskTests
     {
         StateObjectHolder holder = null;
         Crew crew = null;
-        UnityHost.Reset();
-        UnityHost.Build(() =>
+        Rigs.Scene(() =>
         {
             holder = MissionHolder();
             crew = Firefighter(new Vector3(0, 0, 0));
@@ -260,65 +234,22 @@ public class TaskTests
     /// </summary>
     private static StateObjectHolder MissionHolder()
     {
-        GameObject audio = new GameObject("audioManager");
-        audio.tag = "audioManager";
-        audio.AddComponent<AudioManager>().generalSounds = new GeneralNotificationSound[0];
-
-        new GameObject("GameManager").AddComponent<GameManager>();
+        Rigs.AudioAndGameManager();
 
         return new GameObject("MissionState").AddComponent<MobileMissionStateObjectHolder>();
     }
 
     /// <summary>
     /// A firefighter as the fireman prefab holds him: carrier, animator, AI, action performer and
-    /// a movement target that carries his action selector; a heat receiver below him.
+    /// a movement target that carries his action selector; a heat receiver and his shadow below him.
     /// </summary>
     private static Crew Firefighter(Vector3 position)
     {
-        GameObject targetPrefab = UnityHost.CreatePrefab("FiremanTarget");
-        targetPrefab.AddComponent<MovementTarget>();
-        GameObject selectorObject = new GameObject("ActionSelector");
-        selectorObject.transform.parent = targetPrefab.transform;
-        selectorObject.AddComponent<FiremanActionSelector>().autoUpdateCollider = true;
-        selectorObject.AddComponent<Rigidbody>().isKinematic = true;
-
-        GameObject body = new GameObject("Fireman");
-        body.transform.position = position;
-        body.AddComponent<Animation>();
-        body.AddComponent<AnimatedObjectCarrier>();
-        FiremanAnimator animator = body.AddComponent<FiremanAnimator>();
-        animator.idleAnimation = Clip("idle", 1f);
-        animator.movingAnimation = Clip("walk", 1f);
-        animator.runAnimation = Clip("run", 1f);
-        animator.pickUpAnimation = Clip("pickUp", 0.5f);
-        animator.placeAnimation = Clip("place", 0.5f);
-        animator.examineAnimation = Clip("examine", 1f);
-        animator.triageAnimation = Clip("triage", 1f);
-        animator.extractVictimAnimation = Clip("extract", 1f);
-        animator.useToolAnimation = Clip("useTool", 1f);
-        StaffAI ai = body.AddComponent<StaffAI>();
-        ai.collapseAnimations = new[] { Clip("collapse", 1f) };
-        body.AddComponent<ActionPerformer>();
-        body.AddComponent<FollowMovementTarget>().targetPrefab = targetPrefab;
-        GameObject heat = new GameObject("HeatReceiver");
-        heat.transform.parent = body.transform;
-        heat.transform.localPosition = Vector3.zero;
-        HeatReceiver receiver = heat.AddComponent<HeatReceiver>();
-        GameObject shadow = new GameObject("Shadow");
-        shadow.transform.parent = body.transform;
-        shadow.AddComponent<Projector>();
-
-        Firefighter unit = new Firefighter();
-        unit.InitView(body);
-
-        return new Crew
-        {
-            Unit = unit,
-            Body = body,
-            Carrier = body.GetComponent<ObjectCarrier>(),
-            Performer = body.GetComponent<ActionPerformer>(),
-            Heat = receiver
-        };
+        GameObject targetPrefab = Rigs.FiremanTargetPrefab(true);
+        GameObject body = Rigs.FiremanBody(position);
+        HeatReceiver heat = Rigs.FiremanControls(body, targetPrefab);
+        Rigs.Child<Projector>(body, "Shadow");
+        return Rigs.Enlist(body, heat);
     }
 
     /// <summary>
@@ -330,20 +261,8 @@ public class TaskTests
         axe.AddComponent<AudioSource>().clip = new AudioClip();
         AxeObject axeObject = axe.AddComponent<AxeObject>();
         axeObject.axeAudio = axe.AddComponent<AudioBase>();
-        axe.AddComponent<CarryAnimations>().idleAnimation = Clip("swing", 0.5f);
+        axe.AddComponent<CarryAnimations>().idleAnimation = Rigs.Clip("swing", 0.5f);
         UnityHost.RegisterResource("Prefabs/Tools/Axe", axe);
-    }
-
-    private static VictimObject Victim(Vector3 position)
-    {
-        GameObject victimObject = new GameObject("Victim");
-        victimObject.transform.position = position;
-        victimObject.AddComponent<SphereCollider>().radius = 0.5f;
-        victimObject.AddComponent<Animation>();
-        VictimObject victim = victimObject.AddComponent<VictimObject>();
-        victim.notCarriedAnimation = Clip("lying", 1f);
-        victim.carriedAnimation = Clip("carried", 1f);
-        return victim;
     }
 
     private static RescueArea RescueArea(Vector3 position)
@@ -352,13 +271,5 @@ public class TaskTests
         area.transform.position = position;
         area.AddComponent<BoxCollider>();
         return area.AddComponent<RescueArea>();
-    }
-
-    private static AnimationClip Clip(string name, float length)
-    {
-        AnimationClip clip = new AnimationClip();
-        clip.name = name;
-        clip.length = length;
-        return clip;
     }
 }

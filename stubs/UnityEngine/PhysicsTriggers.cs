@@ -110,8 +110,10 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                // Destroyed objects get no exit message.
-                if (contact.a.isDestroyed || contact.b.isDestroyed || contact.a.gameObject.isDestroyed || contact.b.gameObject.isDestroyed)
+                // As in Unity, a destroyed, deactivated or disabled collider gets no exit message.
+                if (contact.a.isDestroyed || contact.b.isDestroyed || contact.a.gameObject.isDestroyed || contact.b.gameObject.isDestroyed
+                    || !contact.a.enabled || !contact.b.enabled
+                    || !contact.a.gameObject.activeInHierarchy || !contact.b.gameObject.activeInHierarchy)
                 {
                     continue;
                 }

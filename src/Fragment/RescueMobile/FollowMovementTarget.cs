@@ -722,6 +722,8 @@ namespace Fragment.RescueMobile
 			_movementDisabled = true;
 			this._mover.BlockAllMovement = true;
 			this._movementTarget.gameObject.SetActive(false);
+			this._movementTarget.transform.parent = transform;
+			this._movementTarget.transform.localPosition = Vector3.zero;
 			this.gameObject.GetComponent<RotateTowardsVelocity>().enabled = false;
 			this.actionSelector.gameObject.SetActive(false);
 			this.actionSelector.transform.parent.GetComponent<VectorPointsPathDisplay>().enabled = false;
@@ -737,6 +739,7 @@ namespace Fragment.RescueMobile
 			this._movementTarget.gameObject.SetActive(true);
 			this.gameObject.GetComponent<RotateTowardsVelocity>().enabled = true;
 			this.actionSelector.gameObject.SetActive(true);
+			this._movementTarget.transform.parent = null;
 			this.actionSelector.transform.parent.localScale = new Vector3(1f, 1f, 1f);
 			this.actionSelector.transform.parent.GetComponent<VectorPointsPathDisplay>().enabled = true;
 			_movementTarget.DiscardPath();

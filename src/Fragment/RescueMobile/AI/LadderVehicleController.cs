@@ -420,6 +420,7 @@ namespace Fragment.RescueMobile.AI
 				if (hasCriticalCollision)
 				{
                         // Holds the basket raised until TryToClearErrorState restarts this state.
+                        errorStateOn = true;
                         basketController.RaiseToStandby(delta, currentTarget);
 				} else {
 						if(!basketController.DeployToGound(delta, currentTarget))
