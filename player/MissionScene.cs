@@ -1,9 +1,509 @@
-// The mission level that every mission scene shares.
+// The mission level that every mission scene shares: the mission's root and managers, the level
+// markers with the prefabs they spawn, the pre-placed fire engine with its crew, the camera, the
+// input object and the HUD (start button, pause menu, mission log, power-ups, end screen).
+using System.Collections.Generic;
+using Assets.Plugins.FingerGestures.Scripts;
+using Fragment;
+using Fragment.Mobile.Input;
+using Fragment.RescueMobile;
+using Fragment.RescueMobile.AI;
+using Fragment.RescueMobile.Audio;
+using Fragment.RescueMobile.CarrySystem;
+using Fragment.RescueMobile.DragPaths;
+using Fragment.RescueMobile.FireSimulation;
+using Fragment.RescueMobile.GUI;
+using Fragment.RescueMobile.IAP;
+using Fragment.RescueMobile.Interaction;
+using Fragment.RescueMobile.SelectionSystem;
+using Fragment.Utility;
 using UnityEngine;
 
 public static class MissionScene
 {
     public static void Build()
     {
+        new GameObject("GameManager").AddComponent<GameManager>();
+        GameObject audio = new GameObject("AudioManager");
+        audio.tag = "audioManager";
+        audio.AddComponent<AudioManager>().generalSounds = new GeneralNotificationSound[0];
+
+        Camera();
+        Ground();
+        Input();
+        RegisterFireman();
+
+        GameObject hud = new GameObject("HUD");
+        hud.tag = "MainUIRoot";
+        hud.AddComponent<UIRoot>();
+        hud.AddComponent<UIPanel>();
+        MissionBackLog log = MissionLog(hud);
+
+        GameObject mission = new GameObject("Mission");
+        mission.AddComponent<MobileMissionStateObjectHolder>();
+        mission.AddComponent<MissionStatusManager>();
+        MissionController controller = mission.AddComponent<MissionController>();
+        mission.AddComponent<FireManager>();
+        mission.AddComponent<IgnitableManager>();
+        mission.AddComponent<StaffManager>();
+        mission.AddComponent<ObstacleManager>();
+        LevelRandomizer randomizer = Markers(mission);
+        controller.phaseTriggerParent = PhaseTriggers(mission);
+
+        FireEngine(new Vector3(0, 0, -6));
+        RescueArea(new Vector3(-8, 0, -6));
+
+        Hud(hud, randomizer, log);
+    }
+
+    /// <summary>
+    /// The level's markers under the randomizer, each with the prefab it spawns. Markers for every
+    /// mission name None; the others are left to random levels.
+    /// </summary>
+    static LevelRandomizer Markers(GameObject mission)
+    {
+        mission.tag = "LevelRandomizer";
+        LevelRandomizer randomizer = mission.AddComponent<LevelRandomizer>();
+        randomizer.firePrefab = FirePrefab("Fire");
+        randomizer.victimPrefab = VictimPrefab();
+        randomizer.hydrantPrefab = HydrantPrefab();
+        randomizer.flammablesPrefab = FlammablePrefab();
+        randomizer.powerUpPrefab = PowerUpPrefab();
+
+        randomizer.fireParent = Scenes.Child(mission, "Fires");
+        Marker(randomizer.fireParent, new Vector3(6, 0, 4), true);
+        randomizer.victimParent = Scenes.Child(mission, "Victims");
+        Marker(randomizer.victimParent, new Vector3(-5, 0, 4), true);
+        randomizer.hydrantParent = Scenes.Child(mission, "Hydrants");
+        Marker(randomizer.hydrantParent, new Vector3(-3, 0, -10), true);
+        randomizer.flammablesParent = Scenes.Child(mission, "Flammables");
+        Marker(randomizer.flammablesParent, new Vector3(40, 0, 30), false);
+        randomizer.powerUpParent = Scenes.Child(mission, "PowerUps");
+        Marker(randomizer.powerUpParent, new Vector3(-10, 0, 8), false);
+
+        randomizer.obstrictionParent = Scenes.Child(mission, "Obstructions");
+        GameObject fence = Marker(randomizer.obstrictionParent, new Vector3(10, 0, -2), true);
+        fence.AddComponent<BoxCollider>().size = new Vector3(2, 1, 0.5f);
+        fence.AddComponent<BreakableObject>();
+        randomizer.dependencyParent = Scenes.Child(mission, "Dependencies");
+        GameObject valve = Marker(randomizer.dependencyParent, new Vector3(12, 0, 6), false);
+        valve.AddComponent<BoxCollider>();
+        valve.AddComponent<Dependency>();
+        randomizer.removableObstaclesParent = Scenes.Child(mission, "RemovableObstacles");
+        return randomizer;
+    }
+
+    static GameObject Marker(GameObject parent, Vector3 position, bool everyMission)
+    {
+        GameObject marker = Scenes.Child(parent, parent.name + "Marker");
+        marker.transform.position = position;
+        MissionObjective objective = marker.AddComponent<MissionObjective>();
+        objective.relatedPhase = MissionController.GenericPhases.None;
+        objective.relatedDependencies = new List<Dependency>();
+        if (everyMission)
+        {
+            objective.relatedMission.Add(MissionObjective.Missions.None);
+        }
+        return marker;
+    }
+
+    /// <summary>
+    /// Tutorial1's first drive: the fire engine entering this area ends phase 1.
+    /// </summary>
+    static GameObject PhaseTriggers(GameObject mission)
+    {
+        GameObject parent = Scenes.Child(mission, "PhaseTriggers");
+        GameObject trigger = Scenes.Child(parent, "Tutorial1Trigger1");
+        trigger.transform.position = new Vector3(0, 0, 4);
+        trigger.AddComponent<BoxCollider>().size = new Vector3(4, 2, 4);
+        trigger.collider.isTrigger = true;
+        PhaseTrigger phase = trigger.AddComponent<PhaseTrigger>();
+        phase.mission = MissionObjective.Missions.Tutorial1;
+        phase.tutorialPhase = MissionController.GenericPhases.Phase1;
+        return parent;
+    }
+
+    static GameObject FirePrefab(string name)
+    {
+        GameObject fire = UnityHost.CreatePrefab(name);
+        fire.AddComponent<SphereCollider>().radius = 1f;
+        fire.AddComponent<Fire>();
+        fire.AddComponent<FlammableObject>();
+        return fire;
+    }
+
+    static GameObject VictimPrefab()
+    {
+        GameObject victim = UnityHost.CreatePrefab("Victim");
+        victim.AddComponent<SphereCollider>().radius = 0.5f;
+        victim.AddComponent<Animation>();
+        VictimObject victimObject = victim.AddComponent<VictimObject>();
+        victimObject.notCarriedAnimation = Clip("lying", 1f);
+        victimObject.carriedAnimation = Clip("carried", 1f);
+        return victim;
+    }
+
+    static GameObject HydrantPrefab()
+    {
+        GameObject hydrant = UnityHost.CreatePrefab("Hydrant");
+        hydrant.AddComponent<SphereCollider>().radius = 0.5f;
+        hydrant.AddComponent<HydrantObject>();
+        return hydrant;
+    }
+
+    static GameObject FlammablePrefab()
+    {
+        GameObject glow = UnityHost.CreatePrefab("IgnitionGlow");
+        IgnitionEffect effect = glow.AddComponent<IgnitionEffect>();
+        effect.glow = Scenes.Child(glow, "Glow").AddComponent<ParticleSystem>();
+        effect.smoke = Scenes.Child(glow, "Smoke").AddComponent<ParticleSystem>();
+
+        GameObject crate = UnityHost.CreatePrefab("Crate");
+        crate.AddComponent<SphereCollider>();
+        Flammable flammable = crate.AddComponent<Flammable>();
+        flammable.firePrefab = FirePrefab("CrateFire");
+        flammable.glowPrefab = glow;
+        return crate;
+    }
+
+    static GameObject PowerUpPrefab()
+    {
+        GameObject powerUp = UnityHost.CreatePrefab("PowerUp");
+        powerUp.AddComponent<SphereCollider>().radius = 0.5f;
+        powerUp.AddComponent<PowerUp>();
+        return powerUp;
+    }
+
+    /// <summary>
+    /// The crew member's prefab, loaded by Firefighter.InitViews: carrier, animator, AI, action
+    /// performer, touch receiver and a movement target that carries his action selector.
+    /// </summary>
+    static void RegisterFireman()
+    {
+        GameObject target = UnityHost.CreatePrefab("FiremanTarget");
+        target.AddComponent<MovementTarget>();
+        target.AddComponent<VectorPointsPathDisplay>();
+        target.AddComponent<BlockedByObstacles>().obstacleLayers = LayerTools.CreateMask(Layer.Obstacle);
+        GameObject selector = Scenes.Child(target, "ActionSelector");
+        selector.AddComponent<FiremanActionSelector>().autoUpdateCollider = true;
+        selector.AddComponent<Rigidbody>().isKinematic = true;
+
+        GameObject body = UnityHost.CreatePrefab("fireman");
+        body.layer = Layer.PlayerUnit.ToInt();
+        body.AddComponent<CharacterController>();
+        body.AddComponent<Selectable>();
+        body.AddComponent<Animation>();
+        body.AddComponent<AnimatedObjectCarrier>();
+        FiremanAnimator animator = body.AddComponent<FiremanAnimator>();
+        animator.idleAnimation = Clip("idle", 1f);
+        animator.movingAnimation = Clip("walk", 1f);
+        animator.runAnimation = Clip("run", 1f);
+        animator.pickUpAnimation = Clip("pickUp", 0.5f);
+        animator.placeAnimation = Clip("place", 0.5f);
+        animator.examineAnimation = Clip("examine", 1f);
+        animator.triageAnimation = Clip("triage", 1f);
+        animator.extractVictimAnimation = Clip("extract", 1f);
+        animator.useToolAnimation = Clip("useTool", 1f);
+        body.AddComponent<StaffAI>().collapseAnimations = new[] { Clip("collapse", 1f) };
+        body.AddComponent<ActionPerformer>();
+        body.AddComponent<FollowMovementTarget>().targetPrefab = target;
+        Scenes.Child(body, "HeatReceiver").AddComponent<HeatReceiver>();
+        Scenes.Child(body, "Shadow").AddComponent<Projector>();
+        GameObject touch = Scenes.Child(body, "Touch");
+        touch.layer = Layer.TouchReceiver.ToInt();
+        touch.AddComponent<SphereCollider>().radius = 1f;
+        touch.AddComponent<TouchReceiver>();
+        UnityHost.RegisterResource("Prefabs/Characters/fireman", body);
+
+        GameObject extinguisher = UnityHost.CreatePrefab("PortableExtinguisher");
+        UnityHost.RegisterResource("Prefabs/Tools/PortableExtinguisher", extinguisher);
+    }
+
+    /// <summary>
+    /// The pre-placed fire engine: its model is picked from the saved truck index; its crew is
+    /// made and seated in Start; exit points, disembark area and pump sit below it.
+    /// </summary>
+    static void FireEngine(Vector3 position)
+    {
+        GameObject target = UnityHost.CreatePrefab("FireEngineTarget");
+        target.AddComponent<MovementTarget>();
+        target.AddComponent<VectorPointsPathDisplay>();
+        target.AddComponent<BlockedByObstacles>();
+        GameObject selector = Scenes.Child(target, "ActionSelector");
+        selector.AddComponent<FireEngineActionSelector>();
+
+        GameObject truck = new GameObject("FireEngine");
+        truck.tag = "FireEngine";
+        truck.layer = Layer.Vehicle.ToInt();
+        truck.AddComponent<BoxCollider>().size = new Vector3(2, 2, 4);
+        truck.AddComponent<Rigidbody>().isKinematic = true;
+        truck.AddComponent<Selectable>();
+        truck.AddComponent<RestrictedMovement>();
+        truck.AddComponent<UnitAI>();
+        truck.AddComponent<ActionPerformer>();
+        FollowMovementTarget follow = truck.AddComponent<FollowMovementTarget>();
+        follow.targetPrefab = target;
+        follow.stopWhenTargetMoving = true;
+        Scenes.Child(truck, "Shadow").AddComponent<Projector>();
+        GameObject touch = Scenes.Child(truck, "Touch");
+        touch.layer = Layer.TouchReceiver.ToInt();
+        touch.AddComponent<SphereCollider>().radius = 2f;
+        touch.AddComponent<TouchReceiver>();
+        Scenes.Child(truck, "DisembarkArea").AddComponent<DisembarkArea>();
+        GameObject exits = Scenes.Child(truck, "ExitPoints");
+        VehicleExitPoints exitPoints = exits.AddComponent<VehicleExitPoints>();
+        exitPoints.points = new[]
+        {
+            ExitPoint(exits, new Vector3(2.5f, 0, 0)),
+            ExitPoint(exits, new Vector3(-2.5f, 0, 0)),
+            ExitPoint(exits, new Vector3(2.5f, 0, -3)),
+            ExitPoint(exits, new Vector3(-2.5f, 0, -3))
+        };
+        GameObject pump = Scenes.Child(truck, "Pump");
+        pump.AddComponent<SphereCollider>().radius = 1f;
+        pump.AddComponent<PumpObject>();
+
+        PrePlacedFireEngine placed = truck.AddComponent<PrePlacedFireEngine>();
+        placed.startingStaff = new[] { Unit.Type.Firefighter, Unit.Type.Firefighter };
+        GameObject siren = Scenes.Child(truck, "Siren");
+        siren.AddComponent<AudioSource>().clip = new AudioClip();
+        placed.sirens = new[] { siren.AddComponent<AudioBase>() };
+        placed.truckParent = Scenes.Child(truck, "Model");
+        placed.fireTruck1 = TruckModel(0, 300, 18f, 1000, 15f, 3, true);
+        placed.fireTruck2 = TruckModel(1, 360, 22f, 1400, 18f, 4, false);
+        placed.fireTruck3 = TruckModel(2, 420, 26f, 1800, 22f, 4, false);
+        placed.fireTruck4 = TruckModel(3, 400, 24f, 1600, 20f, 5, false);
+        truck.transform.position = position;
+    }
+
+    static Transform ExitPoint(GameObject parent, Vector3 localPosition)
+    {
+        GameObject point = Scenes.Child(parent, "ExitPoint");
+        point.transform.localPosition = localPosition;
+        return point.transform;
+    }
+
+    /// <summary>
+    /// A truck model with its stats, as the vehicle shop shows them; the first save of a truck's
+    /// stats comes from these.
+    /// </summary>
+    static GameObject TruckModel(int id, int power, float tankPower, int tankSize, float hoseLength, int crew, bool unlocked)
+    {
+        GameObject model = UnityHost.CreatePrefab("FireTruck" + (id + 1));
+        FireEngineInfo info = model.AddComponent<FireEngineInfo>();
+        info.id = id;
+        info.power = power;
+        info.tankPower = tankPower;
+        info.tankSize = tankSize;
+        info.fireHoseLenght = hoseLength;
+        info.crewCapacity = crew;
+        info.isUnlocked = unlocked;
+        GameObject lights = Scenes.Child(model, "Lights");
+        lights.AddComponent<Animation>();
+        LightManager lightManager = lights.AddComponent<LightManager>();
+        lightManager.WhiteFront = new GameObject[0];
+        lightManager.WhiteSide = new GameObject[0];
+        lightManager.WhiteBack = new GameObject[0];
+        lightManager.BlueLights = new GameObject[0];
+        lightManager.OrangeL = new GameObject[0];
+        lightManager.OrangeR = new GameObject[0];
+        lightManager.RedBack = new GameObject[0];
+        info.emergencyLights = lightManager;
+        info.tiltableSection = Scenes.Child(model, "Body");
+        GameObject body = Scenes.Child(model, "Collider");
+        body.AddComponent<BoxCollider>().size = new Vector3(2, 2, 4);
+        info.movTrgRef = body.AddComponent<MovementTargetReference>();
+        info.movTrgRef.lightManager = lightManager;
+        return model;
+    }
+
+    static void RescueArea(Vector3 position)
+    {
+        GameObject area = new GameObject("RescueArea");
+        area.transform.position = position;
+        area.AddComponent<BoxCollider>().size = new Vector3(4, 2, 4);
+        area.AddComponent<RescueArea>();
+    }
+
+    /// <summary>
+    /// The top-down camera that pans on drags and looks at the mission's objects.
+    /// </summary>
+    static void Camera()
+    {
+        GameObject cameraObject = new GameObject("Main Camera");
+        cameraObject.tag = "MainCamera";
+        cameraObject.transform.position = new Vector3(0, 20, 0);
+        cameraObject.transform.rotation = Quaternion.Euler(90, 0, 0);
+        Camera camera = cameraObject.AddComponent<Camera>();
+        camera.orthographic = true;
+        camera.orthographicSize = 12;
+        cameraObject.AddComponent<AudioSource>();
+        cameraObject.AddComponent<CameraDragPan>();
+    }
+
+    static void Ground()
+    {
+        GameObject ground = new GameObject("Ground");
+        ground.layer = Layer.Ground.ToInt();
+        BoxCollider box = ground.AddComponent<BoxCollider>();
+        box.size = new Vector3(200, 1, 200);
+        box.center = new Vector3(0, -0.5f, 0);
+    }
+
+    /// <summary>
+    /// Taps select units; drags move the unit under the finger or pan the camera. (GestureEvents is
+    /// left out: it hands every drag to the camera as well, so the view would slide under a unit
+    /// being dragged.)
+    /// </summary>
+    static void Input()
+    {
+        GameObject input = new GameObject("Input");
+        MobileInputController controller = input.AddComponent<MobileInputController>();
+        controller.tapRecognizer = input.AddComponent<TapRecognizer>();
+        controller.dragRecognizer = input.AddComponent<DragRecognizer>();
+    }
+
+    static MissionBackLog MissionLog(GameObject hud)
+    {
+        GameObject logObject = Scenes.Child(hud, "MissionLog");
+        logObject.tag = "TutorialHelpWindow";
+        MissionBackLog log = logObject.AddComponent<MissionBackLog>();
+        log.missionLineParent = Scenes.Child(logObject, "MissionLine");
+        log.currentLineCharacter = Scenes.Child(log.missionLineParent, "LineCharacter").AddComponent<UISprite>();
+        log.currentLineText = Scenes.Child(log.missionLineParent, "LineText").AddComponent<UILabel>();
+        log.currentLineBackground = Scenes.Child(log.missionLineParent, "LineBackground").AddComponent<UIWidget>();
+        log.missionLineVisiblePosition = Scenes.Child(logObject, "LineVisible").AddComponent<UIWidget>().transform;
+        log.missionLineHiddenPosition = Scenes.Child(logObject, "LineHidden").AddComponent<UIWidget>().transform;
+        log.missionLogBtn = Button(logObject, "MissionLogButton", log, "LineClicked");
+        log.missionLogParent = Scenes.Child(logObject, "Log");
+        log.logTable = Scenes.Child(log.missionLogParent, "LogTable").AddComponent<UITable>();
+        log.scrollView = log.missionLogParent.AddComponent<UIScrollView>();
+        Button(log.missionLogParent, "HideLog", log, "HideLog");
+
+        GameObject line = UnityHost.CreatePrefab("LogLine");
+        MissionLogLine logLine = line.AddComponent<MissionLogLine>();
+        logLine.charFace = Scenes.Child(line, "Face").AddComponent<UISprite>();
+        logLine.text = Scenes.Child(line, "Text").AddComponent<UILabel>();
+        logLine.background = Scenes.Child(line, "Background").AddComponent<UISprite>();
+        log.logPrefab = line;
+        return log;
+    }
+
+    /// <summary>
+    /// The HUD: the mission clock, the start button and the overlay it clears, pause menu,
+    /// power-ups, support vehicles and the end screen.
+    /// </summary>
+    static void Hud(GameObject hud, LevelRandomizer randomizer, MissionBackLog log)
+    {
+        GameObject playing = Scenes.Child(hud, "PlayingHud");
+        GameObject clock = Scenes.Child(playing, "MissionTime");
+        clock.tag = "MissionTimeLabel";
+        clock.AddComponent<UILabel>();
+
+        GamePausedOverlay overlay = Scenes.Child(hud, "GamePausedOverlay").AddComponent<GamePausedOverlay>();
+        overlay.gameObject.AddComponent<UISprite>().spriteName = "overlay";
+
+        GameObject vehicles = Scenes.Child(playing, "SupportVehicles");
+        SupportVehicleDialog supportVehicles = vehicles.AddComponent<SupportVehicleDialog>();
+        supportVehicles.scrollView = Scenes.Child(vehicles, "ScrollView");
+        supportVehicles.buttons = new SupportVehicleButton[0];
+
+        SingleUsePowerUps powerUps = PowerUps(playing);
+
+        GameObject pauseMenu = Scenes.Child(hud, "PauseMenu");
+        OpenPauseMenu openPause = pauseMenu.AddComponent<OpenPauseMenu>();
+        openPause.missionLog = log;
+        openPause.menuPanel = Scenes.Child(pauseMenu, "PausePanel").transform;
+        Scenes.Child(openPause.menuPanel.gameObject, "PauseTitle").AddComponent<UILabel>().text = "PAUSED";
+        GameObject pauseButtons = Scenes.Child(openPause.menuPanel.gameObject, "PauseButtons");
+        Scenes.Child(pauseButtons, "Resume").AddComponent<ClosePauseMenu>();
+        Scenes.Child(pauseButtons, "Restart").AddComponent<ReloadCurrentScene>();
+        LeaveMissionButton leave = Scenes.Child(pauseButtons, "LeaveMission").AddComponent<LeaveMissionButton>();
+        leave.sceneToLoad = SceneConfig.GetSceneName(SceneConfig.Scene.LevelSelection);
+        Scenes.Child(playing, "Pause").AddComponent<PauseButton>().pauseMenu = openPause;
+        Scenes.Child(playing, "Disembark").AddComponent<DisembarkButton>();
+
+        GameObject start = Scenes.Child(hud, "StartMission");
+        start.AddComponent<UILabel>().text = "START";
+        UIButton startButton = start.AddComponent<UIButton>();
+        startButton.onClick.Add(new EventDelegate(randomizer, "StartGame"));
+        startButton.onClick.Add(new EventDelegate(overlay, "GameStarted"));
+        startButton.onClick.Add(new EventDelegate(supportVehicles, "GameStarted"));
+        startButton.onClick.Add(new EventDelegate(supportVehicles, "StartTween"));
+        startButton.onClick.Add(new EventDelegate(powerUps, "GameStarted"));
+        randomizer.startButton = start;
+
+        EndScreen(hud, playing);
+    }
+
+    static SingleUsePowerUps PowerUps(GameObject playing)
+    {
+        GameObject parent = Scenes.Child(playing, "PowerUps");
+        parent.tag = "PowerUpUiParent";
+        SingleUsePowerUps powerUps = parent.AddComponent<SingleUsePowerUps>();
+        powerUps.copterIcon = Scenes.Child(parent, "Copter");
+        powerUps.turretIcon = Scenes.Child(parent, "Turret");
+        powerUps.extinguisherIcon = Scenes.Child(parent, "Extinguisher");
+        powerUps.copterLabel = Scenes.Child(powerUps.copterIcon, "Amount").AddComponent<UILabel>();
+        powerUps.turretLabel = Scenes.Child(powerUps.turretIcon, "Amount").AddComponent<UILabel>();
+        powerUps.extinguisherLabel = Scenes.Child(powerUps.extinguisherIcon, "Amount").AddComponent<UILabel>();
+        powerUps.okButton = Scenes.Child(parent, "PowerUpOk").AddComponent<UIWidget>();
+        powerUps.cancelButton = Scenes.Child(parent, "PowerUpCancel").AddComponent<UIWidget>();
+        Button(powerUps.copterIcon, "CopterButton", powerUps, "CallHelicopter");
+        powerUps.destinationSelectPrefab = UnityHost.CreatePrefab("DestinationSelect");
+        powerUps.fireHelicopterPrefab = UnityHost.CreatePrefab("FireHelicopter");
+        GameObject store = UnityHost.CreatePrefab("InAppPurchaseDialog");
+        store.AddComponent<InAppPurchaseDialog>();
+        powerUps.inAppParentPrefab = store;
+        return powerUps;
+    }
+
+    /// <summary>
+    /// The results panel that LevelEndScreenController shows when the mission ends, with its
+    /// retry, share and back buttons.
+    /// </summary>
+    static void EndScreen(GameObject hud, GameObject playing)
+    {
+        GameObject endObject = Scenes.Child(hud, "EndScreen");
+        LevelEndScreenController end = endObject.AddComponent<LevelEndScreenController>();
+        GameObject panel = Scenes.Child(endObject, "EndPanel");
+        end.UIsToActivate = new[] { panel };
+        end.UIsToDeactivate = new[] { playing };
+        end.mainTitle = Label(panel, "MainTitle");
+        end.succesTitle = Label(panel, "SuccessTitle");
+        end.actorSprite = Scenes.Child(panel, "Actor").AddComponent<UISprite>();
+        end.extinguishedFiresValue = Label(panel, "FiresValue");
+        end.victimsSavedValue = Label(panel, "VictimsValue");
+        end.obstaclesValue = Label(panel, "ObstaclesValue");
+        end.firefightersValue = Label(panel, "FirefightersValue");
+        end.timeLeftValue = Label(panel, "TimeLeftValue");
+        end.totalScoreValue = Label(panel, "TotalScoreValue");
+        end.timeLabel = Label(panel, "TimeLabel");
+        end.newRecordLabel = Label(panel, "NewRecordLabel");
+        end.audioClipVictory = new AudioClip();
+        end.retryButton = Button(panel, "Retry", end, "HandleRetryButtonPressed").gameObject;
+        end.shareButton = Button(panel, "Share", end, "ShareResultToFB").gameObject;
+        GameObject back = Scenes.Child(panel, "LevelClear");
+        back.AddComponent<LeaveMissionButton>().sceneToLoad = SceneConfig.GetSceneName(SceneConfig.Scene.LevelSelection);
+        end.levelClearButton = back;
+    }
+
+    static UILabel Label(GameObject parent, string name)
+    {
+        return Scenes.Child(parent, name).AddComponent<UILabel>();
+    }
+
+    static UIButton Button(GameObject parent, string name, MonoBehaviour target, string method)
+    {
+        UIButton button = Scenes.Child(parent, name).AddComponent<UIButton>();
+        button.onClick.Add(new EventDelegate(target, method));
+        return button;
+    }
+
+    static AnimationClip Clip(string name, float length)
+    {
+        AnimationClip clip = new AnimationClip();
+        clip.name = name;
+        clip.length = length;
+        return clip;
     }
 }

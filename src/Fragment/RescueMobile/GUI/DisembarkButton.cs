@@ -23,6 +23,23 @@ namespace Fragment.RescueMobile.GUI
             }
         }
 
+		void Awake ()
+		{
+		    // The button follows the selected vehicle, and a click lets its crew out.
+		    Unit.SelectionChanged += FollowSelectedVehicle;
+		    Clicked += () => TargetVehicle.ExitStaff();
+		}
+
+		void OnDestroy ()
+		{
+		    Unit.SelectionChanged -= FollowSelectedVehicle;
+		}
+
+		void FollowSelectedVehicle ()
+		{
+		    TargetVehicle = Unit.SelectedUnit as Vehicle;
+		}
+
 		void Start ()
 		{
 		    UpdateVisibility();
