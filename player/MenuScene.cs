@@ -33,8 +33,7 @@ public static class MenuScene
         fighterSpawnPoint.AddComponent<ParticleSystem>();
         Transform engineZoom = new GameObject("FireEngineZoomPosition").transform;
         Transform fighterZoom = new GameObject("FireFighterZoomPosition").transform;
-        GameObject[] engines = { Engine(0, 300, 18f, 1000, 15f, 3, 0, true), Engine(1, 360, 22f, 1400, 18f, 4, 1500, false),
-            Engine(2, 420, 26f, 1800, 22f, 4, 3000, false), Engine(3, 400, 24f, 1600, 20f, 5, 2500, false) };
+        GameObject[] engines = { Engine(0), Engine(1), Engine(2), Engine(3) };
         GameObject fighterPrefab = UnityHost.CreatePrefab("Firefighter");
         fighterPrefab.AddComponent<FiremanMaterialChanger>();
 
@@ -464,21 +463,39 @@ public static class MenuScene
     }
 
     /// <summary>
+    /// Each fire engine's stats by id, as the vehicle shop shows them: power, tank power, tank size,
+    /// hose length, crew and cost. The first is unlocked. The mission's truck models use them too.
+    /// </summary>
+    static readonly float[][] TruckStats =
+    {
+        new[] { 300f, 18f, 1000f, 15f, 3f, 0f },
+        new[] { 360f, 22f, 1400f, 18f, 4f, 1500f },
+        new[] { 420f, 26f, 1800f, 22f, 4f, 3000f },
+        new[] { 400f, 24f, 1600f, 20f, 5f, 2500f }
+    };
+
+    public static void SetTruckStats(FireEngineInfo info, int id)
+    {
+        float[] stats = TruckStats[id];
+        info.id = id;
+        info.power = (int)stats[0];
+        info.tankPower = stats[1];
+        info.tankSize = (int)stats[2];
+        info.fireHoseLenght = stats[3];
+        info.crewCapacity = (int)stats[4];
+        info.softCurrencyCost = (int)stats[5];
+        info.isUnlocked = id == 0;
+    }
+
+    /// <summary>
     /// A fire engine as the menu shows it: its stats, the camera points for each upgrade, its decals
     /// and its painted body.
     /// </summary>
-    static GameObject Engine(int id, int power, float tankPower, int tankSize, float hoseLength, int crew, int cost, bool unlocked)
+    static GameObject Engine(int id)
     {
         GameObject prefab = UnityHost.CreatePrefab("FireEngine" + (id + 1));
         FireEngineInfo info = prefab.AddComponent<FireEngineInfo>();
-        info.id = id;
-        info.power = power;
-        info.tankPower = tankPower;
-        info.tankSize = tankSize;
-        info.fireHoseLenght = hoseLength;
-        info.crewCapacity = crew;
-        info.softCurrencyCost = cost;
-        info.isUnlocked = unlocked;
+        SetTruckStats(info, id);
         info.zoomPointsParent = Child(prefab, "ZoomPoints");
         for (int i = 0; i < (int)UpgradeInfo.FireTruckUpgrades.None; i++)
         {

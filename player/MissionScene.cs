@@ -268,10 +268,10 @@ public static class MissionScene
         siren.AddComponent<AudioSource>().clip = new AudioClip();
         placed.sirens = new[] { siren.AddComponent<AudioBase>() };
         placed.truckParent = Scenes.Child(truck, "Model");
-        placed.fireTruck1 = TruckModel(0, 300, 18f, 1000, 15f, 3, true);
-        placed.fireTruck2 = TruckModel(1, 360, 22f, 1400, 18f, 4, false);
-        placed.fireTruck3 = TruckModel(2, 420, 26f, 1800, 22f, 4, false);
-        placed.fireTruck4 = TruckModel(3, 400, 24f, 1600, 20f, 5, false);
+        placed.fireTruck1 = TruckModel(0);
+        placed.fireTruck2 = TruckModel(1);
+        placed.fireTruck3 = TruckModel(2);
+        placed.fireTruck4 = TruckModel(3);
         truck.transform.position = position;
     }
 
@@ -286,17 +286,11 @@ public static class MissionScene
     /// A truck model with its stats, as the vehicle shop shows them; the first save of a truck's
     /// stats comes from these.
     /// </summary>
-    static GameObject TruckModel(int id, int power, float tankPower, int tankSize, float hoseLength, int crew, bool unlocked)
+    static GameObject TruckModel(int id)
     {
         GameObject model = UnityHost.CreatePrefab("FireTruck" + (id + 1));
         FireEngineInfo info = model.AddComponent<FireEngineInfo>();
-        info.id = id;
-        info.power = power;
-        info.tankPower = tankPower;
-        info.tankSize = tankSize;
-        info.fireHoseLenght = hoseLength;
-        info.crewCapacity = crew;
-        info.isUnlocked = unlocked;
+        MenuScene.SetTruckStats(info, id);
         GameObject lights = Scenes.Child(model, "Lights");
         lights.AddComponent<Animation>();
         LightManager lightManager = lights.AddComponent<LightManager>();
@@ -421,6 +415,7 @@ public static class MissionScene
         leave.sceneToLoad = SceneConfig.GetSceneName(SceneConfig.Scene.LevelSelection);
         Scenes.Child(playing, "Pause").AddComponent<PauseButton>().pauseMenu = openPause;
         Scenes.Child(playing, "Disembark").AddComponent<DisembarkButton>();
+        ActionMenu(playing);
 
         GameObject start = Scenes.Child(hud, "StartMission");
         start.AddComponent<UILabel>().text = "START";
@@ -433,6 +428,34 @@ public static class MissionScene
         randomizer.startButton = start;
 
         EndScreen(hud, playing);
+    }
+
+    /// <summary>
+    /// The menu of action buttons beside the selected unit: a grid that ActionSelectionMenu fills
+    /// with one button per action type, made from the prefab at the action's ButtonPrefabPath. A
+    /// click on a button taps its touch receiver, which picks the action.
+    /// </summary>
+    static void ActionMenu(GameObject playing)
+    {
+        GameObject menu = Scenes.Child(playing, "ActionSelectionMenu");
+        menu.AddComponent<UIWidget>();
+        menu.AddComponent<UIGrid>();
+        menu.AddComponent<ActionSelectionMenu>();
+        string[] buttons =
+        {
+            "Extinguish", "PickUpVictim", "TakeHose", "RemoveHose", "BreakObstriction", "ConnectRefillHoseToHydrant",
+            "ConnectRefillHoseToFiretruck", "EnterVehicle", "SolveDependency", "OpenPowerUp", "DropVictim",
+            "RescueAbove", "MoveObstacle"
+        };
+        foreach (string name in buttons)
+        {
+            GameObject button = UnityHost.CreatePrefab(name + "Button");
+            button.AddComponent<UISprite>().spriteName = name;
+            TouchReceiver touch = button.AddComponent<TouchReceiver>();
+            button.AddComponent<UIButton>().onClick.Add(new EventDelegate(touch, "Tap"));
+            button.AddComponent<ActionButton>();
+            UnityHost.RegisterResource("Prefabs/GUI/ActionButtons/" + name, button);
+        }
     }
 
     static SingleUsePowerUps PowerUps(GameObject playing)

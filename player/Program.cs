@@ -79,15 +79,17 @@ public static class Program
     }
 
     /// <summary>
-    /// A finger (the mouse) pressed at from, moved to to over ten frames, and lifted.
+    /// A finger (the mouse) pressed at from, moved to to over ten frames or more (at most ten
+    /// pixels a frame, so the drag starts where the finger went down), and lifted.
     /// </summary>
     static void Drag(Vector3 from, Vector3 to)
     {
         UnityHost.SetMouse(from, true);
         UnityHost.Step();
-        for (int i = 1; i <= 10; i++)
+        int frames = Mathf.Max(10, Mathf.CeilToInt(Vector3.Distance(from, to) / 10f));
+        for (int i = 1; i <= frames; i++)
         {
-            UnityHost.SetMouse(Vector3.Lerp(from, to, i / 10f), true);
+            UnityHost.SetMouse(Vector3.Lerp(from, to, i / (float)frames), true);
             UnityHost.Step();
         }
         UnityHost.SetMouse(to, false);

@@ -1,9 +1,7 @@
 using System.IO;
 using System.Linq;
-using Fragment;
 using Fragment.RescueMobile;
 using Fragment.RescueMobile.FireSimulation;
-using Fragment.RescueMobile.Interaction;
 using UnityEngine;
 using Xunit;
 
@@ -202,9 +200,7 @@ public class MissionFlowTests
 
     private static void Click(string name)
     {
-        GameObject target = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).First(g => g.name == name);
-        target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-        UnityHost.Step();
+        Program.Run("click " + name);
     }
 
     /// <summary>
@@ -225,13 +221,13 @@ public class MissionFlowTests
         // A unit's action menu is for the selected unit: the one just dragged.
         DragUnit(crew[0], fire.transform.position + new Vector3(-2.5f, 0, 0));
         UnityHost.Run(4f);
-        Choose<Extinguish>(crew[0]);
+        Click("Extinguish");
         UnityHost.Run(3f);
         Assert.True(fire.Health < 100f);
 
         DragUnit(crew[1], victim.transform.position + new Vector3(1.5f, 0, 0));
         UnityHost.Run(5f);
-        Choose<PickUpVictim>(crew[1]);
+        Click("PickUpVictim");
         UnityHost.Run(3f);
         Assert.True(victim.IsCarried);
         DragUnit(crew[1], rescueArea.transform.position + new Vector3(2.5f, 0, 0));
@@ -265,14 +261,5 @@ public class MissionFlowTests
         }
         UnityHost.SetMouse(end, false);
         UnityHost.Step();
-    }
-
-    /// <summary>
-    /// The player's pick in the unit's action menu.
-    /// </summary>
-    private static void Choose<T>(Unit unit) where T : PerformableAction
-    {
-        ActionSelector selector = unit.RelatedObject.GetComponent<ActionPerformer>().ActionSelector;
-        selector.SelectedAction = selector.AllActions.OfType<T>().First();
     }
 }

@@ -1,0 +1,120 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Fragment;
+using Fragment.RescueMobile;
+using Fragment.RescueMobile.FireSimulation;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 10: the whole game from the start, driven only by the host's commands as a player types
+/// them: splash, menu, a mission played and won, its coins spent on an upgrade, and both kept for
+/// the next start.
+/// </summary>
+[Collection("engine")]
+public class PlayerTests
+{
+    [Fact]
+    public void MissionWonFromTheStartPaysCoinsThatBuyAnUpgradeKeptForTheNextStart()
+    {
+        string prefs = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N") + ".prefs");
+        Start(prefs, () =>
+        {
+            // The saved game of a player who has passed both tutorials and kept 80 coins.
+            CurrencyUtility.AdjustSoftCurrencyAmount(80);
+            PlayerPrefs.SetInt("lastPassedLevel", (int)MissionObjective.Missions.Tutorial2);
+            PlayerPrefs.SetInt("Level_" + MissionObjective.Missions.Tutorial1 + "_passed", 1);
+            PlayerPrefs.SetInt("Level_" + MissionObjective.Missions.Tutorial2 + "_passed", 1);
+        });
+        Assert.Equal("triangleMenu", Application.loadedLevelName);
+
+        Program.Run("click RightButton");
+        Program.Run("wait 1");
+        Program.Run("click Region0");
+        Program.Run("wait 1");
+        Program.Run("click PlayMissionButton");
+        Assert.Equal("LoadingScreen", Application.loadedLevelName);
+        Program.Run("wait 1");
+        Assert.Equal(IxberioStatics.LevelOffset, Application.loadedLevel);
+        Assert.Equal(MissionObjective.Missions.HouseAndVictim_1, LevelStartArguments.Instance.startMission);
+
+        Program.Run("click StartMission");
+        Program.Run("wait 3");
+        Fire fire = UnityEngine.Object.FindObjectOfType<Fire>();
+        VictimObject victim = UnityEngine.Object.FindObjectOfType<VictimObject>();
+        Program.Run("tap " + Screen(GameObject.FindWithTag("FireEngine").transform.position));
+        Program.Run("click Disembark");
+        Firefighter[] crew = StaffManager.Instance.allUnits.OfType<Firefighter>().ToArray();
+        Assert.Equal(2, crew.Length);
+
+        Program.Run("drag " + Screen(crew[0].Position) + " " + Screen(fire.transform.position + new Vector3(-2.5f, 0, 0)));
+        Program.Run("wait 4");
+        Program.Run("click Extinguish");
+        Program.Run("wait 3");
+        Assert.False(fire.IsBurning);
+
+        Program.Run("drag " + Screen(crew[1].Position) + " " + Screen(victim.transform.position + new Vector3(1.5f, 0, 0)));
+        Program.Run("wait 5");
+        Program.Run("click PickUpVictim");
+        Program.Run("wait 3");
+        Assert.True(victim.IsCarried);
+        Program.Run("drag " + Screen(crew[1].Position) + " " + Screen(GameObject.Find("RescueArea").transform.position + new Vector3(2.5f, 0, 0)));
+        Program.Run("wait 20");
+
+        Assert.Contains("label TotalScoreValue: 30", Program.Screen());
+        Assert.Equal(110, CurrencyUtility.GetSoftCurrencyValue());
+
+        Program.Run("key Escape");
+        Program.Run("wait 1");
+        Assert.Equal("triangleMenu", Application.loadedLevelName);
+        // The menu comes back facing the mission map, one turn from the upgrades.
+        Program.Run("click RightButton");
+        Program.Run("wait 1");
+        Program.Run("click UpgradesButton");
+        Program.Run("wait 1");
+        Program.Run("click BuyButton");
+        Program.Run("wait 1");
+        Program.Run("click OkButton");
+        Program.Run("wait 1");
+        Program.Run("click DeepMenuBackButton");
+        Program.Run("wait 1");
+
+        Start(prefs, null);
+        Assert.Equal("triangleMenu", Application.loadedLevelName);
+        Assert.Contains("label CurrencyLabel: " + (110 - IxberioStatics.scCostPerUpgrade), Program.Screen());
+        Assert.Equal(110 - IxberioStatics.scCostPerUpgrade, CurrencyUtility.GetSoftCurrencyValue());
+        Assert.Equal(IxberioStatics.increasePrecentage, CurrencyUtility.LoadVehicleUpgradeData(0).tankCapacityIncrease, 4);
+        Assert.Equal(1, PlayerPrefs.GetInt("Level_HouseAndVictim_1_passed", 0));
+    }
+
+    /// <summary>
+    /// A start of the program (Program.Main) on the given saved data, up to the main menu.
+    /// </summary>
+    static void Start(string prefs, Action savedGame)
+    {
+        // The last run's scenes save their prefs as they close, so they close first.
+        UnityHost.Reset();
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
+        UnityHost.Reset();
+        // A new process starts the menu facing the lobby (the menu keeps its last face in a static).
+        MenuRotator.previousYRotation = 0f;
+        if (savedGame != null)
+        {
+            savedGame();
+        }
+        Scenes.Register();
+        Application.LoadLevel(0);
+        Program.Run("wait 10");
+    }
+
+    /// <summary>
+    /// Where a point of the level is on the screen, as the command's "x y".
+    /// </summary>
+    static string Screen(Vector3 world)
+    {
+        Vector3 point = Camera.main.WorldToScreenPoint(world);
+        return point.x.ToString(CultureInfo.InvariantCulture) + " " + point.y.ToString(CultureInfo.InvariantCulture);
+    }
+}
