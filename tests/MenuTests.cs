@@ -21,13 +21,8 @@ public class MenuTests
     /// </summary>
     static string StartProcess(string prefs = null)
     {
-        prefs = prefs ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
-        // The menus left from the last run save their prefs as they close, so they close first.
-        UnityHost.Reset();
-        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
-        UnityHost.Reset();
-        // A new process starts the menu facing the lobby (the menu keeps its last face in a static).
-        MenuRotator.previousYRotation = 0f;
+        prefs = prefs ?? Rigs.NewPrefsFile();
+        Rigs.StartProcess(prefs);
         Scenes.Register();
         return prefs;
     }

@@ -16,9 +16,7 @@ public class MismatchTests
     [Fact]
     public void MenuMigrationStoresTheFirstRunDateWhereItsReadersLook()
     {
-        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS",
-            Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt"));
-        UnityHost.Reset();
+        Rigs.StartProcess(Rigs.NewPrefsFile());
         PlayerPrefs.SetInt("serializedDataVersion", 3);
         PlayerPrefs.SetString("firstRunDate", new DateTime(2025, 3, 1).ToString());
 

@@ -131,8 +131,7 @@ public class MissionFlowTests
     [Fact]
     public void RandomMissionSpawnsItsObjectivesWithinItsLimits()
     {
-        System.Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "missionflow-" + System.Guid.NewGuid() + ".prefs"));
-        UnityHost.Reset();
+        Rigs.StartProcess(Rigs.NewPrefsFile());
         Scenes.Register();
         MissionObjective.MissionDescription random = MissionObjective.GetRandomMission((int)MissionObjective.Regions.Countryside);
         Assert.True(random.isRandom);
@@ -186,8 +185,7 @@ public class MissionFlowTests
     /// </summary>
     private static void Load(MissionObjective.Missions mission, System.Action savedData = null)
     {
-        System.Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), "missionflow-" + System.Guid.NewGuid() + ".prefs"));
-        UnityHost.Reset();
+        Rigs.StartProcess(Rigs.NewPrefsFile());
         Scenes.Register();
         if (savedData != null)
         {

@@ -94,12 +94,7 @@ public class PlayerTests
     /// </summary>
     static void Start(string prefs, Action savedGame)
     {
-        // The last run's scenes save their prefs as they close, so they close first.
-        UnityHost.Reset();
-        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
-        UnityHost.Reset();
-        // A new process starts the menu facing the lobby (the menu keeps its last face in a static).
-        MenuRotator.previousYRotation = 0f;
+        Rigs.StartProcess(prefs);
         if (savedGame != null)
         {
             savedGame();

@@ -52,8 +52,21 @@ public static class Rigs
     /// </summary>
     public static void StartProcess(string prefsFile)
     {
+        // The scenes left from the last run save their prefs as they close, so they close first.
+        UnityHost.Reset();
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefsFile);
         UnityHost.Reset();
+        // A new process starts the menu facing the lobby (the menu keeps its last face in a static).
+        MenuRotator.previousYRotation = 0f;
+    }
+
+    /// <summary>
+    /// The test run's saved data goes to a folder of its own, never to the player's.
+    /// </summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void UseOwnDataFolder()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "tests-" + Guid.NewGuid().ToString("N")));
     }
 
     public static string NewPrefsFile()
