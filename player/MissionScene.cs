@@ -191,19 +191,7 @@ public static class MissionScene
         body.layer = Layer.PlayerUnit.ToInt();
         body.AddComponent<CharacterController>();
         body.AddComponent<Selectable>();
-        body.AddComponent<Animation>();
-        body.AddComponent<AnimatedObjectCarrier>();
-        FiremanAnimator animator = body.AddComponent<FiremanAnimator>();
-        animator.idleAnimation = Clip("idle", 1f);
-        animator.movingAnimation = Clip("walk", 1f);
-        animator.runAnimation = Clip("run", 1f);
-        animator.pickUpAnimation = Clip("pickUp", 0.5f);
-        animator.placeAnimation = Clip("place", 0.5f);
-        animator.examineAnimation = Clip("examine", 1f);
-        animator.triageAnimation = Clip("triage", 1f);
-        animator.extractVictimAnimation = Clip("extract", 1f);
-        animator.useToolAnimation = Clip("useTool", 1f);
-        body.AddComponent<StaffAI>().collapseAnimations = new[] { Clip("collapse", 1f) };
+        FiremanAnimations(body);
         body.AddComponent<ActionPerformer>();
         body.AddComponent<FollowMovementTarget>().targetPrefab = target;
         Scenes.Child(body, "HeatReceiver").AddComponent<HeatReceiver>();
@@ -522,7 +510,29 @@ public static class MissionScene
         return button;
     }
 
-    static AnimationClip Clip(string name, float length)
+    /// <summary>
+    /// A fireman body's animation, carrier, animator with its clips, and its StaffAI.
+    /// </summary>
+    public static StaffAI FiremanAnimations(GameObject body)
+    {
+        body.AddComponent<Animation>();
+        body.AddComponent<AnimatedObjectCarrier>();
+        FiremanAnimator animator = body.AddComponent<FiremanAnimator>();
+        animator.idleAnimation = Clip("idle", 1f);
+        animator.movingAnimation = Clip("walk", 1f);
+        animator.runAnimation = Clip("run", 1f);
+        animator.pickUpAnimation = Clip("pickUp", 0.5f);
+        animator.placeAnimation = Clip("place", 0.5f);
+        animator.examineAnimation = Clip("examine", 1f);
+        animator.triageAnimation = Clip("triage", 1f);
+        animator.extractVictimAnimation = Clip("extract", 1f);
+        animator.useToolAnimation = Clip("useTool", 1f);
+        StaffAI ai = body.AddComponent<StaffAI>();
+        ai.collapseAnimations = new[] { Clip("collapse", 1f) };
+        return ai;
+    }
+
+    public static AnimationClip Clip(string name, float length)
     {
         AnimationClip clip = new AnimationClip();
         clip.name = name;

@@ -86,14 +86,6 @@ public static class Rigs
         return Child(parent, name).AddComponent<T>();
     }
 
-    public static AnimationClip Clip(string name, float length)
-    {
-        AnimationClip clip = new AnimationClip();
-        clip.name = name;
-        clip.length = length;
-        return clip;
-    }
-
     /// <summary>
     /// The mission scene's main camera: orthographic, looking straight down from 20 up.
     /// </summary>
@@ -149,20 +141,7 @@ public static class Rigs
     {
         GameObject body = new GameObject("Fireman");
         body.transform.position = position;
-        body.AddComponent<Animation>();
-        body.AddComponent<AnimatedObjectCarrier>();
-        FiremanAnimator animator = body.AddComponent<FiremanAnimator>();
-        animator.idleAnimation = Clip("idle", 1f);
-        animator.movingAnimation = Clip("walk", 1f);
-        animator.runAnimation = Clip("run", 1f);
-        animator.pickUpAnimation = Clip("pickUp", 0.5f);
-        animator.placeAnimation = Clip("place", 0.5f);
-        animator.examineAnimation = Clip("examine", 1f);
-        animator.triageAnimation = Clip("triage", 1f);
-        animator.extractVictimAnimation = Clip("extract", 1f);
-        animator.useToolAnimation = Clip("useTool", 1f);
-        StaffAI ai = body.AddComponent<StaffAI>();
-        ai.collapseAnimations = new[] { Clip("collapse", 1f) };
+        MissionScene.FiremanAnimations(body);
         return body;
     }
 
@@ -208,8 +187,8 @@ public static class Rigs
         victimObject.AddComponent<SphereCollider>().radius = 0.5f;
         victimObject.AddComponent<Animation>();
         VictimObject victim = victimObject.AddComponent<VictimObject>();
-        victim.notCarriedAnimation = Clip(notCarriedClip, 1f);
-        victim.carriedAnimation = Clip("carried", 1f);
+        victim.notCarriedAnimation = MissionScene.Clip(notCarriedClip, 1f);
+        victim.carriedAnimation = MissionScene.Clip("carried", 1f);
         return victim;
     }
 

@@ -261,7 +261,7 @@ public class TaskTests
         axe.AddComponent<AudioSource>().clip = new AudioClip();
         AxeObject axeObject = axe.AddComponent<AxeObject>();
         axeObject.axeAudio = axe.AddComponent<AudioBase>();
-        axe.AddComponent<CarryAnimations>().idleAnimation = Rigs.Clip("swing", 0.5f);
+        axe.AddComponent<CarryAnimations>().idleAnimation = MissionScene.Clip("swing", 0.5f);
         UnityHost.RegisterResource("Prefabs/Tools/Axe", axe);
     }
 

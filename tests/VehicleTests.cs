@@ -310,8 +310,8 @@ public class VehicleTests
         victimObject.AddComponent<SphereCollider>().radius = 0.5f;
         victimObject.AddComponent<Animation>();
         VictimObject victim = victimObject.AddComponent<VictimObject>();
-        victim.notCarriedAnimation = Rigs.Clip("standing", 1f);
-        victim.carriedAnimation = Rigs.Clip("carried", 1f);
+        victim.notCarriedAnimation = MissionScene.Clip("standing", 1f);
+        victim.carriedAnimation = MissionScene.Clip("carried", 1f);
         victim.isStanding = true;
         return victim;
     }
