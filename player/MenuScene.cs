@@ -13,7 +13,7 @@ using Fragment.RescueMobile.Localization;
 using Fragment.Utility;
 using UnityEngine;
 
-public static class MenuScene
+public static partial class MenuScene
 {
     /// <summary>
     /// Scene 1: the rotating main menu (lobby, vehicle bay, mission map), its deep menus, dialogs

@@ -18,7 +18,7 @@ using Fragment.RescueMobile.SelectionSystem;
 using Fragment.Utility;
 using UnityEngine;
 
-public static class MissionScene
+public static partial class MissionScene
 {
     public static void Build()
     {

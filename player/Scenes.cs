@@ -2,7 +2,7 @@
 // own components with only the objects and inspector fields that the code reads. Art is left blank.
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
     const int MissionScenes = 12;
 
