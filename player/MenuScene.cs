@@ -291,6 +291,7 @@ public static partial class MenuScene
         volumes.sfxSlider = Child(settings, "SfxSlider").AddComponent<UISlider>();
         volumes.musicSlider.onChange.Add(new EventDelegate(volumes, "MusicValueChanged"));
         volumes.sfxSlider.onChange.Add(new EventDelegate(volumes, "SfxValueChanged"));
+        VolumeSliders(volumes);
         paging.allowDataGatherSprite = Sprite(Button(settings, "AnalyticsButton", paging, "EnableTrackingClicked"), "Check");
         Button(settings, "RestorePurchasesButton", paging, "RestoreTransactions");
         LanguageChanger languages = Child(settings, "Languages").AddComponent<LanguageChanger>();

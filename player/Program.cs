@@ -1,6 +1,8 @@
 // The start: plays the host's (Unity's) part. It registers the build scenes, loads scene 0, runs
 // the frame loop and takes the host's commands from standard input, one a line:
-//   wait <seconds> | click <object name> | key <KeyCode> | tap <x> <y> | drag <x1> <y1> <x2> <y2> | screen | quit
+//   wait <seconds> | click <object name> [n] | key <KeyCode> | tap <x> <y> | drag <x1> <y1> <x2> <y2> | screen | quit
+// click takes the n-th (from 1; the first when n is left out) active object of that name. When the
+// input ends, the player quits as quit does.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -18,6 +20,10 @@ public static class Program
         {
             Run(line);
         }
+        if (!UnityHost.QuitRequested)
+        {
+            Application.Quit();
+        }
         return 0;
     }
 
@@ -31,17 +37,37 @@ public static class Program
         {
             return;
         }
-        float[] numbers = words.Skip(1).Select(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out float n) ? n : 0f).ToArray();
+        float[] numbers = words.Skip(1).Select(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out float n) ? n : float.NaN).ToArray();
+        int needed = words[0] == "wait" ? 1 : words[0] == "tap" ? 2 : words[0] == "drag" ? 4 : 0;
+        if (numbers.Length < needed || numbers.Take(needed).Any(float.IsNaN))
+        {
+            Console.Error.WriteLine("missing or unreadable number: " + line);
+            return;
+        }
+        KeyCode key;
         switch (words[0])
         {
             case "wait":
                 UnityHost.Run(numbers[0]);
                 break;
             case "click":
-                Click(string.Join(" ", words.Skip(1)));
+                int n;
+                if (words.Length > 2 && int.TryParse(words[words.Length - 1], out n))
+                {
+                    Click(string.Join(" ", words.Skip(1).Take(words.Length - 2)), n);
+                }
+                else
+                {
+                    Click(string.Join(" ", words.Skip(1)), 1);
+                }
                 break;
             case "key":
-                UnityHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                if (words.Length < 2 || !Enum.TryParse(words[1], true, out key) || !Enum.IsDefined(key))
+                {
+                    Console.Error.WriteLine("unknown key: " + line);
+                    break;
+                }
+                UnityHost.PressKey(key);
                 UnityHost.Step();
                 UnityHost.Step();
                 break;
@@ -64,14 +90,15 @@ public static class Program
     }
 
     /// <summary>
-    /// A tap on a widget: NGUI's camera sends OnClick to the object under the finger.
+    /// A tap on a widget: NGUI's camera sends OnClick to the object under the finger, here the n-th
+    /// (from 1) active object of that name.
     /// </summary>
-    static void Click(string name)
+    static void Click(string name, int n)
     {
-        GameObject target = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+        GameObject target = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name).ElementAtOrDefault(n - 1);
         if (target == null)
         {
-            Console.Error.WriteLine("no active object named " + name);
+            Console.Error.WriteLine("no active object named " + name + (n > 1 ? " number " + n : ""));
             return;
         }
         target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

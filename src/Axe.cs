@@ -9,11 +9,6 @@ public class Axe : BaseTool
     private const string PrefabName = "Axe";
     private ToolCategory[] _toolCategories;
 
-    public Axe()
-    {
-        Type = ToolType.Axe;
-    }
-
     public override string GetPathToPrefab()
     {
         // Yields Prefabs/Tools/Axe, since the first part already ends with a separator.

@@ -159,7 +159,7 @@ public class FireEngine : Vehicle
             LoadVehicleData();
         }
         
-        // Training uses the saved truck's crew capacity; other modes count one slot per selected
+        // Vanilla uses the saved truck's crew capacity; Stormfront counts one slot per selected
         // "storm_" entry.
         if(LevelStartArguments.Instance.GameMode == MenuRotator.GameMode.Vanilla)
         {

@@ -13,7 +13,7 @@ public class PortableExtinguisher : Extinguisher
 
     public PortableExtinguisher() : base(true, Config.GetExtinguishantAmount(ToolType.PortableExtinguisher))
     {
-        Type = ToolType.PortableExtinguisher;
+
     }
 
     private ToolCategory[] _toolCategories;

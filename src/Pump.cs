@@ -14,7 +14,6 @@ public class Pump : ExtinguishantConnectionPoint
     public Pump(int inputs, int outputs, float maxPower, float amountOfExtinguishant, bool isFireEngine, bool isFloating, float tPowerIncrease = 1.0f)
         : base(inputs, outputs, maxPower, amountOfExtinguishant, false, true)
     {
-        Type = ToolType.WaterPump;
         IsFloating = isFloating;
         tankPowerIncrease = tPowerIncrease;
         isFromFireEngine = isFireEngine;

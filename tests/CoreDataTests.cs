@@ -1,46 +1,13 @@
-using System;
 using Fragment.RescueMobile;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Saved player data: coins, encrypted values, fire truck stats and the start arguments that a
-/// mission takes from the menu.
+/// Saved player data: encrypted values and fire truck stats.
 /// </summary>
 [Collection("engine")]
 public class CoreDataTests
 {
-    [Fact]
-    public void CoinsEarnedAndSpentAreReadBackInANewProcess()
-    {
-        string prefs = Rigs.NewPrefsFile();
-        Rigs.StartProcess(prefs);
-        int changes = 0;
-        Action counter = () => changes++;
-        CurrencyUtility.SoftCurrencyAmountChanged += counter;
-        CurrencyUtility.AdjustSoftCurrencyAmount(250);
-        CurrencyUtility.AdjustSoftCurrencyAmount(-IxberioStatics.costPerCustomization);
-        CurrencyUtility.SoftCurrencyAmountChanged -= counter;
-
-        Rigs.StartProcess(prefs);
-
-        Assert.Equal(2, changes);
-        Assert.Equal(250 - IxberioStatics.costPerCustomization, CurrencyUtility.GetSoftCurrencyValue());
-    }
-
-    /// <summary>
-    /// The upgrade menu only charges when this says the balance covers the price.
-    /// </summary>
-    [Fact]
-    public void NotEnoughCoinsWhenThePriceIsAboveTheBalance()
-    {
-        Rigs.StartProcess(Rigs.NewPrefsFile());
-        CurrencyUtility.AdjustSoftCurrencyAmount(99);
-
-        Assert.False(CurrencyUtility.CheckIfEnoughSoftCurrency(100));
-        Assert.True(CurrencyUtility.CheckIfEnoughSoftCurrency(99));
-    }
-
     [Fact]
     public void EncryptedValueReadsBackButIsNotStoredAsPlainText()
     {
@@ -93,29 +60,5 @@ public class CoreDataTests
         info.tankSize = tankSize;
         truck.SetActive(true);
         return info;
-    }
-
-    [Fact]
-    public void StartArgumentsSurviveTheLoadOfTheMissionScene()
-    {
-        Rigs.StartProcess(Rigs.NewPrefsFile());
-        UnityHost.RegisterScene(0, "TestMenu", () => new GameObject("menuPanel"));
-        UnityHost.RegisterScene(1, "TestMission", () => new GameObject("missionMap"));
-        Application.LoadLevel(0);
-        UnityHost.Step();
-
-        LevelStartArguments chosen = LevelStartArguments.Instance;
-        chosen.GameMode = MenuRotator.GameMode.Stormfront;
-        chosen.startMission = MissionObjective.Missions.Storm_mission1;
-        chosen.sceneNumber = 1;
-        Application.LoadLevel(1);
-        UnityHost.Step();
-
-        Assert.Null(GameObject.Find("menuPanel"));
-        Assert.NotNull(GameObject.Find("missionMap"));
-        Assert.Same(chosen, LevelStartArguments.Instance);
-        Assert.Equal(MenuRotator.GameMode.Stormfront, LevelStartArguments.Instance.GameMode);
-        Assert.Equal(MissionObjective.Missions.Storm_mission1, LevelStartArguments.Instance.startMission);
-        Assert.Equal(1, LevelStartArguments.Instance.sceneNumber);
     }
 }

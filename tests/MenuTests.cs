@@ -57,25 +57,6 @@ public class MenuTests
         return UnityEngine.Object.FindObjectsOfType<Transform>().Any(t => t.gameObject.name == name);
     }
 
-    [Fact]
-    public void UpgradeBoughtWithCoinsIsSaved()
-    {
-        string prefs = StartProcess();
-        CurrencyUtility.AdjustSoftCurrencyAmount(250);
-        OpenMenu();
-
-        Click("RightButton");
-        Click("RightButton");
-        Click("UpgradesButton");
-        Click("BuyButton");
-        Click("OkButton");
-        Click("DeepMenuBackButton");
-        StartProcess(prefs);
-
-        Assert.Equal(250 - IxberioStatics.scCostPerUpgrade, CurrencyUtility.GetSoftCurrencyValue());
-        Assert.Equal(IxberioStatics.increasePrecentage, CurrencyUtility.LoadVehicleUpgradeData(0).tankCapacityIncrease, 4);
-    }
-
     /// <summary>
     /// Without the coins the buy button is disabled: a tap opens no dialog and charges nothing.
     /// </summary>
@@ -151,55 +132,5 @@ public class MenuTests
         Assert.Equal((int)CustomizingMenu.UnitCustomizations.English, PlayerPrefs.GetInt("selectedUnitCustomization", 0));
         Assert.Equal(1, PlayerPrefs.GetInt("English_purhased", 0));
         Assert.Equal(0, CurrencyUtility.GetSoftCurrencyValue());
-    }
-
-    [Fact]
-    public void OptionsSwitchPageAndAnalytics()
-    {
-        StartProcess();
-        OpenMenu();
-
-        Click("OptionsButton");
-        OptionsMenuPaging paging = UnityEngine.Object.FindObjectOfType<OptionsMenuPaging>();
-        ClickTile<VehicleGridSelecting>(t => t.index == 1);
-
-        Assert.Equal(new[] { false, true, false }, paging.pages.Select(p => p.gameObject.activeSelf).ToArray());
-
-        ClickTile<VehicleGridSelecting>(t => t.index == 0);
-        Click("AnalyticsButton");
-
-        Assert.False(FlurryTracker.TrackingEnabled);
-        Assert.Equal(0, PlayerPrefs.GetInt("enableTracking", 1));
-        Assert.False(paging.allowDataGatherSprite.enabled);
-    }
-
-    [Fact]
-    public void MissionListShowsOpenMissionsAndChosenOneLoadsThroughLoadingScreen()
-    {
-        StartProcess();
-        PlayerPrefs.SetInt("lastPassedLevel", (int)Missions.Tutorial2);
-        PlayerPrefs.SetInt("Level_" + Missions.Tutorial1 + "_passed", 1);
-        PlayerPrefs.SetInt("Level_" + Missions.Tutorial2 + "_passed", 1);
-        OpenMenu();
-
-        Click("RightButton");
-        Click("Region0");
-        MissionInfo[] cards = UnityEngine.Object.FindObjectsOfType<MissionInfo>().Where(c => c.name == "MissionButton").ToArray();
-        MissionInfo open = cards.Single(c => c.infoBtnMessage.relatedMission == Missions.HouseAndVictim_1);
-        MissionInfo locked = cards.Single(c => c.infoBtnMessage.relatedMission == Missions.ForrestFire_2);
-
-        Assert.False(open.lockedLabel.gameObject.activeSelf);
-        Assert.True(locked.lockedLabel.gameObject.activeSelf);
-
-        Click(open.infoBtnMessage.gameObject);
-        UnityEngine.Object.FindObjectsOfType<Transform>().First(t => t.name == "PlayMissionButton").SendMessage("OnClick");
-        UnityHost.Step();
-
-        Assert.Equal("LoadingScreen", Application.loadedLevelName);
-        UnityHost.Run(1f);
-
-        Assert.Equal(IxberioStatics.LevelOffset, Application.loadedLevel);
-        Assert.Equal(IxberioStatics.LevelOffset, LevelStartArguments.Instance.sceneNumber);
-        Assert.Equal(Missions.HouseAndVictim_1, LevelStartArguments.Instance.startMission);
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Values that were carried under the wrong name between the game's own files.
+/// Saved data that the menu migrates from an older data version.
 /// </summary>
 [Collection("engine")]
 public class MismatchTests

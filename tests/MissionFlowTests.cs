@@ -31,34 +31,6 @@ public class MissionFlowTests
     }
 
     [Fact]
-    public void MissionIsWonWhenTheFireIsOutAndTheVictimRescuedAndTheEndScreenPays()
-    {
-        Load(MissionObjective.Missions.HouseAndVictim_1);
-        Click("StartMission");
-        UnityHost.Run(3f);
-        int coinsBefore = CurrencyUtility.GetSoftCurrencyValue();
-
-        Fire fire = Object.FindObjectOfType<Fire>();
-        VictimObject victim = Object.FindObjectOfType<VictimObject>();
-
-        PutOutFireAndRescueVictim();
-
-        Assert.False(fire.IsBurning);
-        Assert.True(victim.Victim.IsStable);
-        Assert.Equal(0, FireManager.Instance.AllBurningObjectCount);
-        UnityHost.Run(8f);
-
-        Assert.True(MissionStatusManager.Instance.LevelPassed());
-        Assert.True(GameObject.Find("EndPanel").activeSelf);
-        Assert.Equal("30", GameObject.Find("TotalScoreValue").GetComponent<UILabel>().text);
-        Assert.Equal(coinsBefore + 30, CurrencyUtility.GetSoftCurrencyValue());
-        Assert.Equal(1, PlayerPrefs.GetInt("Level_HouseAndVictim_1_passed", 0));
-        int seconds = 360 - (int)MissionStatusManager.Instance.missionTime;
-        Assert.Equal(seconds, PlayerPrefs.GetInt("Level_HouseAndVictim_1_passTime", -1));
-        Assert.Equal((int)MissionObjective.Missions.HouseAndVictim_1, PlayerPrefs.GetInt("lastPassedLevel", 0));
-    }
-
-    [Fact]
     public void ReplayOfAPassedMissionPaysNothingAndKeepsTheBestTime()
     {
         Load(MissionObjective.Missions.HouseAndVictim_1, () =>

@@ -1,17 +1,18 @@
 using System;
+using System.Diagnostics;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using Fragment;
 using Fragment.RescueMobile;
 using Fragment.RescueMobile.FireSimulation;
+using Fragment.RescueMobile.GUI;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 10: the whole game from the start, driven only by the host's commands as a player types
-/// them: splash, menu, a mission played and won, its coins spent on an upgrade, and both kept for
-/// the next start.
+/// The game from the start, driven only by the host's commands as a player types them: splash,
+/// menu, a mission played and won, its coins spent on an upgrade, and both kept for the next start;
+/// the n-th of same-named widgets, a drag over a slider, and input that ends without quit.
 /// </summary>
 [Collection("engine")]
 public class PlayerTests
@@ -19,7 +20,7 @@ public class PlayerTests
     [Fact]
     public void MissionWonFromTheStartPaysCoinsThatBuyAnUpgradeKeptForTheNextStart()
     {
-        string prefs = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N") + ".prefs");
+        string prefs = Rigs.NewPrefsFile();
         Start(prefs, () =>
         {
             // The saved game of a player who has passed both tutorials and kept 80 coins.
@@ -34,6 +35,9 @@ public class PlayerTests
         Program.Run("wait 1");
         Program.Run("click Region0");
         Program.Run("wait 1");
+        MissionInfo[] cards = UnityEngine.Object.FindObjectsOfType<MissionInfo>().Where(c => c.name == "MissionButton").ToArray();
+        Assert.False(cards.Single(c => c.infoBtnMessage.relatedMission == MissionObjective.Missions.HouseAndVictim_1).lockedLabel.gameObject.activeSelf);
+        Assert.True(cards.Single(c => c.infoBtnMessage.relatedMission == MissionObjective.Missions.ForrestFire_2).lockedLabel.gameObject.activeSelf);
         Program.Run("click PlayMissionButton");
         Assert.Equal("LoadingScreen", Application.loadedLevelName);
         Program.Run("wait 1");
@@ -65,6 +69,7 @@ public class PlayerTests
 
         Assert.Contains("label TotalScoreValue: 30", Program.Screen());
         Assert.Equal(110, CurrencyUtility.GetSoftCurrencyValue());
+        Assert.True(PlayerPrefs.GetInt("Level_HouseAndVictim_1_passTime", 0) > 0);
 
         Program.Run("key Escape");
         Program.Run("wait 1");
@@ -89,10 +94,80 @@ public class PlayerTests
         Assert.Equal(1, PlayerPrefs.GetInt("Level_HouseAndVictim_1_passed", 0));
     }
 
+    [Fact]
+    public void ClickWithANumberTakesTheNthActiveObjectOfThatName()
+    {
+        Start(Rigs.NewPrefsFile(), null);
+        Program.Run("click OptionsButton");
+        Program.Run("wait 1");
+        Program.Run("click PageTab(Clone) 2");
+        Program.Run("wait 1");
+
+        OptionsMenuPage[] pages = UnityEngine.Object.FindObjectOfType<OptionsMenuPaging>().pages;
+        Assert.Equal(new[] { false, true, false }, pages.Select(p => p.gameObject.activeSelf).ToArray());
+    }
+
+    /// <summary>
+    /// NGUI's camera hands the drag to the slider under the finger: the music bar (400 pixels wide)
+    /// moved a quarter to the left, the sound bar left alone, both kept for the next start.
+    /// </summary>
+    [Fact]
+    public void DragOverTheMusicSliderSetsTheVolumeKeptForTheNextStart()
+    {
+        string prefs = Rigs.NewPrefsFile();
+        Start(prefs, null);
+        Program.Run("click OptionsButton");
+        Program.Run("wait 1");
+        Program.Run("drag 740 460 640 460");
+        Program.Run("wait 1");
+        Program.Run("quit");
+
+        Start(prefs, null);
+        Assert.Equal(0.75f, PlayerPrefs.GetFloat("musicValue", 1f), 3);
+        Assert.Equal(1f, PlayerPrefs.GetFloat("sfxValue", 1f));
+    }
+
+    /// <summary>
+    /// The player's own process, whose input ends without quit after two commands that lack what
+    /// they need: it says what is wrong, goes on, and quits as quit does, so the upgrade it bought
+    /// (written as the app quits) is there at the next start.
+    /// </summary>
+    [Fact]
+    public void InputThatEndsWithoutQuitKeepsTheBoughtUpgrade()
+    {
+        string prefs = Rigs.NewPrefsFile();
+        Rigs.StartProcess(prefs);
+        CurrencyUtility.AdjustSoftCurrencyAmount(IxberioStatics.scCostPerUpgrade);
+        ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + typeof(Program).Assembly.Location + "\"")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true
+        };
+        start.Environment["UNITY_PLAYERPREFS"] = prefs;
+        string errors;
+        using (Process player = Process.Start(start))
+        {
+            player.StandardInput.Write("wait 10\nclick RightButton\nwait 1\nclick RightButton\nwait 1\nclick UpgradesButton\nwait 1\n"
+                + "click BuyButton\nwait 1\nclick OkButton\nwait 1\nwait\nkey Foo\n");
+            player.StandardInput.Close();
+            player.StandardOutput.ReadToEndAsync();
+            errors = player.StandardError.ReadToEnd();
+            player.WaitForExit();
+            Assert.Equal(0, player.ExitCode);
+        }
+
+        Assert.Contains("missing or unreadable number: wait", errors);
+        Assert.Contains("unknown key: key Foo", errors);
+        Start(prefs, null);
+        Assert.Equal(0, CurrencyUtility.GetSoftCurrencyValue());
+        Assert.Equal(IxberioStatics.increasePrecentage, CurrencyUtility.LoadVehicleUpgradeData(0).tankCapacityIncrease, 4);
+    }
+
     /// <summary>
     /// A start of the program (Program.Main) on the given saved data, up to the main menu.
     /// </summary>
-    static void Start(string prefs, Action savedGame)
+    internal static void Start(string prefs, Action savedGame)
     {
         Rigs.StartProcess(prefs);
         if (savedGame != null)

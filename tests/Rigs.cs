@@ -9,6 +9,7 @@ using Fragment.RescueMobile.CarrySystem;
 using Fragment.RescueMobile.FireSimulation;
 using Fragment.RescueMobile.Interaction;
 using UnityEngine;
+using Xunit;
 
 public static class Rigs
 {
@@ -60,18 +61,35 @@ public static class Rigs
         MenuRotator.previousYRotation = 0f;
     }
 
+    static string dataFolder;
+
     /// <summary>
     /// The test run's saved data goes to a folder of its own, never to the player's.
     /// </summary>
     [System.Runtime.CompilerServices.ModuleInitializer]
     internal static void UseOwnDataFolder()
     {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "tests-" + Guid.NewGuid().ToString("N")));
+        dataFolder = Path.Combine(Path.GetTempPath(), "tests-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataFolder);
+    }
+
+    /// <summary>
+    /// Removes the run's data folder once the "engine" collection (every test) is done.
+    /// </summary>
+    public sealed class DataFolder : IDisposable
+    {
+        public void Dispose()
+        {
+            if (Directory.Exists(dataFolder))
+            {
+                Directory.Delete(dataFolder, true);
+            }
+        }
     }
 
     public static string NewPrefsFile()
     {
-        return Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+        return Path.Combine(dataFolder, "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
     }
 
     public static GameObject Child(GameObject parent, string name)
@@ -218,4 +236,12 @@ public static class Rigs
         UnityHost.SetMouse(to, false);
         UnityHost.Step();
     }
+}
+
+/// <summary>
+/// The tests share the engine's static state: they run as one collection, which leaves no files behind.
+/// </summary>
+[CollectionDefinition("engine")]
+public class EngineCollection : ICollectionFixture<Rigs.DataFolder>
+{
 }

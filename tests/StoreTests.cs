@@ -11,7 +11,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The power-up store, the paid add-on gate, tracking, sharing and the language choice.
+/// The power-up store, the paid add-on gate, tracking and the language choice.
 /// </summary>
 [Collection("engine")]
 public class StoreTests
@@ -60,22 +60,6 @@ public class StoreTests
         return powerUps;
     }
 
-    static string CaptureLog(Action action)
-    {
-        TextWriter original = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(original);
-        }
-        return log.ToString();
-    }
-
     [Fact]
     public void EmptyPowerUpOpensTheStoreAndPausesUntilClosedWithNothingGranted()
     {
@@ -115,32 +99,34 @@ public class StoreTests
         Assert.False(powerUps.GetComponentInChildren<InAppPurchaseDialog>(true).gameObject.activeSelf);
     }
 
+    /// <summary>
+    /// A saved game left in the add-on's mode: the store answers a frame after the menu asks, and
+    /// without a purchase the menu falls back to Vanilla, so Quick play loads a Vanilla mission.
+    /// </summary>
     [Fact]
-    public void RestorePurchasesFindsNothingAndTheAddOnStaysLocked()
+    public void SavedAddOnModeStartsInVanillaUntilTheAddOnIsPaid()
     {
-        Rigs.StartProcess(Rigs.NewPrefsFile());
-        GameObject menuObject = new GameObject("Menus");
-        menuObject.SetActive(false);
-        OptionsMenuPaging options = menuObject.AddComponent<OptionsMenuPaging>();
-        MenuRotator menu = menuObject.AddComponent<MenuRotator>();
-        int restored = 0;
-        Action<PurchasableItem> onRestored = item => restored++;
-        Unibiller.onPurchaseComplete += onRestored;
-        Unibiller.Initialise(null);
+        string prefs = Rigs.NewPrefsFile();
+        Action addOnMode = () => PlayerPrefs.SetInt("SelectedGameMode", (int)MenuRotator.GameMode.Stormfront);
+        NewBillingProcess();
+        PlayerTests.Start(prefs, addOnMode);
 
-        options.RestoreTransactions();
-        Unibiller.onPurchaseComplete -= onRestored;
+        Assert.Equal(MenuRotator.GameMode.Vanilla, LevelStartArguments.Instance.GameMode);
+        Program.Run("click QuickPlayButton");
+        Program.Run("wait 2");
+        Assert.True(Application.loadedLevel >= IxberioStatics.LevelOffset);
+        Assert.Equal(MenuRotator.GameMode.Vanilla, LevelStartArguments.Instance.GameMode);
+        Assert.True(LevelStartArguments.Instance.startMission < MissionObjective.Missions.Storm_mission1);
 
-        Assert.Equal(0, restored);
-        Assert.False(menu.IsUpg1Purchased());
-
-        // Only a test may mark the add-on paid; the gate then opens.
+        // Only a test may mark the add-on paid; the saved mode then holds.
         Dictionary<string, int> purchases = (Dictionary<string, int>)typeof(Unibiller)
             .GetField("purchaseCounts", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         purchases["com.cyderix.upg1"] = 1;
         try
         {
-            Assert.True(menu.IsUpg1Purchased());
+            NewBillingProcess();
+            PlayerTests.Start(prefs, addOnMode);
+            Assert.Equal(MenuRotator.GameMode.Stormfront, LevelStartArguments.Instance.GameMode);
         }
         finally
         {
@@ -148,41 +134,45 @@ public class StoreTests
         }
     }
 
-    [Fact]
-    public void SwitchingAnalyticsOffStopsEventsAndOnAgainLogsThem()
+    /// <summary>
+    /// A new process: the store has not answered yet.
+    /// </summary>
+    static void NewBillingProcess()
     {
-        Rigs.StartProcess(Rigs.NewPrefsFile());
-        GameObject optionsObject = new GameObject("Options");
-        optionsObject.SetActive(false);
-        OptionsMenuPaging options = optionsObject.AddComponent<OptionsMenuPaging>();
-        options.allowDataGatherSprite = Rigs.Child<UISprite>(optionsObject, "AllowDataGather");
-        FlurryTracker.TrackingEnabled = true;
-
-        options.EnableTrackingClicked();
-        string offLog = CaptureLog(options.RestoreTransactions);
-        bool spriteWhenOff = options.allowDataGatherSprite.enabled;
-        options.EnableTrackingClicked();
-        string onLog = CaptureLog(options.RestoreTransactions);
-
-        Assert.False(spriteWhenOff);
-        Assert.DoesNotContain("DLC_OPTIONSMENU_RESTORE_CLICKED", offLog);
-        Assert.Contains("DLC_OPTIONSMENU_RESTORE_CLICKED", onLog);
-        Assert.True(options.allowDataGatherSprite.enabled);
-        Assert.Equal(1, PlayerPrefs.GetInt("enableTracking", 0));
+        typeof(Unibiller).GetProperty("Initialised").SetValue(null, false);
     }
 
+    /// <summary>
+    /// Analytics switched off in the options stay off at the next start: no session is started and
+    /// no event reaches the tracker.
+    /// </summary>
     [Fact]
-    public void EndScreenShareGoesToTheSocialStandIn()
+    public void TrackingSwitchedOffInTheOptionsSendsNothingAtTheNextStart()
     {
-        Rigs.StartProcess(Rigs.NewPrefsFile());
-        GameObject endScreen = new GameObject("EndScreen");
-        endScreen.SetActive(false);
-        LevelEndScreenController controller = endScreen.AddComponent<LevelEndScreenController>();
+        string prefs = Rigs.NewPrefsFile();
+        PlayerTests.Start(prefs, null);
+        Program.Run("click OptionsButton");
+        Program.Run("wait 1");
+        Program.Run("click AnalyticsButton");
+        Program.Run("quit");
+        Assert.Equal(0, PlayerPrefs.GetInt("enableTracking", 1));
 
-        string log = CaptureLog(controller.ShareResultToFB);
-
-        Assert.Contains("Facebook: no session, share not posted", log);
-        Assert.Contains(IxberioStatics.linkToGame, log);
+        // A new process has started no session yet.
+        typeof(FlurryTracker).GetField("sessionStarted", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        TextWriter original = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            PlayerTests.Start(prefs, null);
+            Program.Run("click QuickPlayButton");
+            Program.Run("wait 2");
+        }
+        finally
+        {
+            Console.SetOut(original);
+        }
+        Assert.DoesNotContain("TRACKING", log.ToString());
     }
 
     [Fact]

@@ -1,4 +1,3 @@
-// The game's own camera-mover contract: a camera that can glide to a point or pan by an offset.
 using UnityEngine;
 
 namespace Fragment

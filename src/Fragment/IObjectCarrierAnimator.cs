@@ -1,4 +1,3 @@
-// The game's own carrier-animation contract: the clips a unit plays while it carries an object.
 using UnityEngine;
 
 namespace Fragment

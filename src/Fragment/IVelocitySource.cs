@@ -1,4 +1,3 @@
-// The game's own velocity contract: a component that reports how fast its object moves.
 using UnityEngine;
 
 namespace Fragment

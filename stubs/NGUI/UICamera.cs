@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UICamera: marks a camera whose colliders receive UI events; Raycast finds what a screen point hits.
+// Stand-in for NGUI's UICamera: marks a camera whose colliders receive UI events; Raycast finds what a screen point hits;
+// the first event camera hands a drag to the object that the finger went down on.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -29,6 +30,32 @@ public class UICamera : MonoBehaviour
     void OnDestroy()
     {
         list.Remove(this);
+    }
+
+    static GameObject pressed;
+    static Vector3 lastPosition;
+
+    /// <summary>
+    /// The press picks the object under the finger; each move while held sends it OnDrag with the
+    /// move in pixels.
+    /// </summary>
+    void Update()
+    {
+        List<Camera> cams = ActiveCameras();
+        if (cams.Count == 0 || cams[0].GetComponent<UICamera>() != this)
+        {
+            return;
+        }
+        Vector3 position = Input.mousePosition;
+        if (Input.GetMouseButtonDown(0))
+        {
+            pressed = Raycast(position) ? lastHit.collider.gameObject : null;
+        }
+        else if (pressed != null && Input.GetMouseButton(0) && position != lastPosition)
+        {
+            pressed.SendMessage("OnDrag", (Vector2)(position - lastPosition), SendMessageOptions.DontRequireReceiver);
+        }
+        lastPosition = position;
     }
 
     /// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for the Unibill billing plugin's Unibiller: a store that is ready but always answers unpaid.
+// Stand-in for the Unibill billing plugin's Unibiller: a store that answers on a later frame, as a real store does, and always answers unpaid.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -48,18 +48,31 @@ public static class Unibiller
 
     public static UnibillError[] Errors { get; private set; }
 
+    // The store's answer, waiting for a later frame.
+    private static UnibillAnswer answer;
+
     public static bool Initialise(string[] productIds)
     {
-        if (!Initialised)
+        if (!Initialised && answer == null)
         {
-            Initialised = true;
-            Errors = new UnibillError[0];
-            if (onBillerReady != null)
-            {
-                onBillerReady(UnibillState.SUCCESS);
-            }
+            GameObject go = new GameObject("Unibill");
+            UnityEngine.Object.DontDestroyOnLoad(go);
+            answer = go.AddComponent<UnibillAnswer>();
         }
         return true;
+    }
+
+    /// <summary>
+    /// The store has answered: it is ready, with nothing sold.
+    /// </summary>
+    internal static void Ready()
+    {
+        Initialised = true;
+        Errors = new UnibillError[0];
+        if (onBillerReady != null)
+        {
+            onBillerReady(UnibillState.SUCCESS);
+        }
     }
 
     public static PurchasableItem GetPurchasableItemById(string id)
@@ -95,5 +108,22 @@ public static class Unibiller
     {
         // Nothing was ever bought, so nothing is restored.
         Debug.Log("Unibill: restore transactions found nothing");
+    }
+}
+
+/// <summary>
+/// The hidden object that brings the store's answer on the frame after Initialise.
+/// </summary>
+internal sealed class UnibillAnswer : MonoBehaviour
+{
+    private int askedOnFrame = Time.frameCount;
+
+    private void Update()
+    {
+        if (Time.frameCount > askedOnFrame)
+        {
+            Destroy(gameObject);
+            Unibiller.Ready();
+        }
     }
 }

@@ -1,4 +1,3 @@
-// The game's own obstacle layers of a vehicle or a movement target: what they may not run into or overlap.
 using UnityEngine;
 
 namespace Fragment.RescueMobile

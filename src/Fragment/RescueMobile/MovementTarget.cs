@@ -1,4 +1,3 @@
-// The game's own drag target: the marker a player drags from a unit; it builds the path on the ground that FollowMovementTarget walks.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,3 @@
-// The game's own touch target: the collider that takes taps and drags for a unit or a button and hands them on.
 using System;
 using System.Collections.Generic;
 using Fragment.Mobile.Input;

@@ -1,4 +1,3 @@
-// The game's own path line: a Vectrosity line from the unit through the nodes its movement target still holds.
 using System.Collections.Generic;
 using Fragment.Utility;
 using UnityEngine;

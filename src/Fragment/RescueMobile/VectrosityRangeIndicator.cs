@@ -1,4 +1,3 @@
-// The game's own range circle: a Vectrosity line around the object's position with the given radius.
 using Fragment.Utility;
 using UnityEngine;
 using Vectrosity;

@@ -1,4 +1,3 @@
-// The game's own screen raycaster for the 3D world: casts a ray from the main camera through a screen point.
 using UnityEngine;
 
 namespace Fragment.Utility

@@ -1,4 +1,3 @@
-// The project's own missing class: raises Pressed on the device back key (Escape in Unity).
 using System;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-// The game's own drag-handler contract: whatever takes a whole drag gesture (camera pan or unit drag).
 namespace Fragment.Mobile.Input
 {
     /// <summary>

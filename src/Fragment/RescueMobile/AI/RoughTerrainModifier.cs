@@ -1,4 +1,3 @@
-// The game's own rough-terrain area: a trigger that slows the vehicles and units that drive or walk through it.
 using UnityEngine;
 
 namespace Fragment.RescueMobile.AI

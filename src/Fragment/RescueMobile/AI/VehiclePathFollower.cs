@@ -56,13 +56,12 @@ namespace Fragment.RescueMobile.AI
 
         private void RegisterEventHandlers()
         {
-            GlobalMessageBus.Instance.Subscribe<HoseConnectedMessage>(HandleHoseConnected);
         }
 
 
         private void UnregisterEventHandlers()
         {
-            GlobalMessageBus.Instance.Unsubscribe<HoseConnectedMessage>(HandleHoseConnected);
+            // do nothing
         }
 
 

@@ -1,4 +1,3 @@
-// The game's own mover of units and vehicles: steps the object towards a point unless movement is blocked or a restrictor refuses the step.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-// The game's own hose-length restrictor: keeps a carrier, and the path it is dragged along, within a distance of an anchor, with a range circle while the carrier is selected.
 using Fragment.RescueMobile.Pathing;
 using Fragment.RescueMobile.SelectionSystem;
 using UnityEngine;

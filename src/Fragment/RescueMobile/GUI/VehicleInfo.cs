@@ -68,8 +68,8 @@ namespace Fragment.RescueMobile.GUI
             this.scrollGrid.transform.ClearAllChildren();
             selectableVehicles.Clear();
             int engineCount = fireEnginePrefabs.Length;
-            // if gamemode = tutorial display only first 3 vehicle becouse
-            // tutorial level dosent have gas station.
+            // In Vanilla mode only the first 3 vehicles are shown, because
+            // the fourth belongs to the Stormfront add-on.
             if (MenuRotator.GetCurrentGameMode() == MenuRotator.GameMode.Vanilla)
             {
                 // Assumes fireEnginePrefabs holds at least 3 entries; fewer would make the loop

@@ -28,11 +28,11 @@ namespace Fragment.RescueMobile.Tracking
         }
 
         /// <summary>
-        /// Starts the session once; the menu calls this each time it loads.
+        /// Starts the session once, while tracking is enabled; the menu calls this each time it loads.
         /// </summary>
         public static void Init()
         {
-            if (!sessionStarted)
+            if (!sessionStarted && TrackingEnabled)
             {
                 sessionStarted = true;
                 serviceTracker.StartSession(SessionKey);
