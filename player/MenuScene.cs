@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using Assets.Plugins.FingerGestures.Scripts;
 using Assets.Plugins.FingerGestures.Scripts.Components;
+using Fragment.Mobile.GUI;
 using Fragment.RescueMobile;
 using Fragment.RescueMobile.Audio;
 using Fragment.RescueMobile.GUI;
@@ -23,16 +24,21 @@ public static partial class MenuScene
     {
         new GameObject("MainMenu").AddComponent<MainMenuStateObjectHolder>();
 
-        // The garage: the camera rig the menu turns and zooms, and the spot the engines stand on.
-        GameObject rig = new GameObject("MenuCameraRig");
-        rig.AddComponent<Camera>();
-        CameraMover cameraMover = rig.AddComponent<CameraMover>();
+        // The garage: the pivot the menu turns, the camera on it (in front of the engine) that the
+        // deep views zoom, the camera's zoom points, and the spot the engines stand on.
+        GameObject pivot = new GameObject("MenuPivot");
+        GameObject menuCamera = Child(pivot, "MenuCamera");
+        menuCamera.transform.localPosition = new Vector3(0f, 0f, -8f);
+        menuCamera.AddComponent<Camera>();
+        CameraMover cameraMover = menuCamera.AddComponent<CameraMover>();
         GameObject spawnPoint = new GameObject("VehicleSpawnPoint");
         spawnPoint.AddComponent<ParticleSystem>();
         GameObject fighterSpawnPoint = new GameObject("FirefighterSpawnPoint");
         fighterSpawnPoint.AddComponent<ParticleSystem>();
-        Transform engineZoom = new GameObject("FireEngineZoomPosition").transform;
-        Transform fighterZoom = new GameObject("FireFighterZoomPosition").transform;
+        Transform engineZoom = Child(pivot, "FireEngineZoomPosition").transform;
+        engineZoom.localPosition = new Vector3(0f, 0f, -5f);
+        Transform fighterZoom = Child(pivot, "FireFighterZoomPosition").transform;
+        fighterZoom.localPosition = new Vector3(0f, 0f, -3f);
         GameObject[] engines = { Engine(0), Engine(1), Engine(2), Engine(3) };
         GameObject fighterPrefab = UnityHost.CreatePrefab("Firefighter");
         fighterPrefab.AddComponent<FiremanMaterialChanger>();
@@ -46,7 +52,7 @@ public static partial class MenuScene
         GameObject menu = new GameObject("Menu");
         menu.AddComponent<UIPanel>();
         MenuRotator rotator = menu.AddComponent<MenuRotator>();
-        rotator.rotatingObject = rig;
+        rotator.rotatingObject = pivot;
         rotator.cameraMover = cameraMover;
         rotator.fireEngine = spawnPoint.transform;
         rotator.fireFighter = fighterSpawnPoint.transform;
@@ -64,12 +70,14 @@ public static partial class MenuScene
         // A drag turns the menu, or in the shop and customizing menus the engine under the finger.
         DragRecognizer drag = menu.AddComponent<DragRecognizer>();
         drag.Raycaster = menu.AddComponent<ScreenRaycaster>();
-        drag.Raycaster.Cameras = new[] { rig.GetComponent<Camera>() };
+        drag.Raycaster.Cameras = new[] { menuCamera.GetComponent<Camera>() };
         drag.EventMessageName = "OnDragFireEngine";
         drag.EventMessageTarget = menu;
         drag.SendMessageToSelection = false;
 
+        // The menus wake when MenuRotator starts (after the level load), the menu tutorial with them.
         GameObject menus = Child(menu, "Menus");
+        menus.SetActive(false);
         rotator.menusParent = menus;
 
         // The three faces of the menu and the buttons that turn between them.
@@ -84,7 +92,7 @@ public static partial class MenuScene
 
         // The vehicle bay is one turn right of the mission map, where the map's upgrade jumps turn to.
         GameObject bay = View(menus, "VehicleBayView", MenuRotator.ViewStates.Upgrades, 360 - 2 * (int)IxberioStatics.menuAngle);
-        Button(bay, "UpgradesButton", rotator, "UpgradeButtonPressed");
+        Highlight(Button(bay, "UpgradesButton", rotator, "UpgradeButtonPressed"), "OpenUpgradeMenu");
         Button(bay, "VehicleShopButton", rotator, "GoToShopMenu");
         Button(bay, "CustomizeButton", rotator, "GoToCustomizeMenu");
         Button(bay, "BiographiesButton", rotator, "GoToBiographiesView");
@@ -97,6 +105,8 @@ public static partial class MenuScene
         rotator.lfetRightButtonParent = Child(menus, "LeftRightButtons");
         rotator.backButton = Button(rotator.lfetRightButtonParent, "LeftButton", rotator, "RotateLeft");
         rotator.forwardButton = Button(rotator.lfetRightButtonParent, "RightButton", rotator, "RotateRight");
+        Highlight(rotator.backButton, "RotateLeft");
+        Highlight(rotator.forwardButton, "RotateRight");
         rotator.leftButtonLabel = Label(rotator.backButton, "Label");
         rotator.rightButtonLabel = Label(rotator.forwardButton, "Label");
 
@@ -112,14 +122,16 @@ public static partial class MenuScene
         // The deep menus: one of them shows at a time, under a shared back button.
         rotator.deepMenuParent = Child(menus, "DeepMenu");
         rotator.deepMenuBackButton = Button(rotator.deepMenuParent, "DeepMenuBackButton", rotator, "DeepMenuBackPressed");
+        Highlight(rotator.deepMenuBackButton, "BackButton");
         rotator.deepMenuGridParent = Child(rotator.deepMenuParent, "DeepMenuGrid");
 
         UpgradeInfo upgrades = DeepMenu<UpgradeInfo>(menus, "UpgradeMenu", MenuRotator.ViewStates.UpgradesDeepUpgrade, rotator.deepMenuGridParent, engines, spawnPoint, vehicleTile);
         upgrades.upgradeValueGrid = Child(upgrades.gameObject, "UpgradeValueGrid").AddComponent<UIGrid>();
         upgrades.upgradeValuePrefab = upgradeValue;
-        Garage(upgrades, rig, cameraMover, fighterSpawnPoint, fighterPrefab, engineZoom, fighterZoom);
+        Garage(upgrades, menuCamera, cameraMover, fighterSpawnPoint, fighterPrefab, engineZoom, fighterZoom);
         Button(upgrades.gameObject, "FireEngineTabButton", upgrades, "VehiclesClicked");
-        Button(upgrades.gameObject, "FirefighterTabButton", upgrades, "FireFighterClickedWithZoomOut");
+        Highlight(Button(upgrades.gameObject, "FirefighterTabButton", upgrades, "FireFighterClickedWithZoomOut"), "UpgradeFireFighters");
+        Highlight(upgrades.puchaseButton.gameObject, "BuyUpgradeButton");
 
         VehicleInfo shop = DeepMenu<VehicleInfo>(menus, "VehicleShop", MenuRotator.ViewStates.UpgradesDeepPurchase, rotator.deepMenuGridParent, engines, spawnPoint, vehicleTile);
         shop.upgradeValueGrid = Child(shop.gameObject, "UpgradeValueGrid").AddComponent<UIGrid>();
@@ -128,7 +140,7 @@ public static partial class MenuScene
         shop.zoomPosition = engineZoom;
 
         CustomizingMenu customize = DeepMenu<CustomizingMenu>(menus, "CustomizeMenu", MenuRotator.ViewStates.DeepCustomizeView, rotator.deepMenuGridParent, engines, spawnPoint, vehicleTile);
-        Garage(customize, rig, cameraMover, fighterSpawnPoint, fighterPrefab, engineZoom, fighterZoom);
+        Garage(customize, menuCamera, cameraMover, fighterSpawnPoint, fighterPrefab, engineZoom, fighterZoom);
         customize.colorGrid = Child(customize.gameObject, "ColorGrid").AddComponent<UIGrid>();
         customize.colorGridScroll = Child(customize.gameObject, "ColorScrollView").AddComponent<UIScrollView>();
         customize.colorSelectPrefab = colorTile;
@@ -137,7 +149,14 @@ public static partial class MenuScene
 
         BiographiesMenu biographies = DeepMenu<BiographiesMenu>(menus, "BiographiesMenu", MenuRotator.ViewStates.DeepBiographiesView, rotator.deepMenuGridParent, new GameObject[0], spawnPoint, vehicleTile);
         biographies.gameObject.AddComponent<UIPanel>();
+        // The crew grid stands beside the bottom grid, which the biographies keep hidden, and
+        // sizes its portraits to the panel.
+        biographies.scrollGrid.name = "CrewGrid";
+        biographies.scrollGrid.transform.parent = biographies.transform;
+        biographies.scrollGrid.maxPerLine = 5;
+        biographies.scrollGrid.gameObject.AddComponent<ResizeGridToMatchParent>();
         biographies.mainPortrait = Sprite(biographies.gameObject, "MainPortrait");
+        biographies.mainPortrait.spriteName = MissionObjective.GetCharacterPortrait(MissionObjective.Characters.Char1, MissionObjective.PortraitType.Large);
         biographies.storyLabel = Label(biographies.gameObject, "StoryLabel");
         biographies.nameLabel = Label(biographies.gameObject, "NameLabel");
         biographies.ageLabel = Label(biographies.gameObject, "AgeLabel");
@@ -156,6 +175,10 @@ public static partial class MenuScene
         rotator.subMenus = new[] { upgrades.GetComponent<MenuView>(), shop.GetComponent<MenuView>(), customize.GetComponent<MenuView>(),
             biographies.GetComponent<MenuView>(), options.GetComponent<MenuView>() };
 
+        MenuTutorial tutorial = Child(menus, "MenuTutorial").AddComponent<MenuTutorial>();
+        tutorial.menuController = rotator;
+        tutorial.upgradeMenuController = upgrades;
+
         BuildRank(menu, rotator);
         BuildStore(menu, rotator);
         BuildModes(menu, rotator);
@@ -166,6 +189,13 @@ public static partial class MenuScene
         rotator.passLevelBtn.buttonAction = ButtonMessage.ButtonActions.PassLevel;
         Label(passLevel, "Label");
         passLevel.SetActive(false);
+
+        // The UI root above the menu, scaled for the screen's density once the menu has started
+        // (the scaling then turns the menu to the face it opens on).
+        GameObject uiRoot = new GameObject("UIRoot");
+        uiRoot.AddComponent<UIRoot>();
+        uiRoot.AddComponent<ScaleForDPI>();
+        menu.transform.parent = uiRoot.transform;
     }
 
     /// <summary>
@@ -174,11 +204,15 @@ public static partial class MenuScene
     /// </summary>
     public static void LoadingScreen()
     {
+        // Tagged so that the mission's ObjectsToActivateOnAwake fades it out and removes it.
         GameObject screen = new GameObject("LoadingScreen");
+        screen.tag = "LoadingScreen";
+        screen.AddComponent<UIRoot>();
+        screen.AddComponent<ScaleForAspectRatio>();
         screen.AddComponent<UIPanel>();
         LoadScene loader = screen.AddComponent<LoadScene>();
         loader.receivers = new GameObject[0];
-        Sprite(screen, "LoadingBackground");
+        Sprite(screen, "LoadingBackground").gameObject.AddComponent<ScaleToFitScreen>();
         screen.AddComponent<LoadingScreenQuickTipRandomizer>().label = Label(screen, "QuickTip");
     }
 
@@ -208,7 +242,7 @@ public static partial class MenuScene
         // The selected mission's card and its play button.
         rotator.missionInfoParent = Child(map, "MissionInfoParent");
         rotator.missionInfoParent.AddComponent<UIWidget>();
-        rotator.missionInfo = MissionCard(Child(rotator.missionInfoParent, "SelectedMission"));
+        rotator.missionInfo = MissionCard(Child(rotator.missionInfoParent, "SelectedMission"), false);
         rotator.missionTypeIcon = Sprite(rotator.missionInfoParent, "MissionTypeIcon");
         Button(rotator.missionInfoParent, "PlayMissionButton", rotator, "PlaySelectedMission");
 
@@ -222,7 +256,7 @@ public static partial class MenuScene
     /// A mission card: titles, lock and pass marks, theme and requirement icons, and the button that
     /// selects it.
     /// </summary>
-    static MissionInfo MissionCard(GameObject card)
+    static MissionInfo MissionCard(GameObject card, bool tappable = true)
     {
         MissionInfo info = card.AddComponent<MissionInfo>();
         info.titleLabel = Label(card, "Title");
@@ -240,8 +274,12 @@ public static partial class MenuScene
         info.upgradePrefab = UnityHost.CreatePrefab("RequirementIcon");
         MissionRequirementButton requirement = info.upgradePrefab.AddComponent<MissionRequirementButton>();
         requirement.requirementIcon = info.upgradePrefab.AddComponent<UISprite>();
-        GameObject button = Child(card, "InfoButton");
-        button.AddComponent<UISprite>();
+        // The selected card shows its mission; its info button is no widget, so no tap reaches it.
+        GameObject button = Child(card, tappable ? "InfoButton" : "InfoMessage");
+        if (tappable)
+        {
+            button.AddComponent<UISprite>();
+        }
         info.infoBtnMessage = button.AddComponent<ButtonMessage>();
         info.lockedInfoParent = Child(card, "LockedInfo");
         info.lockedInfo = Label(info.lockedInfoParent, "Label");
@@ -298,7 +336,7 @@ public static partial class MenuScene
         languages.grid = Child(languages.gameObject, "LanguageGrid").AddComponent<UIGrid>();
         languages.languageSelectPrefab = UnityHost.CreatePrefab("LanguageItem");
         LanguageSelectionItem language = languages.languageSelectPrefab.AddComponent<LanguageSelectionItem>();
-        language.selectedSprite = languages.languageSelectPrefab.AddComponent<UISprite>();
+        language.selectedSprite = Sprite(languages.languageSelectPrefab, "Selected");
         language.label = Label(languages.languageSelectPrefab, "Label");
         PrefabClick<LanguageSelectionItem>(languages.languageSelectPrefab, l => l.Clicked());
 
@@ -315,9 +353,11 @@ public static partial class MenuScene
         GameObject contacts = Child(helpPage, "ContactsScrollView");
         help.contactsScrollView = contacts.AddComponent<UIScrollView>();
         help.contactsTable = Child(contacts, "ContactsTable").AddComponent<UITable>();
+        help.contactsTable.gameObject.AddComponent<ChildWatcher>().table = help.contactsTable;
         GameObject icons = Child(helpPage, "IconsScrollView");
         help.iconsHelpScrollView = icons.AddComponent<UIScrollView>();
         help.iconHelpTable = Child(icons, "IconsTable").AddComponent<UITable>();
+        help.iconHelpTable.gameObject.AddComponent<ChildWatcher>().table = help.iconHelpTable;
         contacts.AddComponent<UIPanel>();
         icons.AddComponent<UIPanel>();
         help.upgradesAtlas = UnityHost.CreatePrefab("UpgradesAtlas").AddComponent<UIAtlas>();
@@ -330,6 +370,9 @@ public static partial class MenuScene
         IconHelpObject iconHelp = help.iconHelpPrefab.AddComponent<IconHelpObject>();
         iconHelp.icon = Sprite(help.iconHelpPrefab, "Icon");
         iconHelp.label = Label(help.iconHelpPrefab, "Label");
+        // An icon's row is as tall as its text; a change re-lays the table out.
+        help.iconHelpPrefab.AddComponent<UIWidget>();
+        help.iconHelpPrefab.AddComponent<WidgetHeigthMonitor>().monitoredWidgets = new UIWidget[] { iconHelp.label };
 
         paging.pages = new[] { settings.GetComponent<OptionsMenuPage>(), credits.GetComponent<OptionsMenuPage>(), helpPage.GetComponent<OptionsMenuPage>() };
     }
@@ -409,6 +452,7 @@ public static partial class MenuScene
         fader.skyBoxMaterial = new Material(Shader.Find("Skybox/Blend"));
         fader.vanillaBtn = Button(menu, "VanillaButton", rotator, "VanillaButtonClicked");
         fader.upgBtn = Button(menu, "DlcButton", rotator, "Upg1ButtonClicked");
+        Highlight(fader.upgBtn, "DLC_BUTTON");
         fader.sfxParent = Child(world, "StormSounds");
         fader.rainAmbience = Sound(fader.sfxParent, "RainAmbience");
         fader.thunderSounds = new[] { Sound(fader.sfxParent, "Thunder") };
@@ -450,9 +494,9 @@ public static partial class MenuScene
         return menu;
     }
 
-    static void Garage(UpgradeInfo menu, GameObject rig, CameraMover mover, GameObject fighterSpawnPoint, GameObject fighterPrefab, Transform engineZoom, Transform fighterZoom)
+    static void Garage(UpgradeInfo menu, GameObject menuCamera, CameraMover mover, GameObject fighterSpawnPoint, GameObject fighterPrefab, Transform engineZoom, Transform fighterZoom)
     {
-        menu.cameraToMove = rig;
+        menu.cameraToMove = menuCamera;
         menu.cameraMover = mover;
         menu.firefighterSpawnPoint = fighterSpawnPoint;
         menu.firefighterPrefab = fighterPrefab;
@@ -575,6 +619,16 @@ public static partial class MenuScene
         view.view = state;
         view.rotationIn3d = rotation;
         return go;
+    }
+
+    /// <summary>
+    /// A pulse on the button while the highlight of that id is on.
+    /// </summary>
+    static void Highlight(GameObject button, string id)
+    {
+        ScaleHighlight highlight = button.AddComponent<ScaleHighlight>();
+        highlight.registerAtStart = true;
+        highlight.id = id;
     }
 
     static AudioBase Sound(GameObject parent, string name)

@@ -53,6 +53,7 @@ public static partial class MissionScene
         RescueArea(new Vector3(-8, 0, -6));
 
         Hud(hud, randomizer, log);
+        LoadingScreenFade();
     }
 
     /// <summary>

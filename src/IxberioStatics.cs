@@ -85,14 +85,15 @@ public static class IxberioStatics
     public const float mainMenuHelperDelay = 10f;
 
     /// <summary>
-    /// Degrees of menu rotation per menu panel.
+    /// Degrees of menu rotation per menu panel: the menu has three faces, a third of a turn apart.
     /// </summary>
-    public const float menuAngle = 90f;
+    public const float menuAngle = 120f;
 
     /// <summary>
-    /// Degrees a drag must turn the menu past a panel to snap on to the next one.
+    /// Degrees a drag must turn the menu past a panel to snap on to the next one (a third of
+    /// menuAngle, so a drag either way snaps after the same turn).
     /// </summary>
-    public const float menuTurnThreshold = 30f;
+    public const float menuTurnThreshold = 40f;
 
     #endregion
 
@@ -132,9 +133,11 @@ public static class IxberioStatics
     #region Firefighters
 
     /// <summary>
-    /// A firefighter's base speed (units per second), raised by the strength upgrade.
+    /// A firefighter's base speed (units per second), raised by the strength upgrade. Tutorial2
+    /// asks for 5.4: the menu tutorial's free strength upgrade (5.5) opens it, an unupgraded crew
+    /// (5) does not.
     /// </summary>
-    public const float firefighterStrenghtStart = 4f;
+    public const float firefighterStrenghtStart = 5f;
 
     /// <summary>
     /// Seconds a firefighter's task takes at base strength (breaking a door: 6).

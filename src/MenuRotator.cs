@@ -678,6 +678,7 @@ public class MenuRotator : MonoBehaviour
                 if (this.missionInfoButtons[indexOfFirstOpenMission].infoBtnMessage.relatedMission == default(Missions))
                 {
                     this.arguments.startLevelAsRandom = true;
+                    this.arguments.startMission = default(Missions);
                     this.MissionClicked(this.missionInfoButtons[indexOfFirstOpenMission].infoBtnMessage.buttonId, true);
                 }
                 else
@@ -1469,7 +1470,7 @@ public class MenuRotator : MonoBehaviour
 
         bool jumpToUpgradeWhenTutorial2 = false;
 
-        if (lastPassedLevelNumber == (int)Missions.Last)
+        if (lastPassedLevelNumber == (int)Missions.Last - 1)
         {
             this.PlayRandomMission();
             return;
