@@ -90,23 +90,26 @@ public static partial class MenuScene
         rotator.rankSprite = Button(lobby, "RankButton", rotator, "RankClicked").GetComponent<UISprite>();
         rotator.smallRankParent = rotator.rankSprite.gameObject;
 
-        // The vehicle bay is one turn right of the mission map, where the map's upgrade jumps turn to.
-        GameObject bay = View(menus, "VehicleBayView", MenuRotator.ViewStates.Upgrades, 360 - 2 * (int)IxberioStatics.menuAngle);
+        // On screen the mission map stands right of the lobby and the vehicle bay left of it. The
+        // bay is one turn right (RotateRight) of the lobby and one turn left of the map, where the
+        // menu tutorial and quick play's upgrade jump lead the player.
+        GameObject bay = View(menus, "VehicleBayView", MenuRotator.ViewStates.Upgrades, 360 - (int)IxberioStatics.menuAngle);
         Highlight(Button(bay, "UpgradesButton", rotator, "UpgradeButtonPressed"), "OpenUpgradeMenu");
         Button(bay, "VehicleShopButton", rotator, "GoToShopMenu");
         Button(bay, "CustomizeButton", rotator, "GoToCustomizeMenu");
         Button(bay, "BiographiesButton", rotator, "GoToBiographiesView");
 
-        GameObject map = View(menus, "MissionMapView", MenuRotator.ViewStates.Mission, 360 - (int)IxberioStatics.menuAngle);
+        GameObject map = View(menus, "MissionMapView", MenuRotator.ViewStates.Mission, (int)IxberioStatics.menuAngle);
         BuildMissionMap(map, rotator);
 
         rotator.menuViews = new[] { lobby.GetComponent<MenuView>(), bay.GetComponent<MenuView>(), map.GetComponent<MenuView>() };
 
         rotator.lfetRightButtonParent = Child(menus, "LeftRightButtons");
-        rotator.backButton = Button(rotator.lfetRightButtonParent, "LeftButton", rotator, "RotateLeft");
-        rotator.forwardButton = Button(rotator.lfetRightButtonParent, "RightButton", rotator, "RotateRight");
-        Highlight(rotator.backButton, "RotateLeft");
-        Highlight(rotator.forwardButton, "RotateRight");
+        // Each arrow brings in the face on its side: the left one turns the menu right.
+        rotator.backButton = Button(rotator.lfetRightButtonParent, "LeftButton", rotator, "RotateRight");
+        rotator.forwardButton = Button(rotator.lfetRightButtonParent, "RightButton", rotator, "RotateLeft");
+        Highlight(rotator.backButton, "RotateRight");
+        Highlight(rotator.forwardButton, "RotateLeft");
         rotator.leftButtonLabel = Label(rotator.backButton, "Label");
         rotator.rightButtonLabel = Label(rotator.forwardButton, "Label");
 
