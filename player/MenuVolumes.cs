@@ -6,14 +6,15 @@ using UnityEngine;
 public static partial class MenuScene
 {
     /// <summary>
-    /// The UI camera shows the GUI layer at one unit a pixel, the screen's centre at the origin: the
-    /// music bar spans x 440 to 840 at y 460 on the screen, the sound bar the same at y 400.
+    /// The UI camera shows the GUI layer under the menu's UI root (a camera of size 1 sees the
+    /// root's 720 units of height), the screen's centre at the origin: the music bar spans x 440 to
+    /// 840 at y 460 on the screen, the sound bar the same at y 400.
     /// </summary>
     static void VolumeSliders(OptionsMenu volumes)
     {
         Camera camera = new GameObject("UICamera").AddComponent<Camera>();
         camera.orthographic = true;
-        camera.orthographicSize = 360f;
+        camera.orthographicSize = 1f;
         camera.transform.position = new Vector3(0f, 0f, -100f);
         camera.cullingMask = LayerTools.CreateMask(Layer.GUI);
         camera.gameObject.AddComponent<UICamera>();

@@ -59,6 +59,11 @@ public static class Rigs
         UnityHost.Reset();
         // A new process starts the menu facing the lobby (the menu keeps its last face in a static).
         MenuRotator.previousYRotation = 0f;
+        // Nor has it quit: the highlight controller that a quit blocks is made anew.
+        foreach (string field in new[] { "_instance", "_blockInstantiation" })
+        {
+            typeof(Fragment.RescueMobile.GUI.HighlightController).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        }
     }
 
     static string dataFolder;
