@@ -166,6 +166,7 @@ public static partial class MenuScene
         rotator.passLevelBtn.buttonAction = ButtonMessage.ButtonActions.PassLevel;
         Label(passLevel, "Label");
         passLevel.SetActive(false);
+        MenuAmbient();
     }
 
     /// <summary>
@@ -180,6 +181,7 @@ public static partial class MenuScene
         loader.receivers = new GameObject[0];
         Sprite(screen, "LoadingBackground");
         screen.AddComponent<LoadingScreenQuickTipRandomizer>().label = Label(screen, "QuickTip");
+        LoadingAmbient(screen);
     }
 
     static void BuildMissionMap(GameObject map, MenuRotator rotator)

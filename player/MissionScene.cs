@@ -53,6 +53,8 @@ public static partial class MissionScene
         RescueArea(new Vector3(-8, 0, -6));
 
         Hud(hud, randomizer, log);
+        MissionHud(hud, randomizer);
+        MissionAmbient();
     }
 
     /// <summary>
@@ -260,6 +262,7 @@ public static partial class MissionScene
         placed.fireTruck2 = TruckModel(1);
         placed.fireTruck3 = TruckModel(2);
         placed.fireTruck4 = TruckModel(3);
+        TankBar(placed);
         truck.transform.position = position;
     }
 

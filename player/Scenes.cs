@@ -27,6 +27,7 @@ public static partial class Scenes
         SplashScreen splash = new GameObject("SplashScreen").AddComponent<SplashScreen>();
         splash.rondoPanel = Panel("rondoPanel");
         splash.fragPanel = Panel("fragPanel");
+        SplashAmbient(splash);
     }
 
     public static UIPanel Panel(string name)

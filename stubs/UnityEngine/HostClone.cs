@@ -151,6 +151,24 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Sets a script's serialized field by name, a private [SerializeField] one too, as the data
+        /// of a scene file fills it before the script wakes.
+        /// </summary>
+        public static void SetSerializedField(Object target, string name, object value)
+        {
+            for (Type type = target.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, FieldFlags);
+                if (field != null && IsSerialized(field))
+                {
+                    field.SetValue(target, value);
+                    return;
+                }
+            }
+            throw new ArgumentException("No serialized field " + name + " on " + target.GetType().Name);
+        }
+
         private static bool IsEngineBase(Type type)
         {
             return type == typeof(Object) || type == typeof(Component) || type == typeof(Behaviour)
