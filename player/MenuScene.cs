@@ -199,6 +199,7 @@ public static partial class MenuScene
         uiRoot.AddComponent<UIRoot>();
         uiRoot.AddComponent<ScaleForDPI>();
         menu.transform.parent = uiRoot.transform;
+        MenuAmbient();
     }
 
     /// <summary>
@@ -217,6 +218,7 @@ public static partial class MenuScene
         loader.receivers = new GameObject[0];
         Sprite(screen, "LoadingBackground").gameObject.AddComponent<ScaleToFitScreen>();
         screen.AddComponent<LoadingScreenQuickTipRandomizer>().label = Label(screen, "QuickTip");
+        LoadingAmbient(screen);
     }
 
     static void BuildMissionMap(GameObject map, MenuRotator rotator)

@@ -54,6 +54,8 @@ public static partial class MissionScene
 
         Hud(hud, randomizer, log);
         LoadingScreenFade();
+        MissionHud(hud, randomizer);
+        MissionAmbient();
     }
 
     /// <summary>
@@ -261,6 +263,7 @@ public static partial class MissionScene
         placed.fireTruck2 = TruckModel(1);
         placed.fireTruck3 = TruckModel(2);
         placed.fireTruck4 = TruckModel(3);
+        TankBar(placed);
         truck.transform.position = position;
     }
 
