@@ -35,7 +35,7 @@ public static partial class MenuScene
         Transform fighterZoom = new GameObject("FireFighterZoomPosition").transform;
         GameObject[] engines = { Engine(0), Engine(1), Engine(2), Engine(3) };
         GameObject fighterPrefab = UnityHost.CreatePrefab("Firefighter");
-        fighterPrefab.AddComponent<FiremanMaterialChanger>();
+        MissionScene.FiremanCostumes(fighterPrefab);
 
         // Prefabs the menus instantiate.
         GameObject confirmPrefab = ConfirmDialogPrefab();

@@ -53,6 +53,7 @@ public static partial class MissionScene
         RescueArea(new Vector3(-8, 0, -6));
 
         Hud(hud, randomizer, log);
+        SupportVehicles(hud, randomizer);
     }
 
     /// <summary>
@@ -192,6 +193,7 @@ public static partial class MissionScene
         body.AddComponent<CharacterController>();
         body.AddComponent<Selectable>();
         FiremanAnimations(body);
+        FiremanLook(body, selector);
         body.AddComponent<ActionPerformer>();
         body.AddComponent<FollowMovementTarget>().targetPrefab = target;
         Scenes.Child(body, "HeatReceiver").AddComponent<HeatReceiver>();
@@ -231,6 +233,7 @@ public static partial class MissionScene
         FollowMovementTarget follow = truck.AddComponent<FollowMovementTarget>();
         follow.targetPrefab = target;
         follow.stopWhenTargetMoving = true;
+        truck.AddComponent<RotateWheels>();
         Scenes.Child(truck, "Shadow").AddComponent<Projector>();
         GameObject touch = Scenes.Child(truck, "Touch");
         touch.layer = Layer.TouchReceiver.ToInt();
@@ -271,31 +274,52 @@ public static partial class MissionScene
     }
 
     /// <summary>
-    /// A truck model with its stats, as the vehicle shop shows them; the first save of a truck's
-    /// stats comes from these.
+    /// A truck model with its stats, as the vehicle shop shows them (the first save of a truck's
+    /// stats comes from these), and what the menu's purchases change: the painted body, the decals
+    /// (one shown), five meshes for each upgrade's levels and the turret, mounted when bought. Its
+    /// wheels turn as it drives and its tyres throw mud on rough ground.
     /// </summary>
     static GameObject TruckModel(int id)
     {
         GameObject model = UnityHost.CreatePrefab("FireTruck" + (id + 1));
         FireEngineInfo info = model.AddComponent<FireEngineInfo>();
         MenuScene.SetTruckStats(info, id);
-        GameObject lights = Scenes.Child(model, "Lights");
-        lights.AddComponent<Animation>();
-        LightManager lightManager = lights.AddComponent<LightManager>();
-        lightManager.WhiteFront = new GameObject[0];
-        lightManager.WhiteSide = new GameObject[0];
-        lightManager.WhiteBack = new GameObject[0];
-        lightManager.BlueLights = new GameObject[0];
-        lightManager.OrangeL = new GameObject[0];
-        lightManager.OrangeR = new GameObject[0];
-        lightManager.RedBack = new GameObject[0];
-        info.emergencyLights = lightManager;
-        info.tiltableSection = Scenes.Child(model, "Body");
-        GameObject body = Scenes.Child(model, "Collider");
-        body.AddComponent<BoxCollider>().size = new Vector3(2, 2, 4);
-        info.movTrgRef = body.AddComponent<MovementTargetReference>();
-        info.movTrgRef.lightManager = lightManager;
+        MovementTargetReference reference = VehicleModelParts(model);
+        MeshRenderer paint = info.tiltableSection.AddComponent<MeshRenderer>();
+        paint.material = new Material(Shader.Find("Diffuse"));
+        info.baseRenderers = new[] { paint };
+        info.stripesParent = Scenes.Child(model, "Stripes");
+        for (int i = 0; i < 3; i++)
+        {
+            Scenes.Child(info.stripesParent, "Decal" + (i + 1));
+        }
+        info.enginePowerVisualUpgrades = UpgradeMeshes(model, "EnginePower");
+        info.hoseLengthVisualUpgrades = UpgradeMeshes(model, "HoseLength");
+        info.waterCapacityVisualUpgrades = UpgradeMeshes(model, "WaterCapacity");
+        info.waterPowerVisualUpgrades = UpgradeMeshes(model, "WaterPower");
+        info.turretBase = Scenes.Child(model, "TurretBase");
+        info.turret = Scenes.Child(info.turretBase, "Turret");
+        info.turretBase.SetActive(false);
+        foreach (string wheel in new[] { "WheelFL", "WheelFR", "WheelBL", "WheelBR" })
+        {
+            Scenes.Child(model, wheel);
+        }
+        reference.roughEffectParent = Scenes.Child(model, "Mud");
+        reference.roughEffectParent.AddComponent<TireMudThrower>();
+        Scenes.Child(reference.roughEffectParent, "MudLeft").AddComponent<ParticleSystem>();
+        Scenes.Child(reference.roughEffectParent, "MudRight").AddComponent<ParticleSystem>();
+        reference.roughEffectParent.SetActive(false);
         return model;
+    }
+
+    static GameObject[] UpgradeMeshes(GameObject model, string upgrade)
+    {
+        GameObject[] meshes = new GameObject[5];
+        for (int i = 0; i < meshes.Length; i++)
+        {
+            meshes[i] = Scenes.Child(model, upgrade + (i + 1));
+        }
+        return meshes;
     }
 
     static void RescueArea(Vector3 position)

@@ -1,325 +1,318 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
 using Fragment;
 using Fragment.RescueMobile;
 using Fragment.RescueMobile.AI;
+using Fragment.RescueMobile.CarrySystem;
 using Fragment.RescueMobile.DragPaths;
-using Fragment.RescueMobile.FireSimulation;
+using Fragment.RescueMobile.GUI;
 using Fragment.RescueMobile.Interaction;
-using Fragment.Utility;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The special vehicles' jobs as a mission runs them: a pre-placed fire engine carries a ladder or
-/// a crane rig (its inspector field hands the controller on), the player picks the truck's action
-/// as the action menu does, and the rig's controller runs its states on the frame loop.
+/// The vehicles of the mission level as the player drives them: the add-on's support vehicles
+/// (behind its purchase), rough ground, the traffic, the turret on the truck and the look bought in
+/// the menu.
 /// </summary>
 [Collection("engine")]
 public class VehicleTests
 {
     [Fact]
-    public void LadderTruckRescuesVictimFromHeight()
+    public void AddOnIsShutUnpaidAndWhenPaidItsLadderRescuesFromAboveItsCraneLiftsALoadAndTheyGoBack()
     {
-        LadderVehicleController ladder = null;
-        Rigs.Crew crew = null;
-        Rigs.Crew bystander = null;
-        VictimObject victim = null;
-        Rigs.Scene(() =>
+        string prefs = Rigs.NewPrefsFile();
+        try
         {
-            Mission();
-            ladder = LadderTruck();
-            crew = Firefighter(new Vector3(1.5f, 0, 3.5f));
-            bystander = Firefighter(new Vector3(-4, 0, -4));
-            // Standing on a balcony, up and to the right of the truck's front.
-            victim = Victim(new Vector3(1.7f, 4.8f, 4.7f));
-        });
-        UnityHost.Run(0.2f);
-        FireEngineObject truck = GameObject.Find("LadderTruck").GetComponent<FireEngineObject>();
-        RestrictedMovement truckMover = truck.GetComponent<RestrictedMovement>();
-        truck.GetComponent<ActionPerformer>().ForceCheckTargets();
-        Assert.True(truck.RescueVictimAboveAction.CanBePerformed);
+            StartAtTheMenu(prefs, () =>
+            {
+                // The saved game of a player who has played the add-on's first four missions.
+                foreach (string mission in new[] { "Tutorial1", "Tutorial2", "Storm_mission1", "Storm_mission2", "Storm_mission3", "Storm_mission4" })
+                {
+                    PlayerPrefs.SetInt("Level_" + mission + "_passed", 1);
+                }
+                PlayerPrefs.SetInt("lastPassedLevel", (int)MissionObjective.Missions.Tutorial2);
+            });
+            Program.Run("click RightButton");
+            Program.Run("wait 1");
 
-        // The truck's action, picked from its action menu, lowers the basket for the crew.
-        truck.GetComponent<ActionPerformer>().ActionSelector.SelectedAction = truck.RescueVictimAboveAction;
-        UnityHost.Run(3f);
-        Assert.Equal(LadderVehicleController.State.WaitForFireman, ladder.CurrentState);
-        Assert.True(truckMover.BlockAllMovement);
+            // Unpaid, the add-on's button offers the purchase, which billing refuses.
+            Program.Run("click DlcButton");
+            Program.Run("click BuyContentButton");
+            Assert.True(GameObject.Find("Failed").activeSelf);
+            Program.Run("click ResultOkButton");
+            Assert.Equal(MenuRotator.GameMode.Vanilla, LevelStartArguments.Instance.GameMode);
+            Assert.DoesNotContain(Cards(), c => c.infoBtnMessage.relatedMission == MissionObjective.Missions.Storm_mission5);
 
-        // The firefighter walks onto the basket; it rises and swings up to the victim.
-        crew.Unit.Position = new Vector3(0, 0, 5);
-        UnityHost.Run(8f);
-        Assert.Equal(LadderVehicleController.State.WaitToPickupVictim, ladder.CurrentState);
-        Assert.True(crew.Body.transform.position.y > 2f);
+            Purchases()[AddOn] = 1;
+            PlayAddOnMission(MissionObjective.Missions.Storm_mission5);
+            Assert.Equal(IxberioStatics.LevelOffset + 11, Application.loadedLevel);
+            Vector3 spawn = GameObject.FindWithTag("SpecialVehicleSpawnPoint").transform.position;
+            VictimObject victim = UnityEngine.Object.FindObjectsOfType<VictimObject>().Single(v => v.transform.position.y > 4f);
 
-        // Up there he picks the victim up from his action menu; the ladder brings them down.
-        crew.Choose<PickUpVictim>();
-        UnityHost.Run(1f);
-        Assert.Same(victim, crew.Carrier.CurrentCarried);
+            // The ladder truck drives up below the balcony and lowers its basket.
+            Program.Run("click CallLadder");
+            Program.Run("wait 2");
+            GameObject ladderTruck = GameObject.FindWithTag("SupportVehicle");
+            LadderVehicleController ladder = ladderTruck.GetComponentInChildren<LadderVehicleController>();
+            Program.Run("drag " + Screen(spawn) + " " + Screen(spawn + new Vector3(0, 0, 11)));
+            Program.Run("wait 8");
+            Program.Run("click RescueVictimFromAbove");
+            Program.Run("wait 4");
+            Assert.Equal(LadderVehicleController.State.WaitForFireman, ladder.CurrentState);
+            Assert.True(ladderTruck.GetComponent<RestrictedMovement>().BlockAllMovement);
+            Vector3 landing = ladder.basketPickupPoint.position;
 
-        // Someone stands on the landing spot: the basket stops above him with the error state on
-        // until he steps away.
-        bystander.Unit.Position = new Vector3(0, 0, 5);
-        UnityHost.Run(8f);
-        Assert.Equal(LadderVehicleController.State.LowerBasketToGround, ladder.CurrentState);
-        Assert.True(ladder.CheckErrorStatus());
-        Assert.True(crew.Body.transform.position.y > 1.5f);
-        bystander.Unit.Position = new Vector3(-4, 0, -4);
-        UnityHost.Run(4f);
-        Assert.Equal(LadderVehicleController.State.WaitForFiremanExit, ladder.CurrentState);
-        Assert.False(ladder.CheckErrorStatus());
+            // A fireman of the fire engine's crew steps into the basket, which takes him up.
+            Program.Run("tap " + Screen(GameObject.FindWithTag("FireEngine").transform.position));
+            Program.Run("click Disembark");
+            Firefighter[] crew = StaffManager.Instance.allUnits.OfType<Firefighter>().ToArray();
+            Program.Run("drag " + Screen(crew[1].Position) + " " + Screen(landing + new Vector3(-4, 0, 0)));
+            Program.Run("drag " + Screen(crew[0].Position) + " " + Screen(landing));
+            Program.Run("wait 8");
+            Assert.Equal(LadderVehicleController.State.WaitToPickupVictim, ladder.CurrentState);
+            Assert.True(crew[0].Position.y > 2f);
 
-        // He carries the victim off the basket and the truck packs up.
-        crew.Unit.Position = new Vector3(3, 0, 2);
-        UnityHost.Run(4f);
+            // Up there he picks the victim up. The other stands on the landing spot: the basket
+            // stops above him, with the error on, until he steps away.
+            Program.Run("click PickUpVictim");
+            Program.Run("drag " + Screen(crew[1].Position) + " " + Screen(landing));
+            Program.Run("wait 6");
+            Assert.Same(victim, crew[0].RelatedObject.GetComponent<ObjectCarrier>().CurrentCarried);
+            Assert.Equal(LadderVehicleController.State.LowerBasketToGround, ladder.CurrentState);
+            Assert.True(ladder.CheckErrorStatus());
+            Program.Run("drag " + Screen(crew[1].Position) + " " + Screen(crew[1].Position + new Vector3(-4, 0, 0)));
+            Program.Run("wait 4");
+            Assert.Equal(LadderVehicleController.State.WaitForFiremanExit, ladder.CurrentState);
 
-        Assert.Equal(LadderVehicleController.State.Idle, ladder.CurrentState);
-        Assert.False(truckMover.BlockAllMovement);
-        Assert.False(crew.Body.GetComponent<FollowMovementTarget>().GetBasketStatus());
-        Assert.Null(crew.Body.transform.parent);
-        Assert.Same(victim, crew.Carrier.CurrentCarried);
+            // He carries the victim off the basket; the ladder packs up and the truck is sent back.
+            Program.Run("drag " + Screen(crew[0].Position) + " " + Screen(crew[0].Position + new Vector3(2, 0, -2)));
+            Program.Run("wait 4");
+            Assert.Equal(LadderVehicleController.State.Idle, ladder.CurrentState);
+            Assert.Same(victim, crew[0].RelatedObject.GetComponent<ObjectCarrier>().CurrentCarried);
+            Program.Run("tap " + Screen(ladderTruck.transform.position));
+            Program.Run("drag " + Screen(ladderTruck.transform.position) + " " + Screen(spawn));
+            Program.Run("wait 6");
+            Assert.True(ladderTruck == null);
+
+            // The crane drives up beside the fallen load, lifts it and sets it down off the road.
+            GameObject load = GameObject.FindWithTag("LiftableObject");
+            Vector3 blocking = load.transform.position;
+            Program.Run("click CallCrane");
+            Program.Run("wait 2");
+            GameObject craneTruck = GameObject.FindWithTag("SupportVehicle");
+            Program.Run("drag " + Screen(spawn) + " " + Screen(spawn + new Vector3(0, 0, 8)));
+            Program.Run("wait 6");
+            Program.Run("click MoveObstacle");
+            Program.Run("wait 1");
+            Assert.True(craneTruck.GetComponent<RestrictedMovement>().BlockAllMovement);
+            Program.Run("wait 25");
+
+            Assert.Equal("Untagged", load.tag);
+            Assert.True(Vector3.Distance(load.transform.position, blocking) > 4f);
+            Assert.Equal(0.5f, load.transform.position.y, 1);
+            Assert.False(craneTruck.GetComponent<RestrictedMovement>().BlockAllMovement);
+        }
+        finally
+        {
+            Purchases().Remove(AddOn);
+            Close(prefs);
+        }
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void RoughGroundSlowsTheTruckButNotTheAddOnsOffRoadTruckAndItsTyresThrowMud(bool offRoadTruck)
+    {
+        string prefs = Rigs.NewPrefsFile();
+        try
+        {
+            if (offRoadTruck)
+            {
+                // A player who has bought the add-on and chosen its truck.
+                Purchases()[AddOn] = 1;
+                StartAtTheMenu(prefs, () =>
+                {
+                    PlayerPrefs.SetInt("SelectedGameMode", (int)MenuRotator.GameMode.Stormfront);
+                    PlayerPrefs.SetInt("currentFireEngine", 3);
+                });
+                Program.Run("click RightButton");
+                PlayAddOnMission(MissionObjective.Missions.Storm_mission1);
+            }
+            else
+            {
+                StartMission(prefs);
+            }
+            GameObject engine = GameObject.FindWithTag("FireEngine");
+            FollowMovementTarget mover = engine.GetComponent<FollowMovementTarget>();
+            Transform wheel = engine.GetComponentsInChildren<Transform>().First(t => t.name.StartsWith("Wheel"));
+            Quaternion wheelAtRest = wheel.localRotation;
+            GameObject mud = engine.GetComponentInChildren<MovementTargetReference>().roughEffectParent;
+            Vector3 rough = GameObject.Find("RoughGround").transform.position;
+            // The add-on's truck comes with its turret mounted.
+            Assert.Equal(offRoadTruck, engine.GetComponent<FireEngineObject>().TurretActive);
+
+            Program.Run("tap " + Screen(engine.transform.position));
+            Program.Run("drag " + Screen(engine.transform.position) + " " + Screen(rough + new Vector3(0, 0, -8)));
+            while (engine.transform.position.z > rough.z + 1f)
+            {
+                UnityHost.Step();
+            }
+            Vector3 from = engine.transform.position;
+            UnityHost.Run(0.5f);
+            float driven = Vector3.Distance(from, engine.transform.position);
+
+            Assert.Equal(offRoadTruck ? 1f : 0.25f, driven / (mover.CurrentSpeed * 0.5f), 2);
+            Assert.True(mud.activeSelf && mud.transform.GetChild(0).gameObject.activeSelf);
+            Assert.NotEqual(wheelAtRest, wheel.localRotation);
+            Program.Run("wait 6");
+            Assert.False(mud.activeSelf);
+        }
+        finally
+        {
+            Purchases().Remove(AddOn);
+            Close(prefs);
+        }
     }
 
     [Fact]
-    public void CraneLiftsObstacleAwayOnceItsFireIsOut()
+    public void TrafficDrivesAlongTheRoadWithItsWheelsTurningAndLeavesAtItsEnd()
     {
-        CraneLiftController crane = null;
-        GameObject obstacle = null;
-        Fire fire = null;
-        Vector3 blocking = new Vector3(5.46f, 0.5f, 3.15f);
-        Rigs.Scene(() =>
+        string prefs = Rigs.NewPrefsFile();
+        StartMission(prefs);
+        Transform car = GameObject.Find("Traffic").transform.GetChild(1);
+        Transform wheel = car.GetChild(0).Find("WheelFront");
+        Vector3 start = car.position;
+        Quaternion wheelAtStart = wheel.localRotation;
+
+        Program.Run("wait 1");
+        Assert.True(Vector3.Distance(car.position, start) > 5f);
+        Assert.NotEqual(wheelAtStart, wheel.localRotation);
+        Program.Run("wait 12");
+        Assert.True(car == null);
+        Close(prefs);
+    }
+
+    [Fact]
+    public void LookBoughtInTheMenuShowsOnTheTruckAndTheCrewInTheMission()
+    {
+        string prefs = Rigs.NewPrefsFile();
+        StartAtTheMenu(prefs, () =>
         {
-            Mission();
-            crane = CraneTruck();
-            obstacle = new GameObject("FallenTree");
-            obstacle.tag = "LiftableObject";
-            obstacle.transform.position = blocking;
-            obstacle.AddComponent<BoxCollider>();
-            fire = Fire(new Vector3(20, 0, 20));
-            obstacle.AddComponent<RemovebleObstacleFireDependency>().relatedFires = new[] { fire };
+            PlayerPrefs.SetInt("vehicle_Body_Cl", (int)CustomizingMenu.UsableColors.Blue);
+            PlayerPrefs.SetInt("selected_decal", 2);
+            PlayerPrefs.SetInt("French_purhased", 1);
+            PlayerPrefs.SetInt("selectedUnitCustomization", (int)CustomizingMenu.UnitCustomizations.French);
+            CurrencyUtility.StoreVehicleUpgradeData(0, new IxberioStatics.FireTruckUpgradeData { tankCapacityIncrease = 2 * IxberioStatics.increasePrecentage });
         });
-        UnityHost.Run(0.2f);
-        FireEngineObject truck = GameObject.Find("CraneTruck").GetComponent<FireEngineObject>();
-        RestrictedMovement truckMover = truck.GetComponent<RestrictedMovement>();
-        ActionPerformer truckPerformer = truck.GetComponent<ActionPerformer>();
-        truckPerformer.ForceCheckTargets();
-        Assert.False(truck.MoveObstacleAction.CanBePerformed);
+        foreach (string button in new[] { "RightButton", "RightButton", "CustomizeButton", "FirefighterTabButton" })
+        {
+            Program.Run("click " + button);
+            Program.Run("wait 1");
+        }
+        Assert.Equal("French", UnityEngine.Object.FindObjectOfType<FiremanMaterialChanger>().meshRenderer.sharedMaterial.name);
 
-        fire.Health = 0f;
-        truckPerformer.ForceCheckTargets();
-        Assert.True(truck.MoveObstacleAction.CanBePerformed);
+        LevelStartArguments.Instance.startMission = MissionObjective.Missions.HouseAndVictim_1;
+        Application.LoadLevel(IxberioStatics.LevelOffset);
+        Program.Run("click StartMission");
+        Program.Run("wait 2");
+        FireEngineInfo truck = GameObject.FindWithTag("FireEngine").GetComponentInChildren<FireEngineInfo>();
+        Assert.Equal(CustomizingMenu.colorMap[(int)CustomizingMenu.UsableColors.Blue].customColor, truck.baseRenderers[0].material.color);
+        Assert.Equal(new[] { "Decal3" }, truck.stripesParent.GetComponentsInChildren<Transform>().Skip(1).Select(t => t.name));
+        Assert.Equal(new[] { false, true, false, false, false }, truck.waterCapacityVisualUpgrades.Select(m => m.activeSelf));
+        Assert.All(truck.enginePowerVisualUpgrades, m => Assert.False(m.activeSelf));
 
-        truckPerformer.ActionSelector.SelectedAction = truck.MoveObstacleAction;
-        UnityHost.Run(0.5f);
-        GameObject deploymentLight = crane.lightManager.deploymentLights[0];
-        Assert.True(deploymentLight.activeSelf);
-        Assert.True(truckMover.BlockAllMovement);
-
-        UnityHost.Run(30f);
-
-        Assert.False(deploymentLight.activeSelf);
-        Assert.False(truckMover.BlockAllMovement);
-        Assert.Equal("Untagged", obstacle.tag);
-        Assert.Null(obstacle.transform.parent);
-        // Set down on the ground where the hook rests, off the spot it blocked.
-        Assert.True(Vector3.Distance(obstacle.transform.position, blocking) > 4f);
-        Assert.Equal(0.5f, obstacle.transform.position.y, 1);
-        truckPerformer.ForceCheckTargets();
-        Assert.False(truck.MoveObstacleAction.CanBePerformed);
+        Program.Run("tap " + Screen(truck.transform.position));
+        Program.Run("click Disembark");
+        GameObject fireman = StaffManager.Instance.allUnits.OfType<Firefighter>().First().RelatedObject.gameObject;
+        Assert.Equal("French", fireman.GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterial.name);
+        // His extinguisher's reach is drawn around him.
+        ActionSelector selector = fireman.GetComponent<ActionPerformer>().ActionSelector;
+        VectrosityRangeIndicator range = selector.GetComponent<VectrosityRangeIndicator>();
+        Assert.True(range.enabled);
+        Assert.Equal(selector.AllActions.OfType<Extinguish>().Single().PerformRadius, range.Range);
+        Close(prefs);
     }
 
-    // ---- Scene parts, as the mission scene and the vehicle prefabs hold them ----
+    // ---- The player's start, the add-on's purchase and where things are on the screen ----
 
-    private static void Mission()
+    const string AddOn = "com.cyderix.upg1";
+
+    /// <summary>
+    /// The billing stand-in's record of what was bought: test code alone marks the add-on paid.
+    /// </summary>
+    static Dictionary<string, int> Purchases()
     {
-        Rigs.AudioAndGameManager();
-        GameObject mission = new GameObject("Mission");
-        mission.AddComponent<MissionStatusManager>();
-        mission.AddComponent<MissionController>();
-        mission.AddComponent<FireManager>();
-        mission.AddComponent<IgnitableManager>();
-        mission.AddComponent<MobileMissionStateObjectHolder>();
-
-        GameObject ground = new GameObject("Ground");
-        ground.layer = Layer.Ground.ToInt();
-        BoxCollider floor = ground.AddComponent<BoxCollider>();
-        floor.center = new Vector3(0, -0.5f, 0);
-        floor.size = new Vector3(100, 1, 100);
+        return (Dictionary<string, int>)typeof(Unibiller).GetField("purchaseCounts", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
     }
 
     /// <summary>
-    /// A pre-placed fire engine with no crew of its own; the special rig goes below it and its
-    /// controller into the inspector field that PrePlacedVehicle hands on.
+    /// A start of the program on the given saved game, through the splash up to the main menu.
     /// </summary>
-    private static PrePlacedFireEngine Truck(string name)
+    static void StartAtTheMenu(string prefs, Action savedGame)
     {
-        GameObject target = UnityHost.CreatePrefab(name + "Target");
-        target.AddComponent<MovementTarget>();
-        target.AddComponent<VectorPointsPathDisplay>();
-        GameObject selector = Child(target, "ActionSelector", Vector3.zero);
-        selector.layer = Layer.IgnoreRaycast.ToInt();
-        selector.AddComponent<FireEngineActionSelector>().autoUpdateCollider = true;
-        selector.AddComponent<Rigidbody>().isKinematic = true;
-
-        GameObject truck = new GameObject(name);
-        truck.AddComponent<RestrictedMovement>();
-        truck.AddComponent<ActionPerformer>();
-        truck.AddComponent<FollowMovementTarget>().targetPrefab = target;
-        Child(truck, "DisembarkArea", Vector3.zero).AddComponent<DisembarkArea>();
-        Child(truck, "Shadow", Vector3.zero).AddComponent<Projector>();
-        PrePlacedFireEngine placed = truck.AddComponent<PrePlacedFireEngine>();
-        placed.startingStaff = new Unit.Type[0];
-        placed.truckParent = Child(truck, "Model", Vector3.zero);
-        placed.fireTruck1 = UnityHost.CreatePrefab(name + "Model");
-        return placed;
+        Rigs.StartProcess(prefs);
+        savedGame();
+        Scenes.Register();
+        Application.LoadLevel(0);
+        Program.Run("wait 10");
     }
 
     /// <summary>
-    /// The ladder: a turntable that swings, a boom that tilts up and, at its end, the basket arm
-    /// that lowers the basket to the ground for the crew.
+    /// From the mission map, paid: the add-on's button turns the menu to its missions, and the given
+    /// one is played and started.
     /// </summary>
-    private static LadderVehicleController LadderTruck()
+    static void PlayAddOnMission(MissionObjective.Missions mission)
     {
-        PrePlacedFireEngine placed = Truck("LadderTruck");
-        GameObject rig = Child(placed.gameObject, "Ladder", new Vector3(0, 0, -3));
-        LadderVehicleController ladder = rig.AddComponent<LadderVehicleController>();
-        GameObject turntable = Child(rig, "Turntable", new Vector3(0, 2, 3));
-        GameObject boom = Child(turntable, "Boom", Vector3.zero);
-        GameObject arm = Child(boom, "BasketArm", new Vector3(0, 0, 5));
-        GameObject basket = Child(arm, "Basket", Vector3.zero);
-        BoxCollider basketShape = basket.AddComponent<BoxCollider>();
-        basketShape.isTrigger = true;
-        basketShape.size = new Vector3(1.5f, 1.5f, 1.5f);
-        GameObject sensor = Child(basket, "GroundSensor", new Vector3(0, -0.5f, 0));
-        sensor.layer = Layer.IgnoreRaycast.ToInt();
-        SphereCollider sensorShape = sensor.AddComponent<SphereCollider>();
-        sensorShape.isTrigger = true;
-        sensorShape.radius = 0.3f;
-        sensor.AddComponent<Rigidbody>().isKinematic = true;
-        BasketHitRecognizer groundHit = sensor.AddComponent<BasketHitRecognizer>();
-
-        BasketCrewRecognizer crew = basket.AddComponent<BasketCrewRecognizer>();
-        crew.groundRecognizer = groundHit;
-        crew.crewStandPosition = Child(basket, "CrewStand", Vector3.zero).transform;
-        BasketLadder basketArm = arm.AddComponent<BasketLadder>();
-        basketArm.MaxReach = 2f;
-        basketArm.basketGroundHit = groundHit;
-        basketArm.basketObj = basket;
-        LadderTiltBoomUp tilt = boom.AddComponent<LadderTiltBoomUp>();
-        tilt.basket = basket.transform;
-
-        ladder.ladderComponents = new LadderMotorBase[] { turntable.AddComponent<LadderBaseRotator>(), tilt };
-        ladder.basketPickupPoint = basket.transform;
-        ladder.basketController = basketArm;
-        ladder.crewInBasket = crew;
-        ladder.lightManager = Lights(rig);
-        ladder.ladderHighlight = Child(rig, "Highlight", Vector3.zero);
-        ladder.vehicleMover = placed.GetComponent<RestrictedMovement>();
-        placed.ladderController = ladder;
-        return ladder;
+        Program.Run("click DlcButton");
+        Program.Run("wait 2");
+        Assert.Equal(MenuRotator.GameMode.Stormfront, LevelStartArguments.Instance.GameMode);
+        Cards().First(c => c.infoBtnMessage.relatedMission == mission).infoBtnMessage.SendMessage("OnClick");
+        Program.Run("click PlayMissionButton");
+        Program.Run("wait 2");
+        Program.Run("click StartMission");
+        Program.Run("wait 2");
     }
 
     /// <summary>
-    /// The crane: a turntable and boom with the lifter arm, and a hook that the grabble lowers
-    /// (the grabble's Z axis points down; its scale lengthens the rope).
+    /// The first mission's level loaded as the menu loads it, on a new saved game, and started.
     /// </summary>
-    private static CraneLiftController CraneTruck()
+    static void StartMission(string prefs)
     {
-        PrePlacedFireEngine placed = Truck("CraneTruck");
-        GameObject rig = Child(placed.gameObject, "Crane", new Vector3(0, 0, -2));
-        CraneLiftController crane = rig.AddComponent<CraneLiftController>();
-        GameObject turntable = Child(rig, "Turntable", new Vector3(0, 1, 2));
-        GameObject boom = Child(turntable, "Boom", Vector3.zero);
-        GameObject grabble = Child(boom, "Grabble", new Vector3(0, 7, 6));
-        grabble.transform.localRotation = Quaternion.Euler(90, 0, 0);
-        grabble.transform.localScale = new Vector3(1, 1, 0.1f);
-        ExtendableLadder rope = grabble.AddComponent<ExtendableLadder>();
-        rope.MaxReach = 1f;
-        GameObject hook = Child(grabble, "Hook", new Vector3(0, 0, 10));
-        SphereCollider hookShape = hook.AddComponent<SphereCollider>();
-        hookShape.isTrigger = true;
-        hookShape.radius = 0.3f;
-        hook.AddComponent<Rigidbody>().isKinematic = true;
-        MonitorWhenTargetReached monitor = hook.AddComponent<MonitorWhenTargetReached>();
-        // The lifter arm rests tilted up; deploying swings it down past level.
-        GameObject lifter = Child(rig, "Lifter", Vector3.zero);
-        lifter.transform.localRotation = Quaternion.Euler(31, 0, 0);
-
-        crane.ladderComponents = new LadderMotorBase[] { turntable.AddComponent<LadderBaseRotator>() };
-        crane.baseBoom = boom;
-        crane.grabble = rope;
-        crane.targetMonitor = monitor;
-        crane.grabbleMonitor = monitor;
-        crane.grabbleBase = lifter.AddComponent<CraneLifterController>();
-        crane.carcoStrap = UnityHost.CreatePrefab("Strap");
-        crane.lightManager = Lights(rig);
-        crane.vehicleMover = placed.GetComponent<RestrictedMovement>();
-        placed.craneController = crane;
-        return crane;
-    }
-
-    private static LightManager Lights(GameObject rig)
-    {
-        GameObject lights = Child(rig, "Lights", Vector3.zero);
-        lights.AddComponent<Animation>();
-        LightManager manager = lights.AddComponent<LightManager>();
-        GameObject[] none = new GameObject[0];
-        manager.WhiteFront = none;
-        manager.WhiteSide = none;
-        manager.WhiteBack = none;
-        manager.BlueLights = none;
-        manager.OrangeL = none;
-        manager.OrangeR = none;
-        manager.RedBack = none;
-        manager.Bonus = none;
-        manager.deploymentLights = new[] { Child(lights, "Deployment", Vector3.zero) };
-        return manager;
+        Rigs.StartProcess(prefs);
+        Scenes.Register();
+        LevelStartArguments.Instance.startMission = MissionObjective.Missions.HouseAndVictim_1;
+        Application.LoadLevel(IxberioStatics.LevelOffset);
+        UnityHost.Step();
+        Program.Run("click StartMission");
+        Program.Run("wait 2");
     }
 
     /// <summary>
-    /// The fireman as the shared rig builds him, with what the basket reads: his body collider
-    /// on the player-unit layer, the path display and turning that it switches off, and a
-    /// selector on a layer the basket ignores.
+    /// The run's saved game closes with its scenes and goes.
     /// </summary>
-    private static Rigs.Crew Firefighter(Vector3 position)
+    static void Close(string prefs)
     {
-        GameObject target = Rigs.FiremanTargetPrefab(true);
-        target.AddComponent<VectorPointsPathDisplay>();
-        target.transform.GetChild(0).gameObject.layer = Layer.IgnoreRaycast.ToInt();
-        GameObject body = Rigs.FiremanBody(position);
-        body.layer = Layer.PlayerUnit.ToInt();
-        body.AddComponent<CharacterController>();
-        body.AddComponent<ManualVelocitySource>();
-        body.AddComponent<RotateTowardsVelocity>();
-        return Rigs.Enlist(body, Rigs.FiremanControls(body, target));
+        UnityHost.Reset();
+        File.Delete(prefs);
     }
 
-    private static Fire Fire(Vector3 position)
+    static MissionInfo[] Cards()
     {
-        GameObject fireObject = new GameObject("Fire");
-        fireObject.transform.position = position;
-        fireObject.AddComponent<SphereCollider>().radius = 1f;
-        Fire fire = fireObject.AddComponent<Fire>();
-        fireObject.AddComponent<FlammableObject>();
-        fire.Health = 100f;
-        return fire;
+        return UnityEngine.Object.FindObjectsOfType<MissionInfo>().Where(c => c.name == "MissionButton").ToArray();
     }
 
-    private static VictimObject Victim(Vector3 position)
+    /// <summary>
+    /// Where a point of the level is on the screen, as the command's "x y".
+    /// </summary>
+    static string Screen(Vector3 world)
     {
-        GameObject victimObject = new GameObject("Victim");
-        victimObject.transform.position = position;
-        victimObject.AddComponent<SphereCollider>().radius = 0.5f;
-        victimObject.AddComponent<Animation>();
-        VictimObject victim = victimObject.AddComponent<VictimObject>();
-        victim.notCarriedAnimation = MissionScene.Clip("standing", 1f);
-        victim.carriedAnimation = MissionScene.Clip("carried", 1f);
-        victim.isStanding = true;
-        return victim;
-    }
-
-    private static GameObject Child(GameObject parent, string name, Vector3 localPosition)
-    {
-        GameObject child = Rigs.Child(parent, name);
-        child.transform.localPosition = localPosition;
-        return child;
+        Vector3 point = Camera.main.WorldToScreenPoint(world);
+        return point.x.ToString(CultureInfo.InvariantCulture) + " " + point.y.ToString(CultureInfo.InvariantCulture);
     }
 }
