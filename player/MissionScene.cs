@@ -312,16 +312,6 @@ public static partial class MissionScene
         return model;
     }
 
-    static GameObject[] UpgradeMeshes(GameObject model, string upgrade)
-    {
-        GameObject[] meshes = new GameObject[5];
-        for (int i = 0; i < meshes.Length; i++)
-        {
-            meshes[i] = Scenes.Child(model, upgrade + (i + 1));
-        }
-        return meshes;
-    }
-
     static void RescueArea(Vector3 position)
     {
         GameObject area = new GameObject("RescueArea");

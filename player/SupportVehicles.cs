@@ -341,6 +341,19 @@ public static partial class MissionScene
     }
 
     /// <summary>
+    /// A truck model's meshes for the five levels of one upgrade, one shown as bought.
+    /// </summary>
+    static GameObject[] UpgradeMeshes(GameObject model, string upgrade)
+    {
+        GameObject[] meshes = new GameObject[5];
+        for (int i = 0; i < meshes.Length; i++)
+        {
+            meshes[i] = Scenes.Child(model, upgrade + (i + 1));
+        }
+        return meshes;
+    }
+
+    /// <summary>
     /// The fireman's costume, as bought in the menu, his turn towards where he walks (which the
     /// ladder's basket stops while he rides it) and the range circle of his action.
     /// </summary>
