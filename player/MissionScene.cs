@@ -53,7 +53,6 @@ public static partial class MissionScene
         RescueArea(new Vector3(-8, 0, -6));
 
         Hud(hud, randomizer, log);
-        SupportVehicles(hud, randomizer);
     }
 
     /// <summary>
@@ -401,7 +400,7 @@ public static partial class MissionScene
         GameObject vehicles = Scenes.Child(playing, "SupportVehicles");
         SupportVehicleDialog supportVehicles = vehicles.AddComponent<SupportVehicleDialog>();
         supportVehicles.scrollView = Scenes.Child(vehicles, "ScrollView");
-        supportVehicles.buttons = new SupportVehicleButton[0];
+        SupportVehicles(supportVehicles, randomizer);
 
         SingleUsePowerUps powerUps = PowerUps(playing);
 

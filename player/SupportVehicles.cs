@@ -26,9 +26,8 @@ public static partial class MissionScene
     /// the add-on's region (12 to 14) add the spawn point and what the vehicles' jobs act on: in the
     /// other regions' random missions the balcony's victim would be out of everyone's reach.
     /// </summary>
-    static void SupportVehicles(GameObject hud, LevelRandomizer randomizer)
+    static void SupportVehicles(SupportVehicleDialog dialog, LevelRandomizer randomizer)
     {
-        SupportVehicleDialog dialog = hud.GetComponentInChildren<SupportVehicleDialog>(true);
         dialog.buttons = new[]
         {
             CallButton(dialog, "CallLadder", SupportVehicleDialog.SpecialVehicleType.Ladder),
