@@ -82,8 +82,11 @@ public static partial class MissionScene
     /// </summary>
     static void AddOnMarkers(LevelRandomizer randomizer)
     {
-        GameObject victim = Marker(randomizer.victimParent, SupportSpawnPoint + new Vector3(1.7f, 4.8f, 15.7f), false);
-        MissionObjective objective = victim.GetComponent<MissionObjective>();
+        GameObject victim = Scenes.Child(randomizer.victimParent, "BalconyMarker");
+        victim.transform.position = SupportSpawnPoint + new Vector3(1.7f, 4.8f, 15.7f);
+        MissionObjective objective = victim.AddComponent<MissionObjective>();
+        objective.relatedPhase = MissionController.GenericPhases.None;
+        objective.relatedDependencies = new List<Dependency>();
         objective.relatedMission.Add(MissionObjective.Missions.Storm_mission3);
         objective.relatedMission.Add(MissionObjective.Missions.Storm_mission5);
         objective.victimStandingUp = true;

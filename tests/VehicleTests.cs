@@ -71,7 +71,10 @@ public class VehicleTests
             Program.Run("tap " + Screen(GameObject.FindWithTag("FireEngine").transform.position));
             Program.Run("click Disembark");
             Firefighter[] crew = StaffManager.Instance.allUnits.OfType<Firefighter>().ToArray();
-            Program.Run("drag " + Screen(crew[1].Position) + " " + Screen(landing + new Vector3(-4, 0, 0)));
+            // They walk round the fence, to the side of where the basket comes down.
+            Program.Run("drag " + Screen(crew[1].Position) + " " + Screen(landing + new Vector3(-4, 0, 3)));
+            Program.Run("drag " + Screen(crew[0].Position) + " " + Screen(landing + new Vector3(-4, 0, 1)));
+            Program.Run("wait 4");
             Program.Run("drag " + Screen(crew[0].Position) + " " + Screen(landing));
             Program.Run("wait 8");
             Assert.Equal(LadderVehicleController.State.WaitToPickupVictim, ladder.CurrentState);
