@@ -102,7 +102,7 @@ public class VehicleTests
             Program.Run("wait 6");
             Assert.True(ladderTruck == null);
 
-            // The crane drives up beside the fallen load, lifts it and sets it down off the road.
+            // The crane drives up beside the fallen load, lifts it and sets it down away from where it lay.
             GameObject load = GameObject.FindWithTag("LiftableObject");
             Vector3 blocking = load.transform.position;
             Program.Run("click CallCrane");
