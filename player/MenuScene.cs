@@ -41,7 +41,7 @@ public static partial class MenuScene
         fighterZoom.localPosition = new Vector3(0f, 0f, -3f);
         GameObject[] engines = { Engine(0), Engine(1), Engine(2), Engine(3) };
         GameObject fighterPrefab = UnityHost.CreatePrefab("Firefighter");
-        fighterPrefab.AddComponent<FiremanMaterialChanger>();
+        MissionScene.FiremanCostumes(fighterPrefab);
 
         // Prefabs the menus instantiate.
         GameObject confirmPrefab = ConfirmDialogPrefab();
