@@ -23,12 +23,10 @@ public static partial class MissionScene
     public static void Build()
     {
         new GameObject("GameManager").AddComponent<GameManager>();
-        GameObject audio = new GameObject("AudioManager");
-        audio.tag = "audioManager";
-        audio.AddComponent<AudioManager>().generalSounds = new GeneralNotificationSound[0];
+        Audio();
 
-        Camera();
-        Ground();
+        BoxCollider ground = Ground();
+        Camera(ground);
         Input();
         RegisterFireman();
 
@@ -56,8 +54,9 @@ public static partial class MissionScene
     }
 
     /// <summary>
-    /// The level's markers under the randomizer, each with the prefab it spawns. Markers for every
-    /// mission name None; the others are left to random levels.
+    /// The level's markers under the randomizer, each with the prefab it spawns and the missions
+    /// it serves (None: every mission). GasLeak_3 adds a valve that the fire depends on and a crate
+    /// of flammables beside the fire; the power-up is left to random levels.
     /// </summary>
     static LevelRandomizer Markers(GameObject mission)
     {
@@ -68,58 +67,69 @@ public static partial class MissionScene
         randomizer.hydrantPrefab = HydrantPrefab();
         randomizer.flammablesPrefab = FlammablePrefab();
         randomizer.powerUpPrefab = PowerUpPrefab();
+        MissionObjective.Missions every = MissionObjective.Missions.None;
+        MissionObjective.Missions gasLeak = MissionObjective.Missions.GasLeak_3;
 
+        randomizer.dependencyParent = Scenes.Child(mission, "Dependencies");
+        GameObject valve = Marker(randomizer.dependencyParent, new Vector3(12, 0, 6), gasLeak);
+        valve.AddComponent<BoxCollider>();
+        Dependency dependency = valve.AddComponent<Dependency>();
         randomizer.fireParent = Scenes.Child(mission, "Fires");
-        Marker(randomizer.fireParent, new Vector3(6, 0, 4), true);
+        Marker(randomizer.fireParent, new Vector3(6, 0, 4), every, gasLeak).GetComponent<MissionObjective>().relatedDependencies.Add(dependency);
+        // Tutorial1's second fire, shown in phase 6: bigger than a full tank, which the hose empties.
+        MissionObjective bigFire = Marker(randomizer.fireParent, new Vector3(4, 0, 12), MissionObjective.Missions.Tutorial1).GetComponent<MissionObjective>();
+        bigFire.relatedPhase = MissionController.GenericPhases.Phase6;
+        bigFire.fireHealth = 2500f;
         randomizer.victimParent = Scenes.Child(mission, "Victims");
-        Marker(randomizer.victimParent, new Vector3(-5, 0, 4), true);
+        Marker(randomizer.victimParent, new Vector3(-5, 0, 4), every);
         randomizer.hydrantParent = Scenes.Child(mission, "Hydrants");
-        Marker(randomizer.hydrantParent, new Vector3(-3, 0, -10), true);
+        Marker(randomizer.hydrantParent, new Vector3(-3, 0, -10), every);
         randomizer.flammablesParent = Scenes.Child(mission, "Flammables");
-        Marker(randomizer.flammablesParent, new Vector3(40, 0, 30), false);
+        Marker(randomizer.flammablesParent, new Vector3(9, 0, 8), gasLeak);
         randomizer.powerUpParent = Scenes.Child(mission, "PowerUps");
-        Marker(randomizer.powerUpParent, new Vector3(-10, 0, 8), false);
+        Marker(randomizer.powerUpParent, new Vector3(-10, 0, 8));
 
         randomizer.obstrictionParent = Scenes.Child(mission, "Obstructions");
-        GameObject fence = Marker(randomizer.obstrictionParent, new Vector3(10, 0, -2), true);
+        GameObject fence = Marker(randomizer.obstrictionParent, new Vector3(10, 0, -2), every);
+        fence.layer = Layer.Obstacle.ToInt();
         fence.AddComponent<BoxCollider>().size = new Vector3(2, 1, 0.5f);
         fence.AddComponent<BreakableObject>();
-        randomizer.dependencyParent = Scenes.Child(mission, "Dependencies");
-        GameObject valve = Marker(randomizer.dependencyParent, new Vector3(12, 0, 6), false);
-        valve.AddComponent<BoxCollider>();
-        valve.AddComponent<Dependency>();
         randomizer.removableObstaclesParent = Scenes.Child(mission, "RemovableObstacles");
         return randomizer;
     }
 
-    static GameObject Marker(GameObject parent, Vector3 position, bool everyMission)
+    static GameObject Marker(GameObject parent, Vector3 position, params MissionObjective.Missions[] missions)
     {
         GameObject marker = Scenes.Child(parent, parent.name + "Marker");
         marker.transform.position = position;
         MissionObjective objective = marker.AddComponent<MissionObjective>();
         objective.relatedPhase = MissionController.GenericPhases.None;
         objective.relatedDependencies = new List<Dependency>();
-        if (everyMission)
-        {
-            objective.relatedMission.Add(MissionObjective.Missions.None);
-        }
+        objective.relatedMission.AddRange(missions);
         return marker;
     }
 
     /// <summary>
-    /// Tutorial1's first drive: the fire engine entering this area ends phase 1.
+    /// Tutorial1's drives: the fire engine entering the first area ends phase 1; with its tank
+    /// emptied, entering the area by the hydrant ends phase 8.
     /// </summary>
     static GameObject PhaseTriggers(GameObject mission)
     {
         GameObject parent = Scenes.Child(mission, "PhaseTriggers");
-        GameObject trigger = Scenes.Child(parent, "Tutorial1Trigger1");
-        trigger.transform.position = new Vector3(0, 0, 4);
+        PhaseTrigger(parent, "Tutorial1Trigger1", new Vector3(0, 0, 4), MissionController.GenericPhases.Phase1);
+        PhaseTrigger(parent, "Tutorial1Trigger2", new Vector3(0, 0, -9), MissionController.GenericPhases.Phase8);
+        return parent;
+    }
+
+    static void PhaseTrigger(GameObject parent, string name, Vector3 position, MissionController.GenericPhases tutorialPhase)
+    {
+        GameObject trigger = Scenes.Child(parent, name);
+        trigger.transform.position = position;
         trigger.AddComponent<BoxCollider>().size = new Vector3(4, 2, 4);
         trigger.collider.isTrigger = true;
         PhaseTrigger phase = trigger.AddComponent<PhaseTrigger>();
         phase.mission = MissionObjective.Missions.Tutorial1;
-        phase.tutorialPhase = MissionController.GenericPhases.Phase1;
-        return parent;
+        phase.tutorialPhase = tutorialPhase;
     }
 
     static GameObject FirePrefab(string name)
@@ -194,7 +204,15 @@ public static partial class MissionScene
         FiremanAnimations(body);
         body.AddComponent<ActionPerformer>();
         body.AddComponent<FollowMovementTarget>().targetPrefab = target;
-        Scenes.Child(body, "HeatReceiver").AddComponent<HeatReceiver>();
+        GameObject hoseAudio = Scenes.Child(body, "HoseAudio");
+        hoseAudio.AddComponent<AudioSource>().clip = new AudioClip();
+        body.GetComponent<StaffAI>().hoseAudio = hoseAudio.AddComponent<Nozzle_audio>();
+        // The heat receiver's trigger reaches fires within 3 units, as far as a fire's heat is felt.
+        GameObject heat = Scenes.Child(body, "HeatReceiver");
+        heat.AddComponent<SphereCollider>().radius = 2f;
+        heat.collider.isTrigger = true;
+        heat.AddComponent<Rigidbody>().isKinematic = true;
+        heat.AddComponent<HeatReceiver>();
         Scenes.Child(body, "Shadow").AddComponent<Projector>();
         GameObject touch = Scenes.Child(body, "Touch");
         touch.layer = Layer.TouchReceiver.ToInt();
@@ -204,6 +222,14 @@ public static partial class MissionScene
 
         GameObject extinguisher = UnityHost.CreatePrefab("PortableExtinguisher");
         UnityHost.RegisterResource("Prefabs/Tools/PortableExtinguisher", extinguisher);
+
+        GameObject axe = UnityHost.CreatePrefab("Axe");
+        axe.AddComponent<AudioSource>().clip = new AudioClip();
+        axe.AddComponent<AxeObject>().axeAudio = axe.AddComponent<AudioBase>();
+        axe.AddComponent<CarryAnimations>().idleAnimation = Clip("swing", 0.5f);
+        UnityHost.RegisterResource("Prefabs/Tools/Axe", axe);
+
+        UnityHost.RegisterResource("Materials/HoseMaterial", new Material(Shader.Find("Diffuse")));
     }
 
     /// <summary>
@@ -219,7 +245,7 @@ public static partial class MissionScene
         GameObject selector = Scenes.Child(target, "ActionSelector");
         selector.AddComponent<FireEngineActionSelector>();
 
-        GameObject truck = new GameObject("FireEngine");
+        GameObject truck = new GameObject("FireTruck");
         truck.tag = "FireEngine";
         truck.layer = Layer.Vehicle.ToInt();
         truck.AddComponent<BoxCollider>().size = new Vector3(2, 2, 4);
@@ -298,18 +324,29 @@ public static partial class MissionScene
         return model;
     }
 
+    /// <summary>
+    /// The rescue area, with the highlight and the blue lights it turns on while the selected unit
+    /// carries a victim.
+    /// </summary>
     static void RescueArea(Vector3 position)
     {
         GameObject area = new GameObject("RescueArea");
         area.transform.position = position;
         area.AddComponent<BoxCollider>().size = new Vector3(4, 2, 4);
-        area.AddComponent<RescueArea>();
+        RescueArea rescue = area.AddComponent<RescueArea>();
+        rescue.highlightEffect = Scenes.Child(area, "Highlight");
+        GameObject lights = Scenes.Child(area, "Lights");
+        lights.AddComponent<Animation>().AddClip(Clip("TestLights", 1f), "TestLights");
+        rescue.lights = lights.AddComponent<LightManager>();
+        rescue.lights.WhiteFront = rescue.lights.WhiteSide = rescue.lights.WhiteBack = new GameObject[0];
+        rescue.lights.OrangeL = rescue.lights.OrangeR = rescue.lights.RedBack = new GameObject[0];
+        rescue.lights.BlueLights = new[] { Scenes.Child(lights, "BlueLight") };
     }
 
     /// <summary>
     /// The top-down camera that pans on drags and looks at the mission's objects.
     /// </summary>
-    static void Camera()
+    static void Camera(BoxCollider ground)
     {
         GameObject cameraObject = new GameObject("Main Camera");
         cameraObject.tag = "MainCamera";
@@ -319,16 +356,50 @@ public static partial class MissionScene
         camera.orthographic = true;
         camera.orthographicSize = 12;
         cameraObject.AddComponent<AudioSource>();
-        cameraObject.AddComponent<CameraDragPan>();
+        // The pan is kept over the map.
+        cameraObject.AddComponent<CameraDragPan>().moveArea = ground;
     }
 
-    static void Ground()
+    /// <summary>
+    /// The map's floor: the camera's glide, the audio listener and the helicopter's selector cast
+    /// against the Floor layer.
+    /// </summary>
+    static BoxCollider Ground()
     {
         GameObject ground = new GameObject("Ground");
-        ground.layer = Layer.Ground.ToInt();
+        ground.layer = Layer.Floor.ToInt();
         BoxCollider box = ground.AddComponent<BoxCollider>();
         box.size = new Vector3(200, 1, 200);
         box.center = new Vector3(0, -0.5f, 0);
+        return box;
+    }
+
+    /// <summary>
+    /// The audio manager with its listener, which it sets on the floor, and one notification sound
+    /// (a blank clip) for each command that the code plays.
+    /// </summary>
+    static void Audio()
+    {
+        GameObject audio = new GameObject("AudioManager");
+        audio.tag = "audioManager";
+        AudioManager manager = audio.AddComponent<AudioManager>();
+        manager.audioListener = Scenes.Child(audio, "AudioListener");
+        GeneralNotificationSound.Command[] played =
+        {
+            GeneralNotificationSound.Command.DoorDestroyed, GeneralNotificationSound.Command.FlammableIgnited,
+            GeneralNotificationSound.Command.Distress, GeneralNotificationSound.Command.PickedUpVictim,
+            GeneralNotificationSound.Command.TankEmpty, GeneralNotificationSound.Command.TankFull,
+            GeneralNotificationSound.Command.LevelWin, GeneralNotificationSound.Command.LevelLose,
+            GeneralNotificationSound.Command.VehicleDeployed
+        };
+        manager.generalSounds = new GeneralNotificationSound[played.Length];
+        for (int i = 0; i < played.Length; i++)
+        {
+            GameObject sound = Scenes.Child(audio, played[i].ToString());
+            sound.AddComponent<AudioSource>().clip = new AudioClip();
+            manager.generalSounds[i] = sound.AddComponent<GeneralNotificationSound>();
+            manager.generalSounds[i].command = played[i];
+        }
     }
 
     /// <summary>
@@ -404,6 +475,9 @@ public static partial class MissionScene
         Scenes.Child(playing, "Pause").AddComponent<PauseButton>().pauseMenu = openPause;
         Scenes.Child(playing, "Disembark").AddComponent<DisembarkButton>();
         ActionMenu(playing);
+        // The troop cards' collapse button, as Tutorial1's second phase asks.
+        Button(playing, "TroopCards", randomizer.GetComponent<MissionController>(), "TroopcardsCollapsed");
+        PowerUpUi();
 
         GameObject start = Scenes.Child(hud, "StartMission");
         start.AddComponent<UILabel>().text = "START";
@@ -416,6 +490,16 @@ public static partial class MissionScene
         randomizer.startButton = start;
 
         EndScreen(hud, playing);
+    }
+
+    /// <summary>
+    /// The label that names the power-up a pickup gave; hidden until then.
+    /// </summary>
+    static void PowerUpUi()
+    {
+        PowerUpUiHandler handler = new GameObject("PowerUpUi").AddComponent<PowerUpUiHandler>();
+        handler.label = Label(handler.gameObject, "PowerUpText");
+        handler.label.gameObject.SetActive(false);
     }
 
     /// <summary>
@@ -446,26 +530,92 @@ public static partial class MissionScene
         }
     }
 
+    /// <summary>
+    /// The power-ups: the copter's icon (shown when a pickup gives it) with the button that calls
+    /// the helicopter, the OK/cancel pair for its destination, and the buttons that spend a saved
+    /// extinguisher refill or turret; each shows its icon, and the amount badge under it is the part
+    /// that SingleUsePowerUps hides. At a count of 0 they open the store dialog.
+    /// </summary>
     static SingleUsePowerUps PowerUps(GameObject playing)
     {
         GameObject parent = Scenes.Child(playing, "PowerUps");
         parent.tag = "PowerUpUiParent";
         SingleUsePowerUps powerUps = parent.AddComponent<SingleUsePowerUps>();
         powerUps.copterIcon = Scenes.Child(parent, "Copter");
-        powerUps.turretIcon = Scenes.Child(parent, "Turret");
-        powerUps.extinguisherIcon = Scenes.Child(parent, "Extinguisher");
         powerUps.copterLabel = Scenes.Child(powerUps.copterIcon, "Amount").AddComponent<UILabel>();
-        powerUps.turretLabel = Scenes.Child(powerUps.turretIcon, "Amount").AddComponent<UILabel>();
-        powerUps.extinguisherLabel = Scenes.Child(powerUps.extinguisherIcon, "Amount").AddComponent<UILabel>();
-        powerUps.okButton = Scenes.Child(parent, "PowerUpOk").AddComponent<UIWidget>();
-        powerUps.cancelButton = Scenes.Child(parent, "PowerUpCancel").AddComponent<UIWidget>();
-        Button(powerUps.copterIcon, "CopterButton", powerUps, "CallHelicopter");
-        powerUps.destinationSelectPrefab = UnityHost.CreatePrefab("DestinationSelect");
-        powerUps.fireHelicopterPrefab = UnityHost.CreatePrefab("FireHelicopter");
-        GameObject store = UnityHost.CreatePrefab("InAppPurchaseDialog");
-        store.AddComponent<InAppPurchaseDialog>();
-        powerUps.inAppParentPrefab = store;
+        Button(powerUps.copterIcon, "CopterButton", powerUps, "CallHelicopter").gameObject.AddComponent<UISprite>().spriteName = "powerup_helicopter";
+        GameObject extinguisher = Button(parent, "ExtinguisherButton", powerUps, "ExtinguisherClicked").gameObject;
+        extinguisher.AddComponent<UISprite>().spriteName = "extinguisher";
+        powerUps.extinguisherIcon = Scenes.Child(extinguisher, "Badge");
+        powerUps.extinguisherLabel = Label(powerUps.extinguisherIcon, "Amount");
+        GameObject turret = Button(parent, "TurretButton", powerUps, "TurretClicked").gameObject;
+        turret.AddComponent<UISprite>().spriteName = "powerup_watercannon";
+        powerUps.turretIcon = Scenes.Child(turret, "Badge");
+        powerUps.turretLabel = Label(powerUps.turretIcon, "Amount");
+        powerUps.okButton = Button(parent, "PowerUpOk", powerUps, "OkPressed").gameObject.AddComponent<UISprite>();
+        powerUps.cancelButton = Button(parent, "PowerUpCancel", powerUps, "CancelPressed").gameObject.AddComponent<UISprite>();
+        powerUps.destinationSelectPrefab = DestinationSelectPrefab();
+        powerUps.fireHelicopterPrefab = FireHelicopterPrefab();
+        powerUps.inAppParentPrefab = StorePrefab();
         return powerUps;
+    }
+
+    /// <summary>
+    /// The helicopter's destination: a movement target that the player drags by its touch
+    /// receiver, with the range of the water drop around it.
+    /// </summary>
+    static GameObject DestinationSelectPrefab()
+    {
+        GameObject select = UnityHost.CreatePrefab("DestinationSelect");
+        select.AddComponent<MovementTarget>();
+        GameObject touch = Scenes.Child(select, "Touch");
+        touch.layer = Layer.TouchReceiver.ToInt();
+        touch.AddComponent<SphereCollider>().radius = 2f;
+        touch.AddComponent<TouchReceiver>();
+        Scenes.Child(select, "Range").AddComponent<VectrosityRangeIndicator>();
+        return select;
+    }
+
+    /// <summary>
+    /// The water helicopter: its spray and propeller, and the trigger (with a kinematic body) that
+    /// CallFireHelicopter sizes to find the fires below it.
+    /// </summary>
+    static GameObject FireHelicopterPrefab()
+    {
+        GameObject copter = UnityHost.CreatePrefab("FireHelicopter");
+        copter.AddComponent<CapsuleCollider>().isTrigger = true;
+        copter.AddComponent<Rigidbody>().isKinematic = true;
+        FireHelicopter helicopter = copter.AddComponent<FireHelicopter>();
+        helicopter.spray = Scenes.Child(copter, "Spray").AddComponent<ParticleSystem>();
+        helicopter.propeller = Scenes.Child(copter, "Propeller");
+        return copter;
+    }
+
+    /// <summary>
+    /// The power-up store that SingleUsePowerUps opens: its panel, the content with one category
+    /// per power-up and one item per pack, and its close button.
+    /// </summary>
+    static GameObject StorePrefab()
+    {
+        GameObject store = UnityHost.CreatePrefab("InAppPurchaseDialog");
+        InAppPurchaseDialog dialog = store.AddComponent<InAppPurchaseDialog>();
+        dialog.myPanel = store.AddComponent<UIPanel>();
+        dialog.iapParent = Scenes.Child(store, "StoreContent");
+        dialog.categoryGrid = Scenes.Child(dialog.iapParent, "CategoryGrid").AddComponent<UIGrid>();
+        dialog.itemGrid = Scenes.Child(dialog.iapParent, "ItemGrid").AddComponent<UIGrid>();
+        Button(dialog.iapParent, "StoreCloseButton", dialog, "CloseClicked");
+        dialog.categoryPrefab = UnityHost.CreatePrefab("StoreCategory");
+        InAppCategory category = dialog.categoryPrefab.AddComponent<InAppCategory>();
+        category.icon = Scenes.Child(dialog.categoryPrefab, "Icon").AddComponent<UISprite>();
+        category.background = dialog.categoryPrefab.AddComponent<UISprite>();
+        dialog.categoryPrefab.AddComponent<UIButton>().onClick.Add(new EventDelegate(category, "Clicked"));
+        dialog.itemPrefab = UnityHost.CreatePrefab("StoreItem");
+        InAppItem item = dialog.itemPrefab.AddComponent<InAppItem>();
+        item.priceLabel = Label(dialog.itemPrefab, "Price");
+        item.amountLabel = Label(dialog.itemPrefab, "Amount");
+        item.topSellerObj = Scenes.Child(dialog.itemPrefab, "TopSeller");
+        dialog.itemPrefab.AddComponent<UIButton>().onClick.Add(new EventDelegate(item, "Clicked"));
+        return store;
     }
 
     /// <summary>

@@ -267,9 +267,9 @@ public abstract class Vehicle : Unit
         // stop moving at the latest possible time
         StopMoving();
 
-        // True whenever the current selection has no `StaffAI`. In that case selection passes to
+        // True whenever the selected unit has no `StaffAI`. In that case selection passes to
         // each member that gets out, so the last successful exiter ends up selected.
-        bool vehicleSelected = Fragment.RescueMobile.SelectionSystem.SelectionController.ActiveInstance.CurrentSelection.GetComponent<Fragment.RescueMobile.AI.StaffAI>() == null;
+        bool vehicleSelected = Unit.SelectedUnit.RelatedObject.GetComponent<Fragment.RescueMobile.AI.StaffAI>() == null;
 
         bool success = true;
         foreach (var slot in _staffSlots)

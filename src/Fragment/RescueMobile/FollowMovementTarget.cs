@@ -411,6 +411,7 @@ namespace Fragment.RescueMobile
 				{
 					_deAccelerationSpeed =0 ;
 					_currentSpeed = 0f;
+					_deAccelerate = false;
 				} 
 			}
 			else if (!_deAccelerate)

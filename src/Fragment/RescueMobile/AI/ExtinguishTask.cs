@@ -64,7 +64,9 @@ namespace Fragment.RescueMobile.AI
         {
             base.Begin();
 
-            if (_extinguisher == null || TargetDone || !_extinguisher.HasExtinguishant)
+            // A fire behind an unsolved dependency (a valve still open) takes no water, as the
+            // helicopter's drop skips it.
+            if (_extinguisher == null || TargetDone || !_extinguisher.HasExtinguishant || (_fire != null && !_fire.DependenciesCleared()))
             {
                 Finish();
                 return;
