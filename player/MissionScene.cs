@@ -543,17 +543,15 @@ public static partial class MissionScene
         SingleUsePowerUps powerUps = parent.AddComponent<SingleUsePowerUps>();
         powerUps.copterIcon = Scenes.Child(parent, "Copter");
         powerUps.copterLabel = Scenes.Child(powerUps.copterIcon, "Amount").AddComponent<UILabel>();
-        Button(powerUps.copterIcon, "CopterButton", powerUps, "CallHelicopter").gameObject.AddComponent<UISprite>().spriteName = "powerup_helicopter";
-        GameObject extinguisher = Button(parent, "ExtinguisherButton", powerUps, "ExtinguisherClicked").gameObject;
-        extinguisher.AddComponent<UISprite>().spriteName = "extinguisher";
+        Sprite(Button(powerUps.copterIcon, "CopterButton", powerUps, "CallHelicopter"), "powerup_helicopter");
+        GameObject extinguisher = Sprite(Button(parent, "ExtinguisherButton", powerUps, "ExtinguisherClicked"), "extinguisher").gameObject;
         powerUps.extinguisherIcon = Scenes.Child(extinguisher, "Badge");
         powerUps.extinguisherLabel = Label(powerUps.extinguisherIcon, "Amount");
-        GameObject turret = Button(parent, "TurretButton", powerUps, "TurretClicked").gameObject;
-        turret.AddComponent<UISprite>().spriteName = "powerup_watercannon";
+        GameObject turret = Sprite(Button(parent, "TurretButton", powerUps, "TurretClicked"), "powerup_watercannon").gameObject;
         powerUps.turretIcon = Scenes.Child(turret, "Badge");
         powerUps.turretLabel = Label(powerUps.turretIcon, "Amount");
-        powerUps.okButton = Button(parent, "PowerUpOk", powerUps, "OkPressed").gameObject.AddComponent<UISprite>();
-        powerUps.cancelButton = Button(parent, "PowerUpCancel", powerUps, "CancelPressed").gameObject.AddComponent<UISprite>();
+        powerUps.okButton = Sprite(Button(parent, "PowerUpOk", powerUps, "OkPressed"), "ok");
+        powerUps.cancelButton = Sprite(Button(parent, "PowerUpCancel", powerUps, "CancelPressed"), "cancel");
         powerUps.destinationSelectPrefab = DestinationSelectPrefab();
         powerUps.fireHelicopterPrefab = FireHelicopterPrefab();
         powerUps.inAppParentPrefab = StorePrefab();
@@ -651,6 +649,13 @@ public static partial class MissionScene
     static UILabel Label(GameObject parent, string name)
     {
         return Scenes.Child(parent, name).AddComponent<UILabel>();
+    }
+
+    static UISprite Sprite(UIButton button, string spriteName)
+    {
+        UISprite sprite = button.gameObject.AddComponent<UISprite>();
+        sprite.spriteName = spriteName;
+        return sprite;
     }
 
     static UIButton Button(GameObject parent, string name, MonoBehaviour target, string method)

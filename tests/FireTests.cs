@@ -12,35 +12,25 @@ using Xunit;
 using Crew = Rigs.Crew;
 
 /// <summary>
-/// Fire, water and tools as a mission scene runs them: fires heat flammables, firefighters pick an
-/// action as the action menu does and their tasks run on the frame loop, hoses join the truck's
-/// pump, nozzles and hydrants through the GameManager's extinguishing system.
+/// Fire and water in the mission scene: fires heat flammables, hoses join the truck's pump, nozzles
+/// and hydrants through the GameManager's extinguishing system; the turret and the truck's hose
+/// button are driven on parts of their own.
 /// </summary>
 [Collection("engine")]
 public class FireTests
 {
     [Fact]
-    public void FireHeatsNearbyFlammableUntilItIgnitesAndIsCounted()
+    public void FireHeatsTheCrateBesideItUntilItIgnitesAndIsCounted()
     {
-        Fire fire = null;
-        Flammable crate = null;
-        Rigs.Scene(() =>
-        {
-            Mission();
-            fire = Fire(new Vector3(0, 0, 0), 300f);
-            crate = Flammable(new Vector3(4, 0, 0));
-        });
-        UnityHost.Step();
-        MissionStatusManager.Instance.MissionRunning = true;
-        UnityHost.Run(1f);
-
+        Rigs.PlayMission(MissionObjective.Missions.GasLeak_3);
+        Fire fire = Object.FindObjectOfType<Fire>();
+        Flammable crate = Object.FindObjectOfType<Flammable>();
         Assert.True(fire.IsBurning);
-        Assert.Equal(1, FireManager.Instance.AllBurningObjectCount);
         Assert.Equal(1, crate.firesCount);
         Assert.True(crate.temperature > 0f);
         Assert.False(crate.isBurning);
 
-        UnityHost.Run(15f);
+        Program.Run("wait 70");
 
         Assert.True(crate.isBurning);
         Assert.NotNull(crate.GetComponentInChildren<Fire>());
@@ -50,105 +40,72 @@ public class FireTests
     }
 
     [Fact]
-    public void FirefighterPutsOutFireWithHandExtinguisher()
+    public void HoseFromTheTrucksPumpPutsOutFireAndOnceHandedBackTheTruckDrivesAgain()
     {
-        Fire fire = null;
-        Crew crew = null;
-        Rigs.Scene(() =>
-        {
-            Mission();
-            RegisterHandExtinguisherPrefab();
-            crew = Firefighter(new Vector3(0, 0, 0));
-            fire = Fire(new Vector3(3, 0, 0), 500f);
-        });
-        UnityHost.Step();
-        MissionStatusManager.Instance.MissionRunning = true;
-        UnityHost.Run(0.2f);
-        PortableExtinguisher extinguisher = crew.Unit.HandExtinguisher;
-        Assert.Equal(500f, extinguisher.ExtinguishantAmount);
-
-        crew.Choose<Extinguish>();
-        UnityHost.Run(5f);
-        Assert.True(fire.Health < 500f);
-        Assert.True(extinguisher.ExtinguishantAmount < 500f);
-
-        UnityHost.Run(10f);
-
-        Assert.False(fire.IsBurning);
-        Assert.Equal(0f, fire.Health);
-        Assert.False(extinguisher.HasExtinguishant);
-        Assert.Equal(0, FireManager.Instance.AllBurningObjectCount);
-        Assert.Equal(1, FireManager.Instance.ExtinguishedObjectCount);
-        // The extinguisher's tool object was put away when the command ended.
-        Assert.Null(crew.Carrier.CurrentCarried);
-    }
-
-    [Fact]
-    public void HoseFromTruckPumpToNozzlePutsOutFireAndDrainsTank()
-    {
-        Fire fire = null;
-        Crew crew = null;
-        PumpObject pump = null;
-        Rigs.Scene(() =>
-        {
-            Mission();
-            crew = Firefighter(new Vector3(0, 0, 0));
-            pump = Truck(new Vector3(-2, 0, 0));
-            fire = Fire(new Vector3(8, 0, 0), 100f);
-        });
-        UnityHost.Step();
-        MissionStatusManager.Instance.MissionRunning = true;
-        UnityHost.Run(0.2f);
+        Rigs.PlayMission(MissionObjective.Missions.HouseAndVictim_1);
+        GameObject truck = GameObject.FindWithTag("FireEngine");
+        PumpObject pump = truck.GetComponentInChildren<PumpObject>();
+        Fire fire = Object.FindObjectOfType<Fire>();
+        Firefighter[] crew = Rigs.Disembark();
+        ObjectCarrier carrier = crew[0].RelatedObject.GetComponent<ObjectCarrier>();
         float tankBefore = pump.Pump.ExtinguishantAmount;
 
-        crew.Choose<TakeHose>();
-        UnityHost.Run(2f);
-        NozzleObject nozzle = crew.Carrier.CurrentCarried as NozzleObject;
+        Rigs.DragOver(crew[0].Position, pump.transform.position + new Vector3(2, 0, 0));
+        Program.Run("wait 1");
+        Program.Run("click TakeHose");
+        Program.Run("wait 3");
+        NozzleObject nozzle = carrier.CurrentCarried as NozzleObject;
         Assert.NotNull(nozzle);
         Assert.Same(pump.Pump, nozzle.WaterSource);
-        Assert.True(AppManager.Game.ExtinguishingSystem.IsNodeOutputConnected(pump.Pump));
         Assert.NotNull(Object.FindObjectOfType<HoseObject>());
+        Assert.True(truck.GetComponent<RestrictedMovement>().BlockAllMovement);
 
-        crew.Choose<Extinguish>();
-        UnityHost.Run(8f);
+        Rigs.DragOver(crew[0].Position, fire.transform.position + new Vector3(-4, 0, -1));
+        Program.Run("wait 6");
+        Program.Run("click Extinguish");
+        Program.Run("wait 8");
 
         Assert.False(fire.IsBurning);
-        Assert.Equal(0, FireManager.Instance.AllBurningObjectCount);
         // 100 health put out at the pump's power drew 100 from the tank.
         Assert.Equal(tankBefore - 100f, pump.Pump.ExtinguishantAmount, 0);
+        // The nozzle was handed back: the hose is gone and the truck is free.
+        Assert.Null(carrier.CurrentCarried);
+        Assert.False(pump.IsConnected());
+        Assert.Null(Object.FindObjectOfType<HoseObject>());
+        Program.Run("tap " + Rigs.OnScreen(truck.transform.position));
+        Rigs.DragOver(truck.transform.position, truck.transform.position + new Vector3(-8, 0, 0));
+        Program.Run("wait 6");
+        Assert.Equal(-8f, truck.transform.position.x, 0);
     }
 
     [Fact]
     public void SupplyHoseFromHydrantRefillsTruckTank()
     {
-        Crew crew = null;
-        PumpObject pump = null;
-        HydrantObject hydrant = null;
-        Rigs.Scene(() =>
-        {
-            Mission();
-            crew = Firefighter(new Vector3(0, 0, 0));
-            hydrant = Hydrant(new Vector3(2, 0, 0));
-        });
-        UnityHost.Run(0.2f);
-
-        crew.Choose<ConnectRefillHoseToHydrant>();
-        UnityHost.Run(5f);
-        Assert.True(crew.Carrier.CurrentCarried is SupplyHoseObject);
-        Assert.True(hydrant.Hydrant.OutputConnected);
-        Assert.False(hydrant.Hydrant.CanOutputBeConnected());
-
-        UnityHost.Build(() => pump = Truck(new Vector3(-4, 0, 0)));
-        UnityHost.Run(0.2f);
+        Rigs.PlayMission(MissionObjective.Missions.HouseAndVictim_1);
+        GameObject truck = GameObject.FindWithTag("FireEngine");
+        PumpObject pump = truck.GetComponentInChildren<PumpObject>();
+        HydrantObject hydrant = Object.FindObjectOfType<HydrantObject>();
+        Firefighter[] crew = Rigs.Disembark();
+        ObjectCarrier carrier = crew[1].RelatedObject.GetComponent<ObjectCarrier>();
         pump.Pump.ExtinguishantAmount = 100f;
 
-        crew.Choose<ConnectRefillHoseToFiretruck>();
-        UnityHost.Run(5f);
+        Rigs.DragOver(crew[1].Position, hydrant.transform.position + new Vector3(1.5f, 0, 0));
+        Program.Run("wait 4");
+        Program.Run("click ConnectRefillHoseToHydrant");
+        Program.Run("wait 4");
+        Assert.True(carrier.CurrentCarried is SupplyHoseObject);
+        Assert.True(hydrant.Hydrant.OutputConnected);
+
+        Rigs.DragOver(crew[1].Position, truck.transform.position + new Vector3(-2, 0, -1));
+        Program.Run("wait 4");
+        Program.Run("click ConnectRefillHoseToFiretruck");
+        Program.Run("wait 4");
+        Assert.Null(carrier.CurrentCarried);
         Assert.True(pump.Pump.InputConnected);
         Assert.True(pump.Pump.IsBeingFilled);
         Assert.True(pump.Pump.ExtinguishantAmount > 100f);
 
-        UnityHost.Run(5f);
+        Program.Run("wait 10");
 
         Assert.Equal(pump.Pump.MaxAmountOfExtinguishant, pump.Pump.ExtinguishantAmount);
     }
@@ -272,27 +229,6 @@ public class FireTests
         return fire;
     }
 
-    private static Flammable Flammable(Vector3 position)
-    {
-        GameObject firePrefab = UnityHost.CreatePrefab("CrateFire");
-        firePrefab.AddComponent<SphereCollider>().radius = 1f;
-        firePrefab.AddComponent<Fire>();
-        firePrefab.AddComponent<FlammableObject>();
-
-        GameObject glowPrefab = UnityHost.CreatePrefab("IgnitionGlow");
-        IgnitionEffect effect = glowPrefab.AddComponent<IgnitionEffect>();
-        effect.glow = Rigs.Child<ParticleSystem>(glowPrefab, "Glow");
-        effect.smoke = Rigs.Child<ParticleSystem>(glowPrefab, "Smoke");
-
-        GameObject crate = new GameObject("Crate");
-        crate.transform.position = position;
-        crate.AddComponent<SphereCollider>();
-        Flammable flammable = crate.AddComponent<Flammable>();
-        flammable.firePrefab = firePrefab;
-        flammable.glowPrefab = glowPrefab;
-        return flammable;
-    }
-
     /// <summary>
     /// A fire truck body that can be held in place, with its pump object on it.
     /// </summary>
@@ -306,20 +242,6 @@ public class FireTests
         pumpObject.transform.localPosition = Vector3.zero;
         pumpObject.AddComponent<SphereCollider>().radius = 1f;
         return pumpObject.AddComponent<PumpObject>();
-    }
-
-    private static HydrantObject Hydrant(Vector3 position)
-    {
-        GameObject hydrant = new GameObject("Hydrant");
-        hydrant.transform.position = position;
-        hydrant.AddComponent<SphereCollider>().radius = 0.5f;
-        return hydrant.AddComponent<HydrantObject>();
-    }
-
-    private static void RegisterHandExtinguisherPrefab()
-    {
-        GameObject prefab = UnityHost.CreatePrefab("PortableExtinguisher");
-        UnityHost.RegisterResource("Prefabs/Tools/PortableExtinguisher", prefab);
     }
 
     /// <summary>

@@ -1,7 +1,9 @@
 using System.IO;
 using System.Linq;
+using Fragment;
 using Fragment.RescueMobile;
 using Fragment.RescueMobile.FireSimulation;
+using Fragment.RescueMobile.SelectionSystem;
 using UnityEngine;
 using Xunit;
 
@@ -26,7 +28,7 @@ public class MissionFlowTests
         Assert.True(MissionStatusManager.Instance.MissionRunning);
         Assert.False(Object.FindObjectOfType<LevelRandomizer>().startButton.activeSelf);
         Assert.Equal(1, FireManager.Instance.AllBurningObjectCount);
-        Assert.Equal(1, Object.FindObjectsOfType<VictimObject>().Length);
+        Assert.Single(Object.FindObjectsOfType<VictimObject>());
         Assert.True(MissionStatusManager.Instance.missionTime < 359f);
     }
 
@@ -71,6 +73,7 @@ public class MissionFlowTests
         int coinsBefore = CurrencyUtility.GetSoftCurrencyValue();
 
         PutOutFireAndRescueVictim();
+        Assert.True(EndSound("LevelWin").isPlaying);
         UnityHost.Run(8f);
 
         Assert.True(MissionStatusManager.Instance.LevelPassed());
@@ -87,7 +90,9 @@ public class MissionFlowTests
         Click("StartMission");
         int coinsBefore = CurrencyUtility.GetSoftCurrencyValue();
 
-        UnityHost.Run(368f);
+        UnityHost.Run(361f);
+        Assert.True(EndSound("LevelLose").isPlaying);
+        UnityHost.Run(7f);
 
         Assert.Equal(MissionStatusManager.MissionFailType.TimeOut, MissionStatusManager.Instance.FailType);
         Assert.False(MissionStatusManager.Instance.LevelPassed());
@@ -108,7 +113,7 @@ public class MissionFlowTests
     }
 
     [Fact]
-    public void ScriptedTutorialAdvancesWhenTheEngineIsDrivenIntoItsTrigger()
+    public void Tutorial1IsPlayedThroughToItsLastPhase()
     {
         Load(MissionObjective.Missions.Tutorial1);
         Assert.False(MissionController.Instance.allowMove);
@@ -117,15 +122,53 @@ public class MissionFlowTests
         UnityHost.Run(3f);
         Assert.Equal(MissionController.GenericPhases.Phase1, MissionController.Instance.CurrentPhaseIndex);
         GameObject engine = GameObject.FindWithTag("FireEngine");
+        PumpObject pump = engine.GetComponentInChildren<PumpObject>();
         Assert.Same(engine.GetComponent<FireEngineObject>().CurrentUnit, Unit.SelectedUnit);
         Assert.True(MissionController.Instance.allowMove);
-        GameObject trigger = GameObject.Find("Tutorial1Trigger1");
-        Assert.True(trigger.activeSelf);
 
-        DragUnit(engine.GetComponent<FireEngineObject>().CurrentUnit, trigger.transform.position);
-        UnityHost.Run(8f);
-
+        // Phase 1: the engine is driven into its area.
+        Rigs.DragOver(engine.transform.position, GameObject.Find("Tutorial1Trigger1").transform.position);
+        Program.Run("wait 8");
         Assert.Equal(MissionController.GenericPhases.Phase2, MissionController.Instance.CurrentPhaseIndex);
+        // Phase 2: the troop cards are collapsed; 3: the crew gets out; 4: a fireman is moved.
+        Click("TroopCards");
+        Assert.Equal(MissionController.GenericPhases.Phase3, MissionController.Instance.CurrentPhaseIndex);
+        Firefighter[] crew = Rigs.Disembark();
+        Fire fire = Object.FindObjectOfType<Fire>();
+        Rigs.DragOver(crew[0].Position, fire.transform.position + new Vector3(-4, 0, 0));
+        Program.Run("wait 5");
+        Assert.Equal(MissionController.GenericPhases.Phase5, MissionController.Instance.CurrentPhaseIndex);
+        // Phase 5: the fire is put out; 6: the hose empties the tank on the big fire.
+        Click("Extinguish");
+        Program.Run("wait 6");
+        Assert.Equal(MissionController.GenericPhases.Phase6, MissionController.Instance.CurrentPhaseIndex);
+        Fire bigFire = Object.FindObjectsOfType<Fire>().Single(f => f.IsBurning);
+        Rigs.DragOver(crew[1].Position, pump.transform.position + new Vector3(2.5f, 0, 0));
+        Program.Run("wait 3");
+        Click("TakeHose");
+        Program.Run("wait 3");
+        Rigs.DragOver(crew[1].Position, bigFire.transform.position + new Vector3(0, 0, -5));
+        Program.Run("wait 4");
+        Click("Extinguish");
+        Program.Run("wait 130");
+        // Phase 7: the emptied hose is put away; 8: the engine drives to the hydrant.
+        Assert.Equal(MissionController.GenericPhases.Phase8, MissionController.Instance.CurrentPhaseIndex);
+        Rigs.DragOver(engine.transform.position, new Vector3(0, 0, -9));
+        Program.Run("wait 8");
+        Assert.Equal(MissionController.GenericPhases.Phase9, MissionController.Instance.CurrentPhaseIndex);
+        // Phase 9: a supply hose from the hydrant refills the tank.
+        HydrantObject hydrant = Object.FindObjectOfType<HydrantObject>();
+        Rigs.DragOver(crew[0].Position, hydrant.transform.position + new Vector3(0, 0, 1.5f));
+        Program.Run("wait 8");
+        Click("ConnectRefillHoseToHydrant");
+        Program.Run("wait 4");
+        Rigs.DragOver(crew[0].Position, engine.transform.position + new Vector3(-2, 0, 1));
+        Program.Run("wait 4");
+        Click("ConnectRefillHoseToFiretruck");
+        Program.Run("wait 4");
+
+        Assert.Equal(MissionController.GenericPhases.Phase10, MissionController.Instance.CurrentPhaseIndex);
+        Assert.Contains("label LineText: MISSION_1_LINE_11", Program.Screen());
     }
 
     [Fact]
@@ -175,6 +218,49 @@ public class MissionFlowTests
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(GameObject.Find("PausePanel"));
         Assert.True(MissionStatusManager.Instance.missionTime < clock - 2.5f);
+    }
+
+    [Fact]
+    public void DisembarkRightAfterStartLetsTheCrewOut()
+    {
+        Load(MissionObjective.Missions.HouseAndVictim_1);
+        // As at a fresh start, nothing has been tapped yet.
+        SelectionController.ActiveInstance.CurrentSelection = null;
+        Click("StartMission");
+        UnityHost.Run(2f);
+        Vehicle engine = (Vehicle)GameObject.FindWithTag("FireEngine").GetComponent<FireEngineObject>().CurrentUnit;
+
+        Click("Disembark");
+
+        Firefighter[] crew = StaffManager.Instance.allUnits.OfType<Firefighter>().ToArray();
+        Assert.Equal(2, crew.Length);
+        Assert.All(crew, c => Assert.False(c.IsInVehicle));
+        Assert.Empty(engine.GetAllStaffMembersInVehicle());
+        // The last one out is selected.
+        Assert.Same(crew[1], Unit.SelectedUnit);
+    }
+
+    [Fact]
+    public void SavedExtinguisherRefillIsSpentAndAtZeroTheStoreOpensAndPausesTheGame()
+    {
+        Load(MissionObjective.Missions.HouseAndVictim_1, () => PlayerPrefs.SetInt("IncreaseExtinguisher_amount", 1));
+        Click("StartMission");
+        UnityHost.Run(2f);
+        Firefighter[] crew = Rigs.Disembark();
+        crew[0].HandExtinguisher.ExtinguishantAmount = 10f;
+
+        Click("ExtinguisherButton");
+        Assert.Equal(crew[0].HandExtinguisher.MaxAmountOfExtinguishant, crew[0].HandExtinguisher.ExtinguishantAmount);
+        Assert.Equal(0, PlayerPrefs.GetInt("IncreaseExtinguisher_amount", -1));
+        Assert.DoesNotContain("InAppPurchaseDialog", Program.Screen());
+
+        Click("ExtinguisherButton");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Contains("panel InAppPurchaseDialog(Clone) alpha 1", Program.Screen());
+        Assert.Contains("label Amount: x5", Program.Screen());
+        Click("StoreCloseButton");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.DoesNotContain("InAppPurchaseDialog", Program.Screen());
     }
 
     // ---- Driving the scene as the player and the menu do ----
@@ -229,7 +315,11 @@ public class MissionFlowTests
         UnityHost.Run(3f);
         Assert.True(victim.IsCarried);
         DragUnit(crew[1], rescueArea.transform.position + new Vector3(2.5f, 0, 0));
-        UnityHost.Run(12f);
+        // Up to the frame that ends the mission.
+        for (int frame = 0; frame < 600 && MissionStatusManager.Instance.MissionRunning; frame++)
+        {
+            UnityHost.Step();
+        }
 
     }
 
@@ -259,5 +349,13 @@ public class MissionFlowTests
         }
         UnityHost.SetMouse(end, false);
         UnityHost.Step();
+    }
+
+    /// <summary>
+    /// The audio manager's notification sound for the given command.
+    /// </summary>
+    private static AudioSource EndSound(string command)
+    {
+        return GameObject.Find("AudioManager").transform.Find(command).GetComponent<AudioSource>();
     }
 }

@@ -1,167 +1,115 @@
 using System.Linq;
-using Assets.Plugins.FingerGestures.Scripts;
+using Fragment;
 using Fragment.RescueMobile;
-using Fragment.RescueMobile.AI;
-using Fragment.RescueMobile.CarrySystem;
-using Fragment.RescueMobile.FireSimulation;
 using Fragment.RescueMobile.SelectionSystem;
-using Fragment.Mobile.Input;
-using Fragment.Utility;
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// Moving units and the view in the mission scene as the player does, with taps and drags: picking
+/// a unit, drawing its path, driving the truck, panning the camera, and a hose holding its carrier.
+/// </summary>
 [Collection("engine")]
 public class MovementTests
 {
-    private Camera _camera;
-    private GameObject _unitA;
-    private GameObject _unitB;
-
-    /// <summary>
-    /// A mission scene as the game holds it: a top-down camera with CameraDragPan, the input
-    /// object (tap and drag recognizers with MobileInputController), the mission managers, the
-    /// ground, and two firefighters with their touch receivers and movement targets.
-    /// </summary>
-    private void BuildMission()
-    {
-        Rigs.Scene(() =>
-        {
-            _camera = Rigs.TopDownCamera();
-            _camera.gameObject.AddComponent<CameraDragPan>();
-
-            var ground = new GameObject("Ground");
-            ground.layer = Layer.Ground.ToInt();
-            var groundBox = ground.AddComponent<BoxCollider>();
-            groundBox.size = new Vector3(200, 1, 200);
-            groundBox.center = new Vector3(0, -0.5f, 0);
-
-            var mission = new GameObject("Mission");
-            mission.AddComponent<StaffManager>();
-            mission.AddComponent<MissionStatusManager>();
-            mission.AddComponent<MissionController>();
-            mission.AddComponent<MobileMissionStateObjectHolder>();
-
-            var input = new GameObject("Input");
-            var controller = input.AddComponent<MobileInputController>();
-            controller.tapRecognizer = input.AddComponent<TapRecognizer>();
-            controller.dragRecognizer = input.AddComponent<DragRecognizer>();
-
-            var targetPrefab = UnityHost.CreatePrefab("MovementTarget");
-            targetPrefab.AddComponent<MovementTarget>();
-            targetPrefab.AddComponent<VectorPointsPathDisplay>();
-
-            _unitA = CreateFirefighter("FirefighterA", new Vector3(0, 0, 0), targetPrefab);
-            _unitB = CreateFirefighter("FirefighterB", new Vector3(4, 0, 0), targetPrefab);
-        });
-        new Firefighter().InitView(_unitA);
-        new Firefighter().InitView(_unitB);
-        MonoSingleton<MissionStatusManager>.Instance.MissionRunning = true;
-        UnityHost.Step();
-    }
-
-    private static GameObject CreateFirefighter(string name, Vector3 position, GameObject targetPrefab)
-    {
-        var unit = new GameObject(name);
-        unit.layer = Layer.PlayerUnit.ToInt();
-        unit.transform.position = position;
-        unit.AddComponent<CharacterController>();
-        unit.AddComponent<Selectable>();
-        unit.AddComponent<StaffObject>();
-        var ai = unit.AddComponent<StaffAI>();
-        ai.collapseAnimations = new AnimationClip[0];
-        unit.AddComponent<Animation>();
-        unit.AddComponent<HeatReceiver>();
-        unit.AddComponent<AnimatedObjectCarrier>();
-        unit.AddComponent<FollowMovementTarget>().targetPrefab = targetPrefab;
-
-        var touch = Rigs.Child(unit, "Touch");
-        touch.layer = Layer.TouchReceiver.ToInt();
-        touch.transform.localPosition = Vector3.zero;
-        touch.AddComponent<SphereCollider>().radius = 1f;
-        touch.AddComponent<TouchReceiver>();
-        return unit;
-    }
-
-    private Vector3 ScreenOf(Vector3 world)
-    {
-        return _camera.WorldToScreenPoint(world);
-    }
-
     [Fact]
     public void TapSelectsUnitAndSecondTapMovesSelectionOn()
     {
-        BuildMission();
-        Selectable changedTo = null;
-        System.Action<Selectable> onChanged = s => changedTo = s;
-        SelectionController.ActiveInstance.SelectionChanged += onChanged;
-        try
-        {
-            Rigs.Tap(ScreenOf(_unitA.transform.position));
-            Assert.Same(_unitA.GetComponent<Selectable>(), SelectionController.ActiveInstance.CurrentSelection);
-            Assert.Same(_unitA.GetComponent<Selectable>(), changedTo);
-            Assert.Same(_unitA.GetComponent<StaffObject>().CurrentUnit, Unit.SelectedUnit);
+        Rigs.PlayMission(MissionObjective.Missions.HouseAndVictim_1);
+        Firefighter[] crew = Rigs.Disembark();
 
-            Rigs.Tap(ScreenOf(_unitA.transform.position));
-            Assert.Same(_unitB.GetComponent<Selectable>(), SelectionController.ActiveInstance.CurrentSelection);
-            Assert.Same(_unitB.GetComponent<Selectable>(), changedTo);
-            Assert.Same(_unitB.GetComponent<StaffObject>().CurrentUnit, Unit.SelectedUnit);
-        }
-        finally
-        {
-            SelectionController.ActiveInstance.SelectionChanged -= onChanged;
-        }
+        Program.Run("tap " + Rigs.OnScreen(crew[0].Position));
+        Assert.Same(crew[0], Unit.SelectedUnit);
+        Assert.Same(crew[0].RelatedObject.GetComponent<Selectable>(), SelectionController.ActiveInstance.CurrentSelection);
+
+        // Tapped again, the selection moves on to the nearest unit: the truck beside him.
+        Program.Run("tap " + Rigs.OnScreen(crew[0].Position));
+        GameObject truck = GameObject.FindWithTag("FireEngine");
+        Assert.Same(truck.GetComponent<FireEngineObject>().CurrentUnit, Unit.SelectedUnit);
+        Assert.Same(truck.GetComponent<Selectable>(), SelectionController.ActiveInstance.CurrentSelection);
     }
 
     [Fact]
     public void DragFromUnitDrawsPathThatUnitFollowsToItsEnd()
     {
-        BuildMission();
-        var follower = _unitA.GetComponent<FollowMovementTarget>();
-        Vector3 end = new Vector3(-6, 0, 5);
+        Rigs.PlayMission(MissionObjective.Missions.HouseAndVictim_1);
+        Firefighter[] crew = Rigs.Disembark();
+        FollowMovementTarget follower = crew[0].RelatedObject.GetComponent<FollowMovementTarget>();
+        Vector3 end = crew[0].Position + new Vector3(-6, 0, 5);
 
-        Rigs.Drag(ScreenOf(_unitA.transform.position), ScreenOf(end));
-        Assert.Same(_unitA.GetComponent<Selectable>(), SelectionController.ActiveInstance.CurrentSelection);
+        Rigs.DragOver(crew[0].Position, end);
+        Assert.Same(crew[0], Unit.SelectedUnit);
         Assert.True(follower.Target.IsActive);
-        Assert.True(follower.Target.IsStationary);
         Assert.True(Vector3.Distance(end, follower.Target.Nodes.Last()) < 0.3f);
 
-        UnityHost.Run(5f);
-        Assert.True(Vector3.Distance(end, _unitA.transform.position) < 0.3f, "unit at " + _unitA.transform.position);
+        Program.Run("wait 5");
+        Assert.True(Vector3.Distance(end, crew[0].Position) < 0.3f, "unit at " + crew[0].Position);
         Assert.False(follower.Target.IsActive);
         Assert.False(follower.IsMoving);
     }
 
     [Fact]
-    public void DragOffAnyUnitPansTheCamera()
+    public void TruckDrivenStoppedAndDrivenAgainObeysEachTime()
     {
-        BuildMission();
-        Vector3 cameraBefore = _camera.transform.position;
-        Vector3 unitBefore = _unitA.transform.position;
+        Rigs.PlayMission(MissionObjective.Missions.HouseAndVictim_1);
+        GameObject truck = GameObject.FindWithTag("FireEngine");
+        FireEngineInfo model = truck.GetComponentInChildren<FireEngineInfo>();
+        Vector3[] stops = { new Vector3(10, 0, -6), new Vector3(10, 0, -16), new Vector3(-5, 0, -16), new Vector3(-5, 0, -4), new Vector3(3, 0, -4) };
 
-        Rigs.Drag(ScreenOf(new Vector3(-10, 0, -5)), ScreenOf(new Vector3(-4, 0, -5)));
-        UnityHost.Run(1f);
+        foreach (Vector3 stop in stops)
+        {
+            Rigs.DragOver(truck.transform.position, stop);
+            Program.Run("wait 8");
 
-        Assert.True(Vector3.Distance(cameraBefore, _camera.transform.position) > 1f, "camera at " + _camera.transform.position);
-        Assert.Equal(unitBefore, _unitA.transform.position);
-        Assert.False(_unitA.GetComponent<FollowMovementTarget>().Target.IsActive);
+            Assert.True(Vector3.Distance(stop, truck.transform.position) < 0.3f, "truck at " + truck.transform.position + " for " + stop);
+            Assert.False(truck.GetComponent<FollowMovementTarget>().IsMoving);
+            // Stopped: the lights are off and the body is level again.
+            Assert.False(model.emergencyLights.bBlueLights);
+            Assert.Equal(0f, model.tiltableSection.transform.localEulerAngles.x, 1);
+        }
+    }
+
+    [Fact]
+    public void StartGlidesToTheTruckAndDragsOffUnitsPanTheViewUpToTheMapsEdge()
+    {
+        Rigs.PlayMission(MissionObjective.Missions.HouseAndVictim_1);
+        GameObject truck = GameObject.FindWithTag("FireEngine");
+        Camera camera = Camera.main;
+        Assert.Equal(truck.transform.position.x, camera.transform.position.x, 1);
+        Assert.Equal(truck.transform.position.z, camera.transform.position.z, 1);
+        Vector3 truckBefore = truck.transform.position;
+
+        Program.Run("drag 1000 600 700 600");
+        Program.Run("wait 1");
+        Assert.True(camera.transform.position.x > truckBefore.x + 5f, "camera at " + camera.transform.position);
+        Assert.Equal(truckBefore, truck.transform.position);
+
+        for (int i = 0; i < 12; i++)
+        {
+            Program.Run("drag 1200 600 100 600");
+        }
+        Program.Run("wait 2");
+        // The ground reaches 100 to either side.
+        Assert.Equal(100f, camera.transform.position.x, 1);
     }
 
     [Fact]
     public void UnitCarryingNozzleStaysWithinHoseLength()
     {
-        BuildMission();
-        var anchor = new GameObject("Hydrant").transform;
-        anchor.position = new Vector3(-2, 0, 0);
-        var nozzle = new GameObject("Nozzle").AddComponent<NozzleObject>();
-        nozzle.AchorPoint = anchor;
-        nozzle.SetRestriction(5f);
-        Assert.True(nozzle.PickUp(_unitA.GetComponent<ObjectCarrier>()));
+        Rigs.PlayMission(MissionObjective.Missions.HouseAndVictim_1);
+        GameObject truck = GameObject.FindWithTag("FireEngine");
+        PumpObject pump = truck.GetComponentInChildren<PumpObject>();
+        Firefighter[] crew = Rigs.Disembark();
+        Rigs.DragOver(crew[0].Position, pump.transform.position + new Vector3(2, 0, 0));
+        Program.Run("wait 1");
+        Program.Run("click TakeHose");
+        Program.Run("wait 3");
 
-        Rigs.Drag(ScreenOf(_unitA.transform.position), ScreenOf(new Vector3(12, 0, 0)));
-        UnityHost.Run(5f);
+        Rigs.DragOver(crew[0].Position, pump.transform.position + new Vector3(0, 0, -40));
+        Program.Run("wait 12");
 
-        float reach = Vector3.Distance(anchor.position, _unitA.transform.position);
-        Assert.True(reach <= 5.01f, "unit is " + reach + " from the hydrant");
-        Assert.True(reach > 4f, "unit stopped early at " + reach);
+        float reach = Vector3.Distance(pump.transform.position, crew[0].Position);
+        Assert.True(reach <= pump.Pump.hoseLenght + 0.01f, "unit is " + reach + " from the pump");
+        Assert.True(reach > pump.Pump.hoseLenght - 1f, "unit stopped early at " + reach);
     }
 }

@@ -1,5 +1,6 @@
 // Shared test rigs: the scene parts, prefabs, saved-data files and input gestures that several test classes build the same way.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Fragment.RescueMobile;
@@ -217,5 +218,49 @@ public static class Rigs
         }
         UnityHost.SetMouse(to, false);
         UnityHost.Step();
+    }
+    /// <summary>
+    /// A mission played as the menu starts it: the saved data (if any), the mission chosen, its
+    /// scene loaded, START clicked and a moment for the crew to be seated.
+    /// </summary>
+    public static void PlayMission(MissionObjective.Missions mission, Action savedData = null)
+    {
+        StartProcess(NewPrefsFile());
+        Scenes.Register();
+        if (savedData != null)
+        {
+            savedData();
+        }
+        LevelStartArguments.Instance.startMission = mission;
+        Application.LoadLevel(IxberioStatics.LevelOffset);
+        UnityHost.Step();
+        Program.Run("click StartMission");
+        Program.Run("wait 2");
+    }
+
+    /// <summary>
+    /// Where a point of the level is on the screen, as a command's "x y".
+    /// </summary>
+    public static string OnScreen(Vector3 world)
+    {
+        Vector3 point = Camera.main.WorldToScreenPoint(world);
+        return point.x.ToString(CultureInfo.InvariantCulture) + " " + point.y.ToString(CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>
+    /// The player's drag from one point of the level to another (a unit moved, or the view panned).
+    /// </summary>
+    public static void DragOver(Vector3 from, Vector3 to)
+    {
+        Program.Run("drag " + OnScreen(from) + " " + OnScreen(to));
+    }
+
+    /// <summary>
+    /// The crew let out of the selected truck by the Disembark button.
+    /// </summary>
+    public static Firefighter[] Disembark()
+    {
+        Program.Run("click Disembark");
+        return StaffManager.Instance.allUnits.OfType<Firefighter>().ToArray();
     }
 }

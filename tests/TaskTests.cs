@@ -1,8 +1,6 @@
-using System.Collections.Generic;
 using Fragment;
 using Fragment.RescueMobile;
 using Fragment.RescueMobile.AI;
-using Fragment.RescueMobile.Audio;
 using Fragment.RescueMobile.CarrySystem;
 using Fragment.RescueMobile.FireSimulation;
 using Fragment.RescueMobile.Interaction;
@@ -11,45 +9,38 @@ using Xunit;
 using Crew = Rigs.Crew;
 
 /// <summary>
-/// Unit tasks run as a mission scene runs them: the firefighter's action selector finds its
-/// targets through its trigger, the player picks an action (as the action menu does), the
-/// ActionPerformer performs it and UnitAI runs the resulting tasks on the frame loop.
+/// Unit tasks in the mission scene: the player moves a firefighter with a drag and picks an action
+/// from the action menu; the action selector finds its targets through its trigger and UnitAI runs
+/// the tasks on the frame loop (victims, the axe, the valve, power-ups, the truck, the fire's heat).
 /// </summary>
 [Collection("engine")]
 public class TaskTests
 {
     [Fact]
-    public void FirefighterCarriesVictimToRescueAreaAndHandsItOver()
+    public void RescueAreaLightsUpWhileTheSelectedUnitCarriesAVictimWhoIsHandedOverThere()
     {
-        StateObjectHolder holder = null;
-        Crew crew = null;
-        VictimObject victim = null;
-        Rigs.Scene(() =>
-        {
-            holder = MissionHolder();
-            crew = Firefighter(new Vector3(0, 0, 0));
-            victim = Rigs.Victim(new Vector3(1.5f, 0, 0), "lying");
-            RescueArea(new Vector3(30, 0, 0));
-        });
-        UnityHost.Run(0.2f);
-        VictimManager victims = holder.GetManager<VictimManager>();
-        Assert.Equal(1, victims.VictimCount);
+        Rigs.PlayMission(MissionObjective.Missions.HouseAndVictim_1);
+        VictimObject victim = Object.FindObjectOfType<VictimObject>();
+        RescueArea area = Object.FindObjectOfType<RescueArea>();
+        Firefighter[] crew = Rigs.Disembark();
+        Assert.False(area.highlightEffect.activeSelf);
 
-        crew.Choose<PickUpVictim>();
-        UnityHost.Run(2f);
-        Assert.Same(victim, crew.Carrier.CurrentCarried);
+        Rigs.DragOver(crew[1].Position, victim.transform.position + new Vector3(1.5f, 0, 0));
+        Program.Run("wait 5");
+        Program.Run("click PickUpVictim");
+        Program.Run("wait 3");
         Assert.True(victim.IsCarried);
-        Assert.True(crew.Performer.IsBusy);
+        Assert.True(area.highlightEffect.activeSelf);
+        Assert.True(area.lights.BlueLights[0].activeSelf);
 
         // Walking next to the rescue area: the hand-over is performed on its own.
-        crew.Unit.Position = new Vector3(28, 0, 0);
-        UnityHost.Run(2f);
+        Rigs.DragOver(crew[1].Position, area.transform.position + new Vector3(2.5f, 0, 0));
+        Program.Run("wait 8");
 
         Assert.True(victim.Victim.IsStable);
-        Assert.Null(crew.Carrier.CurrentCarried);
-        Assert.False(crew.Performer.IsBusy);
-        Assert.Equal(1, victims.StableVictimsCount);
-        Assert.True(victims.AreAllVictimsStable);
+        Assert.Null(crew[1].RelatedObject.GetComponent<ObjectCarrier>().CurrentCarried);
+        Assert.False(area.highlightEffect.activeSelf);
+        Assert.False(area.lights.BlueLights[0].activeSelf);
     }
 
     [Fact]
@@ -81,151 +72,132 @@ public class TaskTests
     }
 
     [Fact]
-    public void AxeBreaksObstruction()
+    public void AxeBreaksTheFenceThatBlockedTheWay()
     {
-        Crew crew = null;
-        BreakableObject door = null;
-        Rigs.Scene(() =>
-        {
-            MissionHolder();
-            AxePrefab();
-            crew = Firefighter(new Vector3(0, 0, 0));
-            GameObject doorObject = new GameObject("Door");
-            doorObject.transform.position = new Vector3(2, 0, 0);
-            doorObject.AddComponent<BoxCollider>();
-            door = doorObject.AddComponent<BreakableObject>();
-            // He swings from the spot in front of the door.
-            door.animationPoint = new GameObject("SwingPoint").transform;
-            door.animationPoint.parent = doorObject.transform;
-            door.animationPoint.localPosition = new Vector3(-1, 0, 1);
-        });
-        UnityHost.Run(0.2f);
-        Assert.Equal(1, ObstacleManager.Instance.GetAllObstaclesCount());
+        Rigs.PlayMission(MissionObjective.Missions.HouseAndVictim_1);
+        BreakableObject fence = Object.FindObjectOfType<BreakableObject>();
+        Firefighter[] crew = Rigs.Disembark();
+        Rigs.DragOver(crew[0].Position, fence.transform.position + new Vector3(0, 0, -3));
+        Program.Run("wait 6");
 
-        crew.Choose<BreakObstriction>();
-        UnityHost.Run(8f);
+        Rigs.DragOver(crew[0].Position, fence.transform.position + new Vector3(0, 0, 3));
+        Program.Run("wait 6");
+        Assert.True(crew[0].Position.z < fence.transform.position.z, "walked through the fence to " + crew[0].Position);
 
-        Assert.True(door.isBroken);
-        Assert.False(door.gameObject.activeSelf);
+        Program.Run("click BreakObstriction");
+        Program.Run("wait 10");
+        Assert.True(fence.isBroken);
+        Assert.False(fence.gameObject.activeSelf);
         Assert.Equal(1, ObstacleManager.Instance.GetBrokenObstaclesCount());
-        Assert.Equal(new Vector3(1, 0, 1), crew.Body.transform.position);
-        // Turned to face the door, and the temporary axe put away again.
-        Assert.True(Vector3.Angle(crew.Body.transform.forward, new Vector3(1, 0, -1)) < 2f);
-        Assert.Null(crew.Carrier.CurrentCarried);
+        // The temporary axe is put away again.
+        Assert.Null(crew[0].RelatedObject.GetComponent<ObjectCarrier>().CurrentCarried);
+
+        Rigs.DragOver(crew[0].Position, fence.transform.position + new Vector3(0, 0, 3));
+        Program.Run("wait 6");
+        Assert.True(Vector3.Distance(fence.transform.position + new Vector3(0, 0, 3), crew[0].Position) < 0.3f);
     }
 
     [Fact]
-    public void SolvedDependencyClearsTheFireItGuards()
+    public void SolvedValveLetsItsFireBePutOut()
     {
-        Crew crew = null;
-        Dependency valve = null;
-        GuiHighlightableObject guarded = null;
-        Rigs.Scene(() =>
-        {
-            MissionHolder();
-            crew = Firefighter(new Vector3(0, 0, 0));
-            GameObject valveObject = new GameObject("Valve");
-            valveObject.transform.position = new Vector3(2, 0, 0);
-            valveObject.AddComponent<BoxCollider>();
-            valve = valveObject.AddComponent<Dependency>();
-            guarded = new GameObject("GasFire").AddComponent<GuiHighlightableObject>();
-            guarded.transform.position = new Vector3(20, 0, 0);
-        });
-        guarded.SetDependencies(new List<Dependency> { valve });
-        UnityHost.Run(0.2f);
-        Assert.False(guarded.DependenciesCleared());
+        Rigs.PlayMission(MissionObjective.Missions.GasLeak_3);
+        Fire fire = Object.FindObjectOfType<Fire>();
+        Dependency valve = Object.FindObjectOfType<Dependency>();
+        Firefighter[] crew = Rigs.Disembark();
+        // Out of the fire's heat, in reach of his extinguisher.
+        Rigs.DragOver(crew[0].Position, fire.transform.position + new Vector3(-4, 0, 0));
+        Program.Run("wait 5");
+        Program.Run("click Extinguish");
+        Program.Run("wait 3");
+        Assert.Equal(100f, fire.Health);
 
-        crew.Choose<SolveDependency>();
-        UnityHost.Run(8f);
-
+        Rigs.DragOver(crew[1].Position, valve.transform.position + new Vector3(0, 0, -2));
+        Program.Run("wait 6");
+        Program.Run("click SolveDependency");
+        Program.Run("wait 8");
         Assert.True(valve.isSolved);
-        Assert.True(guarded.DependenciesCleared());
-        Assert.False(valve.GetComponent<BoxCollider>().enabled);
+        Assert.True(fire.DependenciesCleared());
+
+        Rigs.DragOver(crew[0].Position, fire.transform.position + new Vector3(-4, 0, -1));
+        Program.Run("wait 2");
+        Program.Run("click Extinguish");
+        Program.Run("wait 8");
+        Assert.False(fire.IsBurning);
     }
 
     [Fact]
-    public void OpenedPowerUpRefillsTheHandExtinguisher()
+    public void HelicopterFromACratePutsOutTheFireWhereItIsSent()
     {
-        Crew crew = null;
-        PowerUp crate = null;
-        Rigs.Scene(() =>
-        {
-            MissionHolder();
-            UILabel text = new GameObject("PowerUpText").AddComponent<UILabel>();
-            new GameObject("PowerUpUi").AddComponent<PowerUpUiHandler>().label = text;
-            crew = Firefighter(new Vector3(0, 0, 0));
-            GameObject crateObject = new GameObject("PowerUp");
-            crateObject.transform.position = new Vector3(2, 0, 0);
-            crateObject.AddComponent<BoxCollider>();
-            crate = crateObject.AddComponent<PowerUp>();
-        });
-        crate.powerUp = PowerUp.PowerUps.IncreaseExtinguisher;
-        PortableExtinguisher extinguisher = crew.Unit.HandExtinguisher;
-        extinguisher.ExtinguishantAmount = 10f;
-        UnityHost.Run(0.2f);
-
-        crew.Choose<OpenPowerUp>();
-        UnityHost.Run(5f);
-
+        Rigs.StartProcess(Rigs.NewPrefsFile());
+        Scenes.Register();
+        MissionObjective.GetRandomMission((int)MissionObjective.Regions.Countryside);
+        LevelStartArguments.Instance.startLevelAsRandom = true;
+        Application.LoadLevel(IxberioStatics.LevelOffset);
+        UnityHost.Step();
+        Program.Run("click StartMission");
+        Program.Run("wait 2");
+        PowerUp crate = Object.FindObjectOfType<PowerUp>();
+        crate.powerUp = PowerUp.PowerUps.GiveHelicopter;
+        Fire fire = Object.FindObjectOfType<Fire>();
+        Firefighter[] crew = Rigs.Disembark();
+        Rigs.DragOver(crew[0].Position, crate.transform.position + new Vector3(1.5f, 0, 0));
+        Program.Run("wait 6");
+        Program.Run("click OpenPowerUp");
+        Program.Run("wait 4");
         Assert.True(crate.given);
-        Assert.Equal(extinguisher.MaxAmountOfExtinguishant, extinguisher.ExtinguishantAmount);
+        Assert.Contains("label PowerUpText: Fire helicopter ready!", Program.Screen());
+        Assert.Contains("sprite CopterButton: powerup_helicopter", Program.Screen());
+
+        // The view is panned beside the fire, the copter called there and its target dragged on.
+        Program.Run("drag " + Rigs.OnScreen(fire.transform.position + new Vector3(3, 0, 0)) + " 640 360");
+        Program.Run("wait 2");
+        Program.Run("click CopterButton");
+        GameObject target = GameObject.Find("DestinationSelect(Clone)");
+        Rigs.DragOver(target.transform.position + new Vector3(1, 0, 0), fire.transform.position);
+        Assert.Contains("sprite PowerUpOk", Program.Screen());
+        Program.Run("click PowerUpOk");
+        Assert.DoesNotContain("sprite PowerUpOk", Program.Screen());
+        Assert.DoesNotContain("sprite CopterButton", Program.Screen());
+        Program.Run("wait 40");
+
+        Assert.False(fire.IsBurning);
     }
 
     [Fact]
     public void FirefighterEntersTheFireEngine()
     {
-        Crew crew = null;
-        FireEngine engine = null;
-        UnityHost.Reset();
-        LevelStartArguments.Instance.GameMode = MenuRotator.GameMode.Vanilla;
-        UnityHost.Build(() =>
-        {
-            MissionHolder();
-            crew = Firefighter(new Vector3(0, 0, 0));
-            engine = new FireEngine();
-            GameObject truck = new GameObject("FireTruck");
-            truck.transform.position = new Vector3(3, 0, 0);
-            truck.AddComponent<VehicleObject>();
-            GameObject exit = Rigs.Child(truck, "DisembarkArea");
-            exit.AddComponent<DisembarkArea>();
-            GameObject door = Rigs.Child(truck, "Door");
-            door.tag = "FireEngine";
-            door.transform.localPosition = Vector3.zero;
-            door.AddComponent<BoxCollider>();
-        });
-        GameObject.Find("FireTruck").GetComponent<VehicleObject>().CurrentUnit = engine;
-        UnityHost.Run(0.2f);
+        Rigs.PlayMission(MissionObjective.Missions.HouseAndVictim_1);
+        GameObject truck = GameObject.FindWithTag("FireEngine");
+        Firefighter[] crew = Rigs.Disembark();
+        Rigs.DragOver(crew[1].Position, truck.transform.position + new Vector3(-3, 0, 0));
+        Program.Run("wait 3");
+        Assert.False(crew[1].IsInVehicle);
 
-        crew.Choose<EnterVehicle>();
-        UnityHost.Run(1f);
+        Program.Run("click EnterVehicle");
+        Program.Run("wait 2");
 
-        Assert.True(engine.IsStaffMemberInVehicle(crew.Unit));
-        Assert.True(crew.Unit.IsInVehicle);
+        Assert.True(crew[1].IsInVehicle);
+        Assert.True(((Vehicle)truck.GetComponent<FireEngineObject>().CurrentUnit).IsStaffMemberInVehicle(crew[1]));
     }
 
     [Fact]
-    public void OverheatedFirefighterCollapsesIntoVictimAndLastOneLosesMission()
+    public void FirefightersLeftInAFireCollapseIntoVictimsAndTheLastOneDownLosesTheMission()
     {
-        StateObjectHolder holder = null;
-        Crew crew = null;
-        Rigs.Scene(() =>
-        {
-            holder = MissionHolder();
-            crew = Firefighter(new Vector3(0, 0, 0));
-        });
-        UnityHost.Run(0.2f);
-
-        // A fire next to him heats him past his burn limit.
-        crew.Heat.Heat = 2f * IxberioStatics.firefighterBurnLimitStart;
-        UnityHost.Run(3f);
-        VictimManager victims = holder.GetManager<VictimManager>();
-
-        Assert.True(crew.Unit.isVictim);
-        VictimObject victim = crew.Body.GetComponent<VictimObject>();
-        Assert.NotNull(victim);
+        Rigs.PlayMission(MissionObjective.Missions.HouseAndVictim_1);
+        Fire fire = Object.FindObjectOfType<Fire>();
+        Firefighter[] crew = Rigs.Disembark();
+        Rigs.DragOver(crew[0].Position, fire.transform.position + new Vector3(-1, 0, 0));
+        Program.Run("wait 8");
+        Assert.True(crew[0].isVictim);
+        VictimObject victim = crew[0].RelatedObject.GetComponent<VictimObject>();
         Assert.True(victim.WasFireFighter);
-        Assert.True(crew.Body.GetComponent<StaffAI>() == null);
-        Assert.Equal(1, victims.VictimCount);
+        Assert.True(crew[0].RelatedObject.GetComponent<StaffAI>() == null);
+        Assert.Equal(MissionStatusManager.MissionFailType.None, MissionStatusManager.Instance.FailType);
+
+        Rigs.DragOver(crew[1].Position, fire.transform.position + new Vector3(0, 0, -1));
+        Program.Run("wait 8");
+
+        Assert.True(crew[1].isVictim);
         Assert.Equal(MissionStatusManager.MissionFailType.FirefightersInjured, MissionStatusManager.Instance.FailType);
     }
 
@@ -250,26 +222,5 @@ public class TaskTests
         HeatReceiver heat = Rigs.FiremanControls(body, targetPrefab);
         Rigs.Child<Projector>(body, "Shadow");
         return Rigs.Enlist(body, heat);
-    }
-
-    /// <summary>
-    /// The axe a firefighter takes out for breaking, loaded from Prefabs/Tools/Axe.
-    /// </summary>
-    private static void AxePrefab()
-    {
-        GameObject axe = UnityHost.CreatePrefab("Axe");
-        axe.AddComponent<AudioSource>().clip = new AudioClip();
-        AxeObject axeObject = axe.AddComponent<AxeObject>();
-        axeObject.axeAudio = axe.AddComponent<AudioBase>();
-        axe.AddComponent<CarryAnimations>().idleAnimation = MissionScene.Clip("swing", 0.5f);
-        UnityHost.RegisterResource("Prefabs/Tools/Axe", axe);
-    }
-
-    private static RescueArea RescueArea(Vector3 position)
-    {
-        GameObject area = new GameObject("RescueArea");
-        area.transform.position = position;
-        area.AddComponent<BoxCollider>();
-        return area.AddComponent<RescueArea>();
     }
 }
