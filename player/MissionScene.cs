@@ -76,9 +76,11 @@ public static partial class MissionScene
         Dependency dependency = valve.AddComponent<Dependency>();
         randomizer.fireParent = Scenes.Child(mission, "Fires");
         Marker(randomizer.fireParent, new Vector3(6, 0, 4), every, gasLeak).GetComponent<MissionObjective>().relatedDependencies.Add(dependency);
-        // Tutorial1's second fire, shown in phase 6: bigger than a full tank, which the hose empties.
+        // Tutorial1's second fire, shown (and looked at) in phase 6: bigger than a full tank, which
+        // the hose empties.
         MissionObjective bigFire = Marker(randomizer.fireParent, new Vector3(4, 0, 12), MissionObjective.Missions.Tutorial1).GetComponent<MissionObjective>();
         bigFire.relatedPhase = MissionController.GenericPhases.Phase6;
+        bigFire.zoomWhenInCorrectPhase = true;
         bigFire.fireHealth = 2500f;
         randomizer.victimParent = Scenes.Child(mission, "Victims");
         Marker(randomizer.victimParent, new Vector3(-5, 0, 4), every);
@@ -476,7 +478,7 @@ public static partial class MissionScene
         Scenes.Child(playing, "Disembark").AddComponent<DisembarkButton>();
         ActionMenu(playing);
         // The troop cards' collapse button, as Tutorial1's second phase asks.
-        Button(playing, "TroopCards", randomizer.GetComponent<MissionController>(), "TroopcardsCollapsed");
+        Sprite(Button(playing, "TroopCards", randomizer.GetComponent<MissionController>(), "TroopcardsCollapsed"), "troopcards");
         PowerUpUi();
 
         GameObject start = Scenes.Child(hud, "StartMission");
