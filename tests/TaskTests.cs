@@ -145,6 +145,7 @@ public class TaskTests
         Program.Run("click OpenPowerUp");
         Program.Run("wait 4");
         Assert.True(crate.given);
+        GameObject crateObject = crate.gameObject;
         Assert.Contains("label PowerUpText: Fire helicopter ready!", Program.Screen());
         Assert.Contains("sprite CopterButton: powerup_helicopter", Program.Screen());
 
@@ -161,6 +162,9 @@ public class TaskTests
         Program.Run("wait 40");
 
         Assert.False(fire.IsBurning);
+        // The opened crate and the power-up's label are gone.
+        Assert.False(crateObject.activeSelf);
+        Assert.DoesNotContain("PowerUpText", Program.Screen());
     }
 
     [Fact]
