@@ -27,25 +27,8 @@ public static partial class MissionScene
 
         Label(playing, "StatusMessage").gameObject.AddComponent<StatusMessageLabel>();
 
-        FloorAndHoses();
         FireEngineButtons(playing);
         Overview(playing);
-    }
-
-    /// <summary>
-    /// The level's floor, which the camera's glide to an objective looks for under the screen's
-    /// centre and where the audio manager puts its listener, and the material of the hoses that
-    /// the engine's buttons disconnect.
-    /// </summary>
-    static void FloorAndHoses()
-    {
-        UnityHost.RegisterResource("Materials/HoseMaterial", new Material(Shader.Find("Diffuse")));
-        GameObject.FindWithTag("audioManager").GetComponent<AudioManager>().audioListener = new GameObject("AudioListener");
-        GameObject floor = new GameObject("Floor");
-        floor.layer = Layer.Floor.ToInt();
-        BoxCollider box = floor.AddComponent<BoxCollider>();
-        box.size = new Vector3(200, 1, 200);
-        box.center = new Vector3(0, -0.5f, 0);
     }
 
     static GameObject HealthBarPrefab()

@@ -54,7 +54,7 @@ namespace UnityEngine
         public override bool Equals(object other)
         {
             Object otherObject = other as Object;
-            if (other != null && otherObject == null)
+            if (other != null && (object)otherObject == null)
             {
                 return false;
             }
