@@ -21,18 +21,11 @@ namespace UnityEngine
         StopAll = 4
     }
 
-    public enum QueueMode
-    {
-        CompleteOthers = 0,
-        PlayNow = 2
-    }
-
     public class AnimationClip : Object
     {
         /// <summary>Seconds; a blank placeholder clip lasts one second.</summary>
         public float length = 1f;
         public WrapMode wrapMode = WrapMode.Default;
-        public bool legacy = true;
     }
 
     public class AnimationState
@@ -96,12 +89,6 @@ namespace UnityEngine
             }
         }
 
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : 0f; }
-            set { time = value * length; }
-        }
-
         public float speed
         {
             get { return m_Speed; }
@@ -150,7 +137,6 @@ namespace UnityEngine
         private List<string> m_Queue = new List<string>();
         private AnimationClip m_Clip;
 
-        public bool playAutomatically = true;
         public WrapMode wrapMode = WrapMode.Default;
 
         public Animation()
@@ -214,11 +200,6 @@ namespace UnityEngine
             state.name = newName;
             state.wrapMode = (object)clip == null ? WrapMode.Default : clip.wrapMode;
             m_States.Add(state);
-        }
-
-        public bool Play()
-        {
-            return (object)m_Clip != null && Play(m_Clip.name, PlayMode.StopSameLayer);
         }
 
         public bool Play(string animation)
@@ -288,16 +269,6 @@ namespace UnityEngine
             OwnStates();
             m_Queue.Clear();
             foreach (AnimationState state in m_States)
-            {
-                state.Halt();
-            }
-        }
-
-        public void Stop(string name)
-        {
-            Refresh();
-            AnimationState state = FindState(name);
-            if (state != null)
             {
                 state.Halt();
             }

@@ -19,29 +19,9 @@ namespace UnityEngine
             get { return loadedLevelNameValue; }
         }
 
-        public static int levelCount
-        {
-            get { return UnityHost.SceneCount; }
-        }
-
-        public static bool isLoadingLevel
-        {
-            get { return UnityHost.HasPendingLoads; }
-        }
-
         public static bool isEditor
         {
             get { return false; }
-        }
-
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.Android; }
         }
 
         public static SystemLanguage systemLanguage
@@ -63,11 +43,6 @@ namespace UnityEngine
                 Directory.CreateDirectory(path);
                 return path;
             }
-        }
-
-        public static string dataPath
-        {
-            get { return Path.Combine(AppContext.BaseDirectory, "Data"); }
         }
 
         public static void OpenURL(string url)
@@ -109,37 +84,12 @@ namespace UnityEngine
             return operation;
         }
 
-        public static void LoadLevelAdditive(int index)
-        {
-            UnityHost.RequestLoad(index, null, true, null);
-        }
-
-        public static void LoadLevelAdditive(string name)
-        {
-            UnityHost.RequestLoad(-1, name, true, null);
-        }
-
         public static AsyncOperation LoadLevelAdditiveAsync(int index)
         {
             AsyncOperation operation = new AsyncOperation();
             UnityHost.RequestLoad(index, null, true, operation);
             return operation;
         }
-
-        public static AsyncOperation LoadLevelAdditiveAsync(string name)
-        {
-            AsyncOperation operation = new AsyncOperation();
-            UnityHost.RequestLoad(-1, name, true, operation);
-            return operation;
-        }
-    }
-
-    public enum RuntimePlatform
-    {
-        WindowsPlayer = 2,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
     }
 
     public enum SystemLanguage

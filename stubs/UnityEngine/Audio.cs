@@ -19,7 +19,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         public float panLevel = 1f;
 
@@ -74,11 +73,6 @@ namespace UnityEngine
         {
             m_Playing = false;
             m_OneShotEnd = float.NegativeInfinity;
-        }
-
-        public void Pause()
-        {
-            m_Playing = false;
         }
     }
 }

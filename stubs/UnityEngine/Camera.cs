@@ -10,14 +10,6 @@ namespace UnityEngine
         DepthNormals = 2
     }
 
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
-    }
-
     public class Camera : Behaviour
     {
         private float m_Aspect = -1f;
@@ -30,8 +22,6 @@ namespace UnityEngine
         public float depth;
         public int cullingMask = -1;
         public int eventMask = -1;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public DepthTextureMode depthTextureMode;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
@@ -77,11 +67,6 @@ namespace UnityEngine
             set { m_Aspect = value; }
         }
 
-        public void ResetAspect()
-        {
-            m_Aspect = -1f;
-        }
-
         // Viewport (x, y in 0..1, z = distance in front of the camera) <-> world.
 
         public Vector3 ViewportToWorldPoint(Vector3 position)
@@ -112,11 +97,6 @@ namespace UnityEngine
         public Vector3 ViewportToScreenPoint(Vector3 position)
         {
             return new Vector3(rect.x * Screen.width + position.x * pixelWidth, rect.y * Screen.height + position.y * pixelHeight, position.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return ViewportToWorldPoint(ScreenToViewportPoint(position));
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)

@@ -50,11 +50,6 @@ namespace UnityEngine
     {
         internal bool done;
 
-        public bool isDone
-        {
-            get { return done; }
-        }
-
         public float progress
         {
             get { return done ? 1f : 0f; }

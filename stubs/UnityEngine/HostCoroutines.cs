@@ -175,23 +175,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopRoutines(MonoBehaviour owner, IEnumerator routine, Coroutine handle, string methodName)
-        {
-            foreach (Coroutine coroutine in coroutines.ToArray())
-            {
-                if ((object)coroutine.owner != (object)owner)
-                {
-                    continue;
-                }
-                if ((routine != null && coroutine.routine == routine) || (handle != null && coroutine == handle)
-                    || (methodName != null && coroutine.methodName == methodName))
-                {
-                    coroutine.finished = true;
-                    coroutines.Remove(coroutine);
-                }
-            }
-        }
-
         internal static void StopAllRoutines(MonoBehaviour owner)
         {
             foreach (Coroutine coroutine in coroutines.ToArray())
@@ -224,18 +207,6 @@ namespace UnityEngine
                     invokes.Remove(entry);
                 }
             }
-        }
-
-        internal static bool HasInvoke(MonoBehaviour owner, string methodName)
-        {
-            foreach (InvokeEntry entry in invokes)
-            {
-                if ((object)entry.owner == (object)owner && (methodName == null || entry.name == methodName))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         private static void RunInvokes()

@@ -77,12 +77,6 @@ namespace UnityEngine
             return null;
         }
 
-        // Calls a message method on a behaviour; an exception is logged and the caller goes on.
-        internal static object CallMethod(MonoBehaviour behaviour, string name, object value, out bool found)
-        {
-            return Call(behaviour, name, value, true, out found);
-        }
-
         private static object Call(MonoBehaviour behaviour, string name, object value, bool hasValue, out bool found)
         {
             MethodInfo method = ChooseMethod(FindMethods(behaviour.GetType(), name), value, hasValue);

@@ -28,16 +28,6 @@ namespace UnityEngine
             scenes[index] = new SceneEntry { index = index, name = name, build = build };
         }
 
-        internal static int SceneCount
-        {
-            get { return scenes.Count; }
-        }
-
-        internal static bool HasPendingLoads
-        {
-            get { return pendingLoads.Count > 0; }
-        }
-
         internal static void RequestLoad(int index, string name, bool additive, AsyncOperation operation)
         {
             SceneEntry scene = null;

@@ -30,8 +30,6 @@ namespace UnityEngine
             return currentTouches[index];
         }
 
-        public static bool multiTouchEnabled { get; set; } = true;
-
         public static Vector3 mousePosition
         {
             get { return mousePositionValue; }
@@ -52,11 +50,6 @@ namespace UnityEngine
             return button == 0 && mouseUp;
         }
 
-        public static bool GetKey(KeyCode key)
-        {
-            return keysDown.Contains(key);
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return keysDown.Contains(key);
@@ -65,16 +58,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key)
         {
             return keysUp.Contains(key);
-        }
-
-        public static bool anyKey
-        {
-            get { return keysDown.Count > 0 || mouseHeld; }
-        }
-
-        public static bool anyKeyDown
-        {
-            get { return keysDown.Count > 0 || mouseDown; }
         }
 
         // Called by UnityHost at the start of each frame: a pressed key is down (and held) for one frame, up the frame after.
@@ -106,11 +89,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 

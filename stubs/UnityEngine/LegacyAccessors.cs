@@ -27,8 +27,6 @@ namespace UnityEngine
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
         /// <summary>A GameObject with the primitive's collider, a blank mesh and a MeshRenderer.</summary>
         public static GameObject CreatePrimitive(PrimitiveType type)

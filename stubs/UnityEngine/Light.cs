@@ -5,9 +5,6 @@ namespace UnityEngine
     {
         private float m_Intensity = 1f;
 
-        public Color color = Color.white;
-        public float range = 10f;
-
         public float intensity
         {
             get { return m_Intensity; }
@@ -18,7 +15,6 @@ namespace UnityEngine
     public class LightmapData
     {
         public Texture2D lightmapFar;
-        public Texture2D lightmapNear;
     }
 
     public static class LightmapSettings

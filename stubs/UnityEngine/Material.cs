@@ -52,21 +52,10 @@ namespace UnityEngine
             set { SetColor("_Color", value); }
         }
 
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
         private T Get<T>(string propertyName, T fallback)
         {
             object value;
             return m_Properties.TryGetValue(propertyName, out value) && value is T ? (T)value : fallback;
-        }
-
-        public bool HasProperty(string propertyName)
-        {
-            return m_Properties.ContainsKey(propertyName);
         }
 
         public Color GetColor(string propertyName)
@@ -89,19 +78,9 @@ namespace UnityEngine
             Write(propertyName, value);
         }
 
-        public Vector4 GetVector(string propertyName)
-        {
-            return Get(propertyName, Vector4.zero);
-        }
-
         public void SetVector(string propertyName, Vector4 vector)
         {
             Write(propertyName, vector);
-        }
-
-        public Texture GetTexture(string propertyName)
-        {
-            return Get<Texture>(propertyName, null);
         }
 
         public void SetTexture(string propertyName, Texture texture)

@@ -4,7 +4,6 @@ namespace UnityEngine
     public class GUIText : Behaviour
     {
         public string text = "";
-        public Color color = Color.white;
     }
 
     /// <summary>Immediate-mode GUI draws nothing here.</summary>
@@ -42,9 +41,7 @@ namespace UnityEngine
             return new WWW(url);
         }
 
-        public string url { get { return m_Url; } }
         public bool isDone { get { return true; } }
-        public string error { get { return "no network"; } }
     }
 
     public static class SystemInfo

@@ -14,8 +14,6 @@ namespace UnityEngine
 
     public static class NavMesh
     {
-        public const int AllAreas = -1;
-
         private static readonly string[] s_LayerNames = { "Default", "Not Walkable", "Jump" };
 
         /// <summary>The navmesh layer's index (names compared without case), or -1.</summary>

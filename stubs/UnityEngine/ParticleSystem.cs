@@ -13,11 +13,6 @@ namespace UnityEngine
             get { return m_Playing && !m_Paused; }
         }
 
-        public bool isPaused
-        {
-            get { return m_Paused; }
-        }
-
         public void Play()
         {
             m_Playing = true;
@@ -28,18 +23,6 @@ namespace UnityEngine
         {
             m_Playing = false;
             m_Paused = false;
-        }
-
-        public void Pause()
-        {
-            if (m_Playing)
-            {
-                m_Paused = true;
-            }
-        }
-
-        public void Clear()
-        {
         }
     }
 }

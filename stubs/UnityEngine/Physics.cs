@@ -75,53 +75,14 @@ namespace UnityEngine
             return hits.Count > 0;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction)
-        {
-            RaycastHit hit;
-            return Raycast(origin, direction, out hit, Mathf.Infinity, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
-        {
-            RaycastHit hit;
-            return Raycast(origin, direction, out hit, maxDistance, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
-        {
-            RaycastHit hit;
-            return Raycast(origin, direction, out hit, maxDistance, layerMask);
-        }
-
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             return First(Cast(origin, direction, 0f, maxDistance, layerMask), out hitInfo);
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-        {
-            return Raycast(ray.origin, ray.direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, DefaultRaycastLayers);
-        }
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
-        }
-
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask)
-        {
-            RaycastHit hit;
-            return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask);
-        }
-
-        public static RaycastHit[] RaycastAll(Ray ray)
-        {
-            return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers);
         }
 
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
@@ -134,20 +95,10 @@ namespace UnityEngine
             return Cast(ray.origin, ray.direction, 0f, maxDistance, layerMask).ToArray();
         }
 
-        public static bool Linecast(Vector3 start, Vector3 end)
-        {
-            return Linecast(start, end, DefaultRaycastLayers);
-        }
-
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask)
         {
             RaycastHit hit;
             return Linecast(start, end, out hit, layerMask);
-        }
-
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo)
-        {
-            return Linecast(start, end, out hitInfo, DefaultRaycastLayers);
         }
 
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
@@ -159,11 +110,6 @@ namespace UnityEngine
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             return First(Cast(ray.origin, ray.direction, radius, maxDistance, layerMask), out hitInfo);
-        }
-
-        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance)
-        {
-            return SphereCast(ray, radius, out hitInfo, maxDistance, DefaultRaycastLayers);
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)
@@ -183,11 +129,6 @@ namespace UnityEngine
                 }
             }
             return result.ToArray();
-        }
-
-        public static bool CheckSphere(Vector3 position, float radius)
-        {
-            return CheckSphere(position, radius, DefaultRaycastLayers);
         }
 
         public static bool CheckSphere(Vector3 position, float radius, int layerMask)
@@ -213,18 +154,14 @@ namespace UnityEngine
 
         public Collider collider { get { return m_Collider; } }
         public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-        public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
         public float distance { get { return m_Distance; } set { m_Distance = value; } }
         public Transform transform { get { return (object)m_Collider == null ? null : m_Collider.transform; } }
-        public Rigidbody rigidbody { get { return (object)m_Collider == null ? null : m_Collider.attachedRigidbody; } }
     }
 
     /// <summary>Holds the values the code sets; there is no simulation.</summary>
     public class Rigidbody : Component
     {
-        public Vector3 velocity;
         public bool isKinematic;
-        public bool useGravity = true;
     }
 
     public class Collision
@@ -236,9 +173,6 @@ namespace UnityEngine
             m_Collider = other;
         }
 
-        public Collider collider { get { return m_Collider; } }
         public GameObject gameObject { get { return (object)m_Collider == null ? null : m_Collider.gameObject; } }
-        public Transform transform { get { return (object)m_Collider == null ? null : m_Collider.transform; } }
-        public Rigidbody rigidbody { get { return (object)m_Collider == null ? null : m_Collider.attachedRigidbody; } }
     }
 }

@@ -93,11 +93,6 @@ namespace UnityEngine
             Set(key, "float", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
         }
 
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
         public static float GetFloat(string key, float defaultValue)
         {
             Entry entry = Get(key, "float");
@@ -109,30 +104,15 @@ namespace UnityEngine
             Set(key, "string", value ?? "");
         }
 
-        public static string GetString(string key)
-        {
-            return GetString(key, "");
-        }
-
         public static string GetString(string key, string defaultValue)
         {
             Entry entry = Get(key, "string");
             return entry == null ? defaultValue : entry.Value;
         }
 
-        public static bool HasKey(string key)
-        {
-            return Entries.ContainsKey(key);
-        }
-
         public static void DeleteKey(string key)
         {
             Entries.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Entries.Clear();
         }
 
         public static void Save()

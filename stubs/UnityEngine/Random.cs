@@ -17,11 +17,6 @@ namespace UnityEngine
             InitState(DefaultSeed);
         }
 
-        public static int seed
-        {
-            set { InitState(value); }
-        }
-
         public static void ResetSeed()
         {
             InitState(DefaultSeed);
@@ -65,32 +60,6 @@ namespace UnityEngine
                 return min;
             }
             return min + (int)(NextUInt() % (uint)(max - min));
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = value * 2f * Mathf.PI;
-                float radius = (float)Math.Sqrt(value);
-                return new Vector2(radius * (float)Math.Cos(angle), radius * (float)Math.Sin(angle));
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = Range(-1f, 1f);
-                float angle = value * 2f * Mathf.PI;
-                float r = (float)Math.Sqrt(Math.Max(0f, 1f - z * z));
-                return new Vector3(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle), z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get { return onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0); }
         }
     }
 }

@@ -85,18 +85,6 @@ namespace UnityEngine
             }
             m_Instanced = true;
         }
-
-        /// <summary>A unit box at the transform, scaled by it (no mesh data is drawn).</summary>
-        public Bounds bounds
-        {
-            get { return new Bounds(transform.position, Vector3.Scale(Vector3.one, transform.lossyScale)); }
-        }
-
-        /// <summary>Nothing is drawn, so nothing is seen.</summary>
-        public bool isVisible
-        {
-            get { return false; }
-        }
     }
 
     public class MeshRenderer : Renderer
@@ -117,7 +105,6 @@ namespace UnityEngine
     {
         private Vector3[] m_Positions = new Vector3[0];
 
-        public bool useWorldSpace = true;
         public float startWidth = 1f;
         public float endWidth = 1f;
 

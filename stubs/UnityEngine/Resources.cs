@@ -12,11 +12,6 @@ namespace UnityEngine
             return Load(path, typeof(Object));
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
-        }
-
         public static Object Load(string path, Type systemTypeInstance)
         {
             Object asset = UnityHost.FindResource(path);
@@ -75,10 +70,6 @@ namespace UnityEngine
     {
         private readonly byte[] data;
 
-        public TextAsset() : this(new byte[0])
-        {
-        }
-
         internal TextAsset(byte[] data)
         {
             this.data = data;
@@ -87,11 +78,6 @@ namespace UnityEngine
         public string text
         {
             get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); }
-        }
-
-        public byte[] bytes
-        {
-            get { return (byte[])data.Clone(); }
         }
 
         public override string ToString()

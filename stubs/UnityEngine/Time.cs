@@ -36,11 +36,6 @@ namespace UnityEngine
             get { return (float)unscaledTimeValue; }
         }
 
-        public static float timeSinceLevelLoad
-        {
-            get { return (float)(scaledTime - levelLoadTime); }
-        }
-
         public static float fixedDeltaTime
         {
             get { return UnityHost.FrameTime; }

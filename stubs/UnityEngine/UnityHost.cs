@@ -18,11 +18,6 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; set; }
 
-        public static int FrameCount
-        {
-            get { return Time.frames; }
-        }
-
         public static void Reset()
         {
             foreach (GameObject go in objects.ToArray())
@@ -97,11 +92,6 @@ namespace UnityEngine
             }
         }
 
-        public static void SetTouches(params Touch[] touches)
-        {
-            Input.currentTouches = touches == null ? new Touch[0] : (Touch[])touches.Clone();
-        }
-
         public static void SetMouse(Vector3 position, bool leftButtonDown)
         {
             Input.mousePositionValue = position;
@@ -111,12 +101,6 @@ namespace UnityEngine
         public static void PressKey(KeyCode key)
         {
             Input.keysPressed.Add(key);
-        }
-
-        public static void SetScreen(int width, int height)
-        {
-            Screen.widthValue = width;
-            Screen.heightValue = height;
         }
 
         public static void Run(float seconds)
