@@ -249,7 +249,8 @@ public static partial class MissionScene
         target.AddComponent<VectorPointsPathDisplay>();
         target.AddComponent<BlockedByObstacles>();
         GameObject selector = Scenes.Child(target, "ActionSelector");
-        selector.AddComponent<FireEngineActionSelector>();
+        selector.AddComponent<FireEngineActionSelector>().autoUpdateCollider = true;
+        selector.AddComponent<Rigidbody>().isKinematic = true;
 
         GameObject truck = new GameObject("FireTruck");
         truck.tag = "FireEngine";
@@ -496,7 +497,7 @@ public static partial class MissionScene
         ActionMenu(playing);
         // The troop cards' collapse button, as Tutorial1's second phase asks.
         Sprite(Button(playing, "TroopCards", randomizer.GetComponent<MissionController>(), "TroopcardsCollapsed"), "troopcards");
-        PowerUpUi();
+        PowerUpUi(hud);
 
         GameObject start = Scenes.Child(hud, "StartMission");
         start.AddComponent<UILabel>().text = "START";
@@ -512,11 +513,12 @@ public static partial class MissionScene
     }
 
     /// <summary>
-    /// The label that names the power-up a pickup gave; hidden until then.
+    /// The label that names the power-up a pickup gave; hidden until then. It is the HUD's, so it
+    /// goes with the mission's level.
     /// </summary>
-    static void PowerUpUi()
+    static void PowerUpUi(GameObject hud)
     {
-        PowerUpUiHandler handler = new GameObject("PowerUpUi").AddComponent<PowerUpUiHandler>();
+        PowerUpUiHandler handler = Scenes.Child(hud, "PowerUpUi").AddComponent<PowerUpUiHandler>();
         handler.label = Label(handler.gameObject, "PowerUpText");
         handler.label.gameObject.SetActive(false);
     }

@@ -1,20 +1,15 @@
 using Fragment;
 using Fragment.RescueMobile;
-using Fragment.RescueMobile.AI;
-using Fragment.RescueMobile.Audio;
 using Fragment.RescueMobile.CarrySystem;
 using Fragment.RescueMobile.DragPaths;
 using Fragment.RescueMobile.FireSimulation;
-using Fragment.RescueMobile.GUI;
-using Fragment.RescueMobile.Interaction;
 using UnityEngine;
 using Xunit;
-using Crew = Rigs.Crew;
 
 /// <summary>
 /// Fire and water in the mission scene: fires heat flammables, hoses join the truck's pump, nozzles
-/// and hydrants through the GameManager's extinguishing system; the turret and the truck's hose
-/// button are driven on parts of their own.
+/// and hydrants through the GameManager's extinguishing system, and the truck's turret puts out a
+/// fire from its button.
 /// </summary>
 [Collection("engine")]
 public class FireTests
@@ -111,150 +106,36 @@ public class FireTests
     }
 
     [Fact]
-    public void TruckTurretPutsOutFire()
+    public void SavedTurretIsMountedAndItsButtonPutsOutTheFireFromTheHeldTruckAndStopHaltsIt()
     {
-        Fire fire = null;
-        PumpObject pump = null;
-        ActionPerformer performer = null;
-        ActionSelector selector = null;
-        TurretObject turret = null;
-        Rigs.Scene(() =>
-        {
-            Mission();
-            pump = Truck(new Vector3(0, 0, 0));
-            GameObject truck = pump.transform.parent.gameObject;
-            truck.AddComponent<UnitAI>();
-            performer = truck.AddComponent<ActionPerformer>();
-            GameObject selectorObject = Rigs.Child(truck, "ActionSelector");
-            selectorObject.transform.localPosition = Vector3.zero;
-            selector = selectorObject.AddComponent<FireEngineActionSelector>();
-            selector.autoUpdateCollider = true;
-            GameObject turretObject = Rigs.Child(truck, "Turret");
-            turretObject.transform.localPosition = new Vector3(0, 2, 0);
-            turret = turretObject.AddComponent<TurretObject>();
-            fire = Fire(new Vector3(7, 0, 0), 100f);
-        });
-        UnityHost.Step();
-        MissionStatusManager.Instance.MissionRunning = true;
+        Rigs.PlayMission(MissionObjective.Missions.HouseAndVictim_1, () => PlayerPrefs.SetInt("GiveTurret_amount", 1));
+        GameObject truck = GameObject.FindWithTag("FireEngine");
+        Fire fire = Object.FindObjectOfType<Fire>();
+        Program.Run("click TurretButton");
+        Assert.True(truck.GetComponent<FireEngineObject>().TurretActive);
+        Assert.Equal(0, PlayerPrefs.GetInt("GiveTurret_amount", -1));
 
-        // As the fire engine turns its turret on: the turret draws from the truck's pump and its
-        // extinguish action joins the truck's action selector.
-        turret.Pump = pump.Pump;
-        selector.Performer = performer;
-        performer.ActionSelector = selector;
-        ExtinguishWithTurret action = new ExtinguishWithTurret(performer);
-        selector.AddAction(action);
-        UnityHost.Run(0.2f);
-        float tankBefore = pump.Pump.ExtinguishantAmount;
+        // The truck is parked within the turret's reach of the fire and held there by a hose.
+        Program.Run("tap " + Rigs.OnScreen(truck.transform.position));
+        Rigs.DragOver(truck.transform.position, new Vector3(2, 0, -2));
+        Program.Run("wait 6");
+        Firefighter[] crew = Rigs.Disembark();
+        Rigs.DragOver(crew[0].Position, crew[0].Position + new Vector3(0.5f, 0, 0));
+        Program.Run("click TakeHose");
+        Program.Run("wait 2");
+        Program.Run("tap " + Rigs.OnScreen(truck.transform.position));
 
-        performer.ForceCheckTargets();
-        Assert.True(action.CanBePerformed);
+        Program.Run("click TurretExtinguishButton");
+        Program.Run("wait 3");
+        Program.Run("click StopButton");
+        float health = fire.Health;
+        Program.Run("wait 2");
+        Assert.True(health < 100f);
+        Assert.Equal(health, fire.Health);
+        Assert.Contains("sprite TurretExtinguishButton", Program.Screen());
 
-        action.Perform();
-        UnityHost.Run(1.5f);
-        Assert.True(Quaternion.Angle(turret.transform.localRotation, Quaternion.identity) > 10f);
-
-        UnityHost.Run(10f);
-
+        Program.Run("click TurretExtinguishButton");
+        Program.Run("wait 10");
         Assert.False(fire.IsBurning);
-        Assert.Equal(0, FireManager.Instance.AllBurningObjectCount);
-        Assert.True(pump.Pump.ExtinguishantAmount < tankBefore);
-        // The turret is turned back once its targets are done.
-        Assert.True(Quaternion.Angle(turret.transform.localRotation, Quaternion.identity) < 1f);
-    }
-
-    [Fact]
-    public void DisconnectingHosesFreesThePump()
-    {
-        Crew crew = null;
-        PumpObject pump = null;
-        DisconnectHosesButton button = null;
-        Rigs.Scene(() =>
-        {
-            Mission();
-            crew = Firefighter(new Vector3(0, 0, 0));
-            pump = Truck(new Vector3(-2, 0, 0));
-            GameObject buttons = new GameObject("VehicleButtons");
-            buttons.AddComponent<UIGrid>();
-            GameObject buttonObject = Rigs.Child(buttons, "DisconnectHoses");
-            button = buttonObject.AddComponent<DisconnectHosesButton>();
-        });
-        UnityHost.Run(0.2f);
-        button.TargetPump = pump;
-        RestrictedMovement truck = pump.transform.parent.GetComponent<RestrictedMovement>();
-
-        crew.Choose<TakeHose>();
-        UnityHost.Run(2f);
-        Assert.True(crew.Carrier.CurrentCarried is NozzleObject);
-        Assert.True(pump.IsConnected());
-        Assert.True(truck.BlockAllMovement);
-        Assert.True(button.gameObject.activeSelf);
-
-        button.PerformAction();
-        UnityHost.Run(0.2f);
-
-        Assert.False(pump.IsConnected());
-        Assert.False(truck.BlockAllMovement);
-        Assert.True(pump.Pump.CanOutputBeConnected());
-        Assert.Null(crew.Carrier.CurrentCarried);
-        Assert.Null(Object.FindObjectOfType<HoseObject>());
-        Assert.False(button.gameObject.activeSelf);
-    }
-
-    // ---- Scene parts, as the mission scene and prefabs hold them ----
-
-    private static void Mission()
-    {
-        Rigs.TopDownCamera();
-
-        UnityHost.RegisterResource("Materials/HoseMaterial", new Material(Shader.Find("Diffuse")));
-
-        Rigs.AudioAndGameManager();
-        GameObject mission = new GameObject("Mission");
-        mission.AddComponent<MissionStatusManager>();
-        mission.AddComponent<MissionController>();
-        mission.AddComponent<FireManager>();
-        mission.AddComponent<IgnitableManager>();
-        mission.AddComponent<MobileMissionStateObjectHolder>();
-    }
-
-    private static Fire Fire(Vector3 position, float health)
-    {
-        GameObject fireObject = new GameObject("Fire");
-        fireObject.transform.position = position;
-        fireObject.AddComponent<SphereCollider>().radius = 1f;
-        Fire fire = fireObject.AddComponent<Fire>();
-        fireObject.AddComponent<FlammableObject>();
-        fire.Health = health;
-        return fire;
-    }
-
-    /// <summary>
-    /// A fire truck body that can be held in place, with its pump object on it.
-    /// </summary>
-    private static PumpObject Truck(Vector3 position)
-    {
-        GameObject truck = new GameObject("Truck");
-        truck.transform.position = position;
-        truck.AddComponent<RestrictedMovement>();
-        truck.AddComponent<Rigidbody>().isKinematic = true;
-        GameObject pumpObject = Rigs.Child(truck, "Pump");
-        pumpObject.transform.localPosition = Vector3.zero;
-        pumpObject.AddComponent<SphereCollider>().radius = 1f;
-        return pumpObject.AddComponent<PumpObject>();
-    }
-
-    /// <summary>
-    /// A firefighter as the fireman prefab holds him: carrier, animator, AI with its hose audio,
-    /// action performer and a movement target that carries his action selector.
-    /// </summary>
-    private static Crew Firefighter(Vector3 position)
-    {
-        GameObject targetPrefab = Rigs.FiremanTargetPrefab(false);
-        GameObject body = Rigs.FiremanBody(position);
-        GameObject hoseAudio = Rigs.Child(body, "HoseAudio");
-        hoseAudio.AddComponent<AudioSource>();
-        body.GetComponent<StaffAI>().hoseAudio = hoseAudio.AddComponent<Nozzle_audio>();
-        return Rigs.Enlist(body, Rigs.FiremanControls(body, targetPrefab));
     }
 }

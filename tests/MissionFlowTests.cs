@@ -82,6 +82,8 @@ public class MissionFlowTests
         Assert.False(MissionStatusManager.Instance.MissionRunning);
         Assert.Equal(360f, MissionStatusManager.Instance.missionTime);
         Assert.Equal(MissionStatusManager.MissionFailType.None, MissionStatusManager.Instance.FailType);
+        // The reloaded level's power-up label, alone, is the one its pickups report to.
+        Assert.Same(Object.FindObjectsOfType<PowerUpUiHandler>().Single(), MonoSingleton<PowerUpUiHandler>.Instance);
     }
 
     [Fact]

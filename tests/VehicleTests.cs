@@ -16,27 +16,19 @@ using Xunit;
 
 /// <summary>
 /// The vehicles of the mission level as the player drives them: the add-on's support vehicles
-/// (behind its purchase), rough ground, the traffic, the turret on the truck and the look bought in
-/// the menu.
+/// (behind its purchase) with their buttons, rough ground, the traffic, the turret on the truck and
+/// the look bought in the menu.
 /// </summary>
 [Collection("engine")]
 public class VehicleTests
 {
     [Fact]
-    public void AddOnIsShutUnpaidAndWhenPaidItsLadderRescuesFromAboveItsCraneLiftsALoadAndTheyGoBack()
+    public void AddOnIsShutUnpaidAndWhenPaidItsLadderRescuesFromAboveAndItsErrorButtonLowersTheBasketItsCraneLiftsALoadAndTheyGoBack()
     {
         string prefs = Rigs.NewPrefsFile();
         try
         {
-            StartAtTheMenu(prefs, () =>
-            {
-                // The saved game of a player who has played the add-on's first four missions.
-                foreach (string mission in new[] { "Tutorial1", "Tutorial2", "Storm_mission1", "Storm_mission2", "Storm_mission3", "Storm_mission4" })
-                {
-                    PlayerPrefs.SetInt("Level_" + mission + "_passed", 1);
-                }
-                PlayerPrefs.SetInt("lastPassedLevel", (int)MissionObjective.Missions.Tutorial2);
-            });
+            StartAtTheMenu(prefs, PlayedTheAddOnsFirstMissions);
             Program.Run("click RightButton");
             Program.Run("wait 1");
 
@@ -53,6 +45,11 @@ public class VehicleTests
             Assert.Equal(IxberioStatics.LevelOffset + 11, Application.loadedLevel);
             Vector3 spawn = GameObject.FindWithTag("SpecialVehicleSpawnPoint").transform.position;
             VictimObject victim = UnityEngine.Object.FindObjectsOfType<VictimObject>().Single(v => v.transform.position.y > 4f);
+            // The fire engine parks a few steps from where the basket comes down.
+            GameObject engine = GameObject.FindWithTag("FireEngine");
+            Program.Run("tap " + Screen(engine.transform.position));
+            Program.Run("drag " + Screen(engine.transform.position) + " " + Screen(spawn + new Vector3(0, 0, 20)));
+            Program.Run("wait 8");
 
             // The ladder truck drives up below the balcony and lowers its basket.
             Program.Run("click CallLadder");
@@ -68,27 +65,29 @@ public class VehicleTests
             Vector3 landing = ladder.basketPickupPoint.position;
 
             // A fireman of the fire engine's crew steps into the basket, which takes him up.
-            Program.Run("tap " + Screen(GameObject.FindWithTag("FireEngine").transform.position));
+            Program.Run("tap " + Screen(engine.transform.position));
             Program.Run("click Disembark");
             Firefighter[] crew = StaffManager.Instance.allUnits.OfType<Firefighter>().ToArray();
-            // They walk round the fence, to the side of where the basket comes down.
-            Program.Run("drag " + Screen(crew[1].Position) + " " + Screen(landing + new Vector3(-4, 0, 3)));
-            Program.Run("drag " + Screen(crew[0].Position) + " " + Screen(landing + new Vector3(-4, 0, 1)));
-            Program.Run("wait 4");
             Program.Run("drag " + Screen(crew[0].Position) + " " + Screen(landing));
             Program.Run("wait 8");
             Assert.Equal(LadderVehicleController.State.WaitToPickupVictim, ladder.CurrentState);
             Assert.True(crew[0].Position.y > 2f);
 
             // Up there he picks the victim up. The other stands on the landing spot: the basket
-            // stops above him, with the error on, until he steps away.
+            // stops above him, with the error on. He climbs into the fire engine, unseen by the
+            // basket, which stays up until the ladder truck's error button lowers it.
             Program.Run("click PickUpVictim");
             Program.Run("drag " + Screen(crew[1].Position) + " " + Screen(landing));
             Program.Run("wait 6");
             Assert.Same(victim, crew[0].RelatedObject.GetComponent<ObjectCarrier>().CurrentCarried);
             Assert.Equal(LadderVehicleController.State.LowerBasketToGround, ladder.CurrentState);
             Assert.True(ladder.CheckErrorStatus());
-            Program.Run("drag " + Screen(crew[1].Position) + " " + Screen(crew[1].Position + new Vector3(-4, 0, 0)));
+            Program.Run("click EnterVehicle");
+            Program.Run("wait 4");
+            Assert.True(crew[1].IsInVehicle);
+            Assert.True(ladder.CheckErrorStatus());
+            Program.Run("tap " + Screen(ladderTruck.transform.position));
+            Program.Run("click LadderErrorButton");
             Program.Run("wait 4");
             Assert.Equal(LadderVehicleController.State.WaitForFiremanExit, ladder.CurrentState);
 
@@ -119,6 +118,48 @@ public class VehicleTests
             Assert.True(Vector3.Distance(load.transform.position, blocking) > 4f);
             Assert.Equal(0.5f, load.transform.position.y, 1);
             Assert.False(craneTruck.GetComponent<RestrictedMovement>().BlockAllMovement);
+        }
+        finally
+        {
+            Purchases().Remove(AddOn);
+            Close(prefs);
+        }
+    }
+
+    [Fact]
+    public void PaidAddOnsAmbulanceAndWaterCarrierDeployAndUndeployFromTheirButtons()
+    {
+        string prefs = Rigs.NewPrefsFile();
+        try
+        {
+            Purchases()[AddOn] = 1;
+            StartAtTheMenu(prefs, PlayedTheAddOnsFirstMissions);
+            Program.Run("click RightButton");
+            PlayAddOnMission(MissionObjective.Missions.Storm_mission5);
+            Vector3 spawn = GameObject.FindWithTag("SpecialVehicleSpawnPoint").transform.position;
+            foreach (string type in new[] { "Ambulance", "WaterCarrier" })
+            {
+                // The called vehicle comes in selected, with its deploy button.
+                Program.Run("click Call" + type);
+                Program.Run("wait 2");
+                GameObject vehicle = GameObject.FindWithTag("SupportVehicle");
+                RestrictedMovement mover = vehicle.GetComponent<RestrictedMovement>();
+                Assert.DoesNotContain("sprite Undeploy" + type + "Button", Program.Screen());
+                Program.Run("click Deploy" + type + "Button");
+                Program.Run("wait 2");
+                Assert.True(mover.BlockAllMovement);
+                Assert.DoesNotContain("sprite Deploy" + type + "Button", Program.Screen());
+                Program.Run("click Undeploy" + type + "Button");
+                Assert.False(mover.BlockAllMovement);
+                Assert.Contains("sprite Deploy" + type + "Button", Program.Screen());
+
+                // It drives off and back to the spawn point, where it leaves.
+                Program.Run("drag " + Screen(spawn) + " " + Screen(spawn + new Vector3(-4, 0, 6)));
+                Program.Run("wait 5");
+                Program.Run("drag " + Screen(vehicle.transform.position) + " " + Screen(spawn));
+                Program.Run("wait 6");
+                Assert.True(vehicle == null);
+            }
         }
         finally
         {
@@ -252,6 +293,18 @@ public class VehicleTests
     static Dictionary<string, int> Purchases()
     {
         return (Dictionary<string, int>)typeof(Unibiller).GetField("purchaseCounts", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+    }
+
+    /// <summary>
+    /// The saved game of a player who has played the add-on's first four missions.
+    /// </summary>
+    static void PlayedTheAddOnsFirstMissions()
+    {
+        foreach (string mission in new[] { "Tutorial1", "Tutorial2", "Storm_mission1", "Storm_mission2", "Storm_mission3", "Storm_mission4" })
+        {
+            PlayerPrefs.SetInt("Level_" + mission + "_passed", 1);
+        }
+        PlayerPrefs.SetInt("lastPassedLevel", (int)MissionObjective.Missions.Tutorial2);
     }
 
     /// <summary>

@@ -136,9 +136,10 @@ namespace UnityEngine
             {
                 go = component.gameObject;
             }
-            if ((object)go != null)
+            // As in Unity, only a root object is kept; a child goes with its parent.
+            if ((object)go != null && (object)go.transform.parent == null)
             {
-                go.transform.root.gameObject.keepOnLoad = true;
+                go.keepOnLoad = true;
             }
         }
 

@@ -120,6 +120,7 @@ namespace Fragment.RescueMobile.AI
 
         public void TryToClearErrorState()
         {
+            hasCriticalCollision = false;
             CurrentState = State.LowerBasketToGround;
         }
 

@@ -4,8 +4,8 @@ using Fragment.RescueMobile.SelectionSystem;
 namespace Fragment.RescueMobile.GUI
 {
 	/// <summary>
-	/// Shown only while the vehicle is locked in place and its ladder reports an error status while
-	/// idle; clicking attempts to clear that error.
+	/// Shown only while the vehicle is locked in place and its ladder reports an error status, its
+	/// basket held up; clicking attempts to clear that error.
 	/// </summary>
 	public class DropFiremanButton : VehicleActionButton 
 	{
@@ -37,7 +37,7 @@ namespace Fragment.RescueMobile.GUI
                         mover.BlockAllMovement &&
                         engine._ladderController != null &&
                         engine._ladderController.CheckErrorStatus() &&
-						engine._ladderController.IsIdle()
+						!engine._ladderController.IsIdle()
                     );
 				}
 				else
