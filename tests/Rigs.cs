@@ -20,10 +20,8 @@ public static class Rigs
     public class Crew
     {
         public Firefighter Unit;
-        public GameObject Body;
         public ObjectCarrier Carrier;
         public ActionPerformer Performer;
-        public HeatReceiver Heat;
 
         public ActionSelector Selector
         {
@@ -111,21 +109,6 @@ public static class Rigs
     }
 
     /// <summary>
-    /// The mission scene's main camera: orthographic, looking straight down from 20 up.
-    /// </summary>
-    public static Camera TopDownCamera()
-    {
-        GameObject cameraObject = new GameObject("Main Camera");
-        cameraObject.tag = "MainCamera";
-        cameraObject.transform.position = new Vector3(0, 20, 0);
-        cameraObject.transform.rotation = Quaternion.Euler(90, 0, 0);
-        Camera camera = cameraObject.AddComponent<Camera>();
-        camera.orthographic = true;
-        camera.orthographicSize = 10;
-        return camera;
-    }
-
-    /// <summary>
     /// The audio manager (with no notification sounds) and the GameManager a mission scene holds.
     /// </summary>
     public static void AudioAndGameManager()
@@ -138,23 +121,16 @@ public static class Rigs
     }
 
     /// <summary>
-    /// The movement target prefab a fireman follows, carrying his action selector; its kinematic
-    /// rigid body sits on the target itself or on the selector.
+    /// The movement target prefab a fireman follows, carrying his action selector with its
+    /// kinematic rigid body.
     /// </summary>
-    public static GameObject FiremanTargetPrefab(bool bodyOnSelector)
+    public static GameObject FiremanTargetPrefab()
     {
         GameObject targetPrefab = UnityHost.CreatePrefab("FiremanTarget");
         targetPrefab.AddComponent<MovementTarget>();
-        if (!bodyOnSelector)
-        {
-            targetPrefab.AddComponent<Rigidbody>().isKinematic = true;
-        }
         GameObject selectorObject = Child(targetPrefab, "ActionSelector");
         selectorObject.AddComponent<FiremanActionSelector>().autoUpdateCollider = true;
-        if (bodyOnSelector)
-        {
-            selectorObject.AddComponent<Rigidbody>().isKinematic = true;
-        }
+        selectorObject.AddComponent<Rigidbody>().isKinematic = true;
         return targetPrefab;
     }
 
@@ -173,19 +149,19 @@ public static class Rigs
     /// The fireman's action performer, his follower of the movement target prefab and the heat
     /// receiver below him.
     /// </summary>
-    public static HeatReceiver FiremanControls(GameObject body, GameObject targetPrefab)
+    public static void FiremanControls(GameObject body, GameObject targetPrefab)
     {
         body.AddComponent<ActionPerformer>();
         body.AddComponent<FollowMovementTarget>().targetPrefab = targetPrefab;
         GameObject heat = Child(body, "HeatReceiver");
         heat.transform.localPosition = Vector3.zero;
-        return heat.AddComponent<HeatReceiver>();
+        heat.AddComponent<HeatReceiver>();
     }
 
     /// <summary>
     /// Makes the built fireman body a Firefighter unit, as the game does when it spawns him.
     /// </summary>
-    public static Crew Enlist(GameObject body, HeatReceiver heat)
+    public static Crew Enlist(GameObject body)
     {
         Firefighter unit = new Firefighter();
         unit.InitView(body);
@@ -193,10 +169,8 @@ public static class Rigs
         return new Crew
         {
             Unit = unit,
-            Body = body,
             Carrier = body.GetComponent<ObjectCarrier>(),
-            Performer = body.GetComponent<ActionPerformer>(),
-            Heat = heat
+            Performer = body.GetComponent<ActionPerformer>()
         };
     }
 
@@ -216,32 +190,6 @@ public static class Rigs
         return victim;
     }
 
-    /// <summary>
-    /// A tap at a screen point: pressed for one frame, released the next.
-    /// </summary>
-    public static void Tap(Vector3 screen)
-    {
-        UnityHost.SetMouse(screen, true);
-        UnityHost.Step();
-        UnityHost.SetMouse(screen, false);
-        UnityHost.Step();
-    }
-
-    /// <summary>
-    /// A drag between two screen points over twenty frames, released on the last.
-    /// </summary>
-    public static void Drag(Vector3 from, Vector3 to)
-    {
-        UnityHost.SetMouse(from, true);
-        UnityHost.Step();
-        for (int i = 1; i <= 20; i++)
-        {
-            UnityHost.SetMouse(Vector3.Lerp(from, to, i / 20f), true);
-            UnityHost.Step();
-        }
-        UnityHost.SetMouse(to, false);
-        UnityHost.Step();
-    }
     /// <summary>
     /// A mission played as the menu starts it: the saved data (if any), the mission chosen, its
     /// scene loaded, START clicked and a moment for the crew to be seated.

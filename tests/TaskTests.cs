@@ -221,10 +221,10 @@ public class TaskTests
     /// </summary>
     private static Crew Firefighter(Vector3 position)
     {
-        GameObject targetPrefab = Rigs.FiremanTargetPrefab(true);
+        GameObject targetPrefab = Rigs.FiremanTargetPrefab();
         GameObject body = Rigs.FiremanBody(position);
-        HeatReceiver heat = Rigs.FiremanControls(body, targetPrefab);
+        Rigs.FiremanControls(body, targetPrefab);
         Rigs.Child<Projector>(body, "Shadow");
-        return Rigs.Enlist(body, heat);
+        return Rigs.Enlist(body);
     }
 }
