@@ -20,14 +20,8 @@ public class MismatchTests
         PlayerPrefs.SetInt("serializedDataVersion", 3);
         PlayerPrefs.SetString("firstRunDate", new DateTime(2025, 3, 1).ToString());
 
-        // Only the migration is looked at; the menu's views are not built here.
-        UnityHost.Build(() =>
-        {
-            GameObject menu = new GameObject("menuPanel");
-            menu.AddComponent<UIPanel>();
-            MenuRotator rotator = menu.AddComponent<MenuRotator>();
-            rotator.softCurrentAmountLabel = new GameObject("coins").AddComponent<UILabel>();
-        });
+        Scenes.Register();
+        Application.LoadLevel(1);
 
         double stored = double.Parse(PlayerPrefs.GetString("firstRunDate", string.Empty));
         Assert.Equal(new DateTime(2025, 3, 1), DateTime.FromOADate(stored));

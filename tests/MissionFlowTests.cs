@@ -232,6 +232,9 @@ public class MissionFlowTests
         Assert.Equal(0f, Time.timeScale);
         Assert.Contains("panel InAppPurchaseDialog(Clone) alpha 1", Program.Screen());
         Assert.Contains("label Amount: x5", Program.Screen());
+        // Billing answers unpaid: a pack clicked grants nothing.
+        Click("StoreItem(Clone)");
+        Assert.Equal(0, PlayerPrefs.GetInt("IncreaseExtinguisher_amount", -1));
         Click("StoreCloseButton");
         Assert.Equal(1f, Time.timeScale);
         Assert.DoesNotContain("InAppPurchaseDialog", Program.Screen());

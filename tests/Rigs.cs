@@ -1,4 +1,4 @@
-// Shared test rigs: the scene parts, prefabs, saved-data files and input gestures that several test classes build the same way.
+// Shared test helpers: a new process on its own saved data, a mission played from the start, and the player's drags and clicks on the level.
 using System;
 using System.Globalization;
 using System.IO;
@@ -14,38 +14,6 @@ using Xunit;
 
 public static class Rigs
 {
-    /// <summary>
-    /// A firefighter built by Enlist, with the parts of him that the tests drive and check.
-    /// </summary>
-    public class Crew
-    {
-        public Firefighter Unit;
-        public ObjectCarrier Carrier;
-        public ActionPerformer Performer;
-
-        public ActionSelector Selector
-        {
-            get { return Performer.ActionSelector; }
-        }
-
-        /// <summary>
-        /// Picks an action as the action menu does.
-        /// </summary>
-        public void Choose<T>() where T : PerformableAction
-        {
-            Selector.SelectedAction = Selector.AllActions.OfType<T>().First();
-        }
-    }
-
-    /// <summary>
-    /// Starts a fresh engine and builds a scene from the given parts, as a scene load does.
-    /// </summary>
-    public static void Scene(Action build)
-    {
-        UnityHost.Reset();
-        UnityHost.Build(build);
-    }
-
     /// <summary>
     /// Starts a fresh engine whose PlayerPrefs live in the given file (a "new process" when the
     /// file was saved before).
@@ -94,100 +62,6 @@ public static class Rigs
     public static string NewPrefsFile()
     {
         return Path.Combine(dataFolder, "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
-    }
-
-    public static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
-    }
-
-    public static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        return Child(parent, name).AddComponent<T>();
-    }
-
-    /// <summary>
-    /// The audio manager (with no notification sounds) and the GameManager a mission scene holds.
-    /// </summary>
-    public static void AudioAndGameManager()
-    {
-        GameObject audio = new GameObject("AudioManager");
-        audio.tag = "audioManager";
-        audio.AddComponent<AudioManager>().generalSounds = new GeneralNotificationSound[0];
-
-        new GameObject("GameManager").AddComponent<GameManager>();
-    }
-
-    /// <summary>
-    /// The movement target prefab a fireman follows, carrying his action selector with its
-    /// kinematic rigid body.
-    /// </summary>
-    public static GameObject FiremanTargetPrefab()
-    {
-        GameObject targetPrefab = UnityHost.CreatePrefab("FiremanTarget");
-        targetPrefab.AddComponent<MovementTarget>();
-        GameObject selectorObject = Child(targetPrefab, "ActionSelector");
-        selectorObject.AddComponent<FiremanActionSelector>().autoUpdateCollider = true;
-        selectorObject.AddComponent<Rigidbody>().isKinematic = true;
-        return targetPrefab;
-    }
-
-    /// <summary>
-    /// The fireman prefab's body: animation, carrier, animator with its clips and the StaffAI.
-    /// </summary>
-    public static GameObject FiremanBody(Vector3 position)
-    {
-        GameObject body = new GameObject("Fireman");
-        body.transform.position = position;
-        MissionScene.FiremanAnimations(body);
-        return body;
-    }
-
-    /// <summary>
-    /// The fireman's action performer, his follower of the movement target prefab and the heat
-    /// receiver below him.
-    /// </summary>
-    public static void FiremanControls(GameObject body, GameObject targetPrefab)
-    {
-        body.AddComponent<ActionPerformer>();
-        body.AddComponent<FollowMovementTarget>().targetPrefab = targetPrefab;
-        GameObject heat = Child(body, "HeatReceiver");
-        heat.transform.localPosition = Vector3.zero;
-        heat.AddComponent<HeatReceiver>();
-    }
-
-    /// <summary>
-    /// Makes the built fireman body a Firefighter unit, as the game does when it spawns him.
-    /// </summary>
-    public static Crew Enlist(GameObject body)
-    {
-        Firefighter unit = new Firefighter();
-        unit.InitView(body);
-
-        return new Crew
-        {
-            Unit = unit,
-            Carrier = body.GetComponent<ObjectCarrier>(),
-            Performer = body.GetComponent<ActionPerformer>()
-        };
-    }
-
-    /// <summary>
-    /// A victim as the victim prefab holds it: a touch collider, its animation and the clips for
-    /// lying (or standing) and being carried.
-    /// </summary>
-    public static VictimObject Victim(Vector3 position, string notCarriedClip)
-    {
-        GameObject victimObject = new GameObject("Victim");
-        victimObject.transform.position = position;
-        victimObject.AddComponent<SphereCollider>().radius = 0.5f;
-        victimObject.AddComponent<Animation>();
-        VictimObject victim = victimObject.AddComponent<VictimObject>();
-        victim.notCarriedAnimation = MissionScene.Clip(notCarriedClip, 1f);
-        victim.carriedAnimation = MissionScene.Clip("carried", 1f);
-        return victim;
     }
 
     /// <summary>

@@ -6,7 +6,6 @@ using Fragment.RescueMobile.FireSimulation;
 using Fragment.RescueMobile.Interaction;
 using UnityEngine;
 using Xunit;
-using Crew = Rigs.Crew;
 
 /// <summary>
 /// Unit tasks in the mission scene: the player moves a firefighter with a drag and picks an action
@@ -46,29 +45,25 @@ public class TaskTests
     [Fact]
     public void CarriedVictimIsDroppedOnCommand()
     {
-        Crew crew = null;
-        VictimObject victim = null;
-        Rigs.Scene(() =>
-        {
-            MissionHolder();
-            crew = Firefighter(new Vector3(0, 0, 0));
-            victim = Rigs.Victim(new Vector3(1.5f, 0, 0), "lying");
-        });
-        UnityHost.Run(0.2f);
-        crew.Choose<PickUpVictim>();
-        UnityHost.Run(2f);
+        Rigs.PlayMission(MissionObjective.Missions.HouseAndVictim_1);
+        VictimObject victim = Object.FindObjectOfType<VictimObject>();
+        Firefighter[] crew = Rigs.Disembark();
+        Rigs.DragOver(crew[1].Position, victim.transform.position + new Vector3(1.5f, 0, 0));
+        Program.Run("wait 5");
+        Program.Run("click PickUpVictim");
+        Program.Run("wait 3");
         Assert.True(victim.IsCarried);
 
-        crew.Unit.Position = new Vector3(10, 0, 5);
-        UnityHost.Run(0.2f);
-        crew.Choose<DropVictim>();
-        UnityHost.Run(2f);
+        Rigs.DragOver(crew[1].Position, crew[1].Position + new Vector3(0, 0, -3));
+        Program.Run("wait 3");
+        Program.Run("click DropVictim");
+        Program.Run("wait 3");
 
         Assert.False(victim.IsCarried);
-        Assert.Null(crew.Carrier.CurrentCarried);
-        Assert.False(crew.Performer.IsBusy);
+        Assert.Null(crew[1].RelatedObject.GetComponent<ObjectCarrier>().CurrentCarried);
+        Assert.False(crew[1].RelatedObject.GetComponent<ActionPerformer>().IsBusy);
         Assert.False(victim.Victim.IsStable);
-        Assert.Equal(10f, victim.transform.position.x, 1);
+        Assert.Equal(crew[1].Position.z, victim.transform.position.z, 0);
     }
 
     [Fact]
@@ -203,28 +198,5 @@ public class TaskTests
 
         Assert.True(crew[1].isVictim);
         Assert.Equal(MissionStatusManager.MissionFailType.FirefightersInjured, MissionStatusManager.Instance.FailType);
-    }
-
-    /// <summary>
-    /// The mission's state holder, which owns the VictimManager the victims register with.
-    /// </summary>
-    private static StateObjectHolder MissionHolder()
-    {
-        Rigs.AudioAndGameManager();
-
-        return new GameObject("MissionState").AddComponent<MobileMissionStateObjectHolder>();
-    }
-
-    /// <summary>
-    /// A firefighter as the fireman prefab holds him: carrier, animator, AI, action performer and
-    /// a movement target that carries his action selector; a heat receiver and his shadow below him.
-    /// </summary>
-    private static Crew Firefighter(Vector3 position)
-    {
-        GameObject targetPrefab = Rigs.FiremanTargetPrefab();
-        GameObject body = Rigs.FiremanBody(position);
-        Rigs.FiremanControls(body, targetPrefab);
-        Rigs.Child<Projector>(body, "Shadow");
-        return Rigs.Enlist(body);
     }
 }
