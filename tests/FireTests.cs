@@ -45,20 +45,14 @@ public class FireTests
         ObjectCarrier carrier = crew[0].RelatedObject.GetComponent<ObjectCarrier>();
         float tankBefore = pump.Pump.ExtinguishantAmount;
 
-        Rigs.DragOver(crew[0].Position, pump.transform.position + new Vector3(2, 0, 0));
-        Program.Run("wait 1");
-        Program.Run("click TakeHose");
-        Program.Run("wait 3");
+        Rigs.Order(crew[0], pump.transform.position + new Vector3(2, 0, 0), 1f, "TakeHose", 3f);
         NozzleObject nozzle = carrier.CurrentCarried as NozzleObject;
         Assert.NotNull(nozzle);
         Assert.Same(pump.Pump, nozzle.WaterSource);
         Assert.NotNull(Object.FindObjectOfType<HoseObject>());
         Assert.True(truck.GetComponent<RestrictedMovement>().BlockAllMovement);
 
-        Rigs.DragOver(crew[0].Position, fire.transform.position + new Vector3(-4, 0, -1));
-        Program.Run("wait 6");
-        Program.Run("click Extinguish");
-        Program.Run("wait 8");
+        Rigs.Order(crew[0], fire.transform.position + new Vector3(-4, 0, -1), 6f, "Extinguish", 8f);
 
         Assert.False(fire.IsBurning);
         // 100 health put out at the pump's power drew 100 from the tank.
@@ -84,17 +78,11 @@ public class FireTests
         ObjectCarrier carrier = crew[1].RelatedObject.GetComponent<ObjectCarrier>();
         pump.Pump.ExtinguishantAmount = 100f;
 
-        Rigs.DragOver(crew[1].Position, hydrant.transform.position + new Vector3(1.5f, 0, 0));
-        Program.Run("wait 4");
-        Program.Run("click ConnectRefillHoseToHydrant");
-        Program.Run("wait 4");
+        Rigs.Order(crew[1], hydrant.transform.position + new Vector3(1.5f, 0, 0), 4f, "ConnectRefillHoseToHydrant", 4f);
         Assert.True(carrier.CurrentCarried is SupplyHoseObject);
         Assert.True(hydrant.Hydrant.OutputConnected);
 
-        Rigs.DragOver(crew[1].Position, truck.transform.position + new Vector3(-2, 0, -1));
-        Program.Run("wait 4");
-        Program.Run("click ConnectRefillHoseToFiretruck");
-        Program.Run("wait 4");
+        Rigs.Order(crew[1], truck.transform.position + new Vector3(-2, 0, -1), 4f, "ConnectRefillHoseToFiretruck", 4f);
         Assert.Null(carrier.CurrentCarried);
         Assert.True(pump.Pump.InputConnected);
         Assert.True(pump.Pump.IsBeingFilled);

@@ -18,7 +18,7 @@ public class MissionFlowTests
     [Fact]
     public void StartButtonStartsTheMissionWithItsObjectivesAndClock()
     {
-        Load(MissionObjective.Missions.HouseAndVictim_1);
+        Rigs.LoadMission(MissionObjective.Missions.HouseAndVictim_1);
         Assert.False(MissionStatusManager.Instance.MissionRunning);
         Assert.Equal(360f, MissionStatusManager.Instance.missionTime);
 
@@ -35,7 +35,7 @@ public class MissionFlowTests
     [Fact]
     public void ReplayOfAPassedMissionPaysNothingAndKeepsTheBestTime()
     {
-        Load(MissionObjective.Missions.HouseAndVictim_1, () =>
+        Rigs.LoadMission(MissionObjective.Missions.HouseAndVictim_1, () =>
         {
             PlayerPrefs.SetInt("Level_HouseAndVictim_1_passed", 1);
             PlayerPrefs.SetInt("Level_HouseAndVictim_1_passTime", 5);
@@ -58,7 +58,7 @@ public class MissionFlowTests
     [Fact]
     public void MissionIsLostWhenTimeRunsOutAndRetryReloadsTheLevel()
     {
-        Load(MissionObjective.Missions.HouseAndVictim_1);
+        Rigs.LoadMission(MissionObjective.Missions.HouseAndVictim_1);
         Click("StartMission");
         int coinsBefore = CurrencyUtility.GetSoftCurrencyValue();
 
@@ -89,7 +89,7 @@ public class MissionFlowTests
     [Fact]
     public void Tutorial1IsPlayedThroughToItsLastPhase()
     {
-        Load(MissionObjective.Missions.Tutorial1);
+        Rigs.LoadMission(MissionObjective.Missions.Tutorial1);
         Assert.False(MissionController.Instance.allowMove);
 
         Click("StartMission");
@@ -176,7 +176,7 @@ public class MissionFlowTests
     [Fact]
     public void PauseMenuStopsTheClockAndResumeRestartsIt()
     {
-        Load(MissionObjective.Missions.HouseAndVictim_1);
+        Rigs.LoadMission(MissionObjective.Missions.HouseAndVictim_1);
         Click("StartMission");
         UnityHost.Run(1f);
         float clock = MissionStatusManager.Instance.missionTime;
@@ -197,7 +197,7 @@ public class MissionFlowTests
     [Fact]
     public void DisembarkRightAfterStartLetsTheCrewOut()
     {
-        Load(MissionObjective.Missions.HouseAndVictim_1);
+        Rigs.LoadMission(MissionObjective.Missions.HouseAndVictim_1);
         // As at a fresh start, nothing has been tapped yet.
         SelectionController.ActiveInstance.CurrentSelection = null;
         Click("StartMission");
@@ -217,7 +217,7 @@ public class MissionFlowTests
     [Fact]
     public void SavedExtinguisherRefillIsSpentAndAtZeroTheStoreOpensAndPausesTheGame()
     {
-        Load(MissionObjective.Missions.HouseAndVictim_1, () => PlayerPrefs.SetInt("IncreaseExtinguisher_amount", 1));
+        Rigs.LoadMission(MissionObjective.Missions.HouseAndVictim_1, () => PlayerPrefs.SetInt("IncreaseExtinguisher_amount", 1));
         Click("StartMission");
         UnityHost.Run(2f);
         Firefighter[] crew = Rigs.Disembark();
@@ -241,23 +241,6 @@ public class MissionFlowTests
     }
 
     // ---- Driving the scene as the player and the menu do ----
-
-    /// <summary>
-    /// The menu's part: the mission is chosen (with the saved data set first) and its scene
-    /// loaded.
-    /// </summary>
-    private static void Load(MissionObjective.Missions mission, System.Action savedData = null)
-    {
-        Rigs.StartProcess(Rigs.NewPrefsFile());
-        Scenes.Register();
-        if (savedData != null)
-        {
-            savedData();
-        }
-        LevelStartArguments.Instance.startMission = mission;
-        Application.LoadLevel(IxberioStatics.LevelOffset);
-        UnityHost.Step();
-    }
 
     private static void Click(string name)
     {

@@ -100,10 +100,7 @@ public class MovementTests
         GameObject truck = GameObject.FindWithTag("FireEngine");
         PumpObject pump = truck.GetComponentInChildren<PumpObject>();
         Firefighter[] crew = Rigs.Disembark();
-        Rigs.DragOver(crew[0].Position, pump.transform.position + new Vector3(2, 0, 0));
-        Program.Run("wait 1");
-        Program.Run("click TakeHose");
-        Program.Run("wait 3");
+        Rigs.Order(crew[0], pump.transform.position + new Vector3(2, 0, 0), 1f, "TakeHose", 3f);
 
         Rigs.DragOver(crew[0].Position, pump.transform.position + new Vector3(0, 0, -40));
         Program.Run("wait 12");

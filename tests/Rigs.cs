@@ -70,6 +70,16 @@ public static class Rigs
     /// </summary>
     public static void PlayMission(MissionObjective.Missions mission, Action savedData = null)
     {
+        LoadMission(mission, savedData);
+        Program.Run("click StartMission");
+        Program.Run("wait 2");
+    }
+
+    /// <summary>
+    /// The menu's part: the saved data (if any), the mission chosen and its scene loaded.
+    /// </summary>
+    public static void LoadMission(MissionObjective.Missions mission, Action savedData = null)
+    {
         StartProcess(NewPrefsFile());
         Scenes.Register();
         if (savedData != null)
@@ -79,8 +89,6 @@ public static class Rigs
         LevelStartArguments.Instance.startMission = mission;
         Application.LoadLevel(IxberioStatics.LevelOffset);
         UnityHost.Step();
-        Program.Run("click StartMission");
-        Program.Run("wait 2");
     }
 
     /// <summary>
@@ -98,6 +106,18 @@ public static class Rigs
     public static void DragOver(Vector3 from, Vector3 to)
     {
         Program.Run("drag " + OnScreen(from) + " " + OnScreen(to));
+    }
+
+    /// <summary>
+    /// The player's order to a unit: a drag to the spot, time to walk there, the action picked from
+    /// the action menu and time to carry it out.
+    /// </summary>
+    public static void Order(Firefighter unit, Vector3 spot, float walk, string action, float work)
+    {
+        DragOver(unit.Position, spot);
+        UnityHost.Run(walk);
+        Program.Run("click " + action);
+        UnityHost.Run(work);
     }
 
     /// <summary>

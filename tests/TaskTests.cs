@@ -24,10 +24,7 @@ public class TaskTests
         Firefighter[] crew = Rigs.Disembark();
         Assert.False(area.highlightEffect.activeSelf);
 
-        Rigs.DragOver(crew[1].Position, victim.transform.position + new Vector3(1.5f, 0, 0));
-        Program.Run("wait 5");
-        Program.Run("click PickUpVictim");
-        Program.Run("wait 3");
+        Rigs.Order(crew[1], victim.transform.position + new Vector3(1.5f, 0, 0), 5f, "PickUpVictim", 3f);
         Assert.True(victim.IsCarried);
         Assert.True(area.highlightEffect.activeSelf);
         Assert.True(area.lights.BlueLights[0].activeSelf);
@@ -48,16 +45,10 @@ public class TaskTests
         Rigs.PlayMission(MissionObjective.Missions.HouseAndVictim_1);
         VictimObject victim = Object.FindObjectOfType<VictimObject>();
         Firefighter[] crew = Rigs.Disembark();
-        Rigs.DragOver(crew[1].Position, victim.transform.position + new Vector3(1.5f, 0, 0));
-        Program.Run("wait 5");
-        Program.Run("click PickUpVictim");
-        Program.Run("wait 3");
+        Rigs.Order(crew[1], victim.transform.position + new Vector3(1.5f, 0, 0), 5f, "PickUpVictim", 3f);
         Assert.True(victim.IsCarried);
 
-        Rigs.DragOver(crew[1].Position, crew[1].Position + new Vector3(0, 0, -3));
-        Program.Run("wait 3");
-        Program.Run("click DropVictim");
-        Program.Run("wait 3");
+        Rigs.Order(crew[1], crew[1].Position + new Vector3(0, 0, -3), 3f, "DropVictim", 3f);
 
         Assert.False(victim.IsCarried);
         Assert.Null(crew[1].RelatedObject.GetComponent<ObjectCarrier>().CurrentCarried);
@@ -100,23 +91,14 @@ public class TaskTests
         Dependency valve = Object.FindObjectOfType<Dependency>();
         Firefighter[] crew = Rigs.Disembark();
         // Out of the fire's heat, in reach of his extinguisher.
-        Rigs.DragOver(crew[0].Position, fire.transform.position + new Vector3(-4, 0, 0));
-        Program.Run("wait 5");
-        Program.Run("click Extinguish");
-        Program.Run("wait 3");
+        Rigs.Order(crew[0], fire.transform.position + new Vector3(-4, 0, 0), 5f, "Extinguish", 3f);
         Assert.Equal(100f, fire.Health);
 
-        Rigs.DragOver(crew[1].Position, valve.transform.position + new Vector3(0, 0, -2));
-        Program.Run("wait 6");
-        Program.Run("click SolveDependency");
-        Program.Run("wait 8");
+        Rigs.Order(crew[1], valve.transform.position + new Vector3(0, 0, -2), 6f, "SolveDependency", 8f);
         Assert.True(valve.isSolved);
         Assert.True(fire.DependenciesCleared());
 
-        Rigs.DragOver(crew[0].Position, fire.transform.position + new Vector3(-4, 0, -1));
-        Program.Run("wait 2");
-        Program.Run("click Extinguish");
-        Program.Run("wait 8");
+        Rigs.Order(crew[0], fire.transform.position + new Vector3(-4, 0, -1), 2f, "Extinguish", 8f);
         Assert.False(fire.IsBurning);
     }
 
@@ -135,10 +117,7 @@ public class TaskTests
         crate.powerUp = PowerUp.PowerUps.GiveHelicopter;
         Fire fire = Object.FindObjectOfType<Fire>();
         Firefighter[] crew = Rigs.Disembark();
-        Rigs.DragOver(crew[0].Position, crate.transform.position + new Vector3(1.5f, 0, 0));
-        Program.Run("wait 6");
-        Program.Run("click OpenPowerUp");
-        Program.Run("wait 4");
+        Rigs.Order(crew[0], crate.transform.position + new Vector3(1.5f, 0, 0), 6f, "OpenPowerUp", 4f);
         Assert.True(crate.given);
         GameObject crateObject = crate.gameObject;
         Assert.Contains("label PowerUpText: Fire helicopter ready!", Program.Screen());
