@@ -17,8 +17,9 @@ using Xunit;
 public class StoreTests
 {
     /// <summary>
-    /// A saved game left in the add-on's mode: the store answers a frame after the menu asks, and
-    /// without a purchase the menu falls back to Vanilla, so Quick play loads a Vanilla mission.
+    /// A saved game left in the add-on's mode: the store answers at the end of the frame in which
+    /// the menu asks, and without a purchase the menu falls back to Vanilla, so Quick play on the
+    /// menu's first frame loads a Vanilla mission.
     /// </summary>
     [Fact]
     public void SavedAddOnModeStartsInVanillaUntilTheAddOnIsPaid()
@@ -26,7 +27,15 @@ public class StoreTests
         string prefs = Rigs.NewPrefsFile();
         Action addOnMode = () => PlayerPrefs.SetInt("SelectedGameMode", (int)MenuRotator.GameMode.Stormfront);
         NewBillingProcess();
-        PlayerTests.Start(prefs, addOnMode);
+        Rigs.StartProcess(prefs);
+        addOnMode();
+        Scenes.Register();
+        Application.LoadLevel(0);
+        while (UnityEngine.Object.FindObjectOfType<MenuRotator>() == null)
+        {
+            UnityHost.Step();
+        }
+        UnityHost.Step();
 
         Assert.Equal(MenuRotator.GameMode.Vanilla, LevelStartArguments.Instance.GameMode);
         Program.Run("click QuickPlayButton");

@@ -1,4 +1,4 @@
-// Stand-in for the Unibill billing plugin's Unibiller: a store that answers on a later frame, as a real store does, and always answers unpaid.
+// Stand-in for the Unibill billing plugin's Unibiller: a store that answers at the end of the frame in which it was asked, not at once as no real store does, and always answers unpaid.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -48,7 +48,7 @@ public static class Unibiller
 
     public static UnibillError[] Errors { get; private set; }
 
-    // The store's answer, waiting for a later frame.
+    // The store's answer, waiting for the end of the frame.
     private static UnibillAnswer answer;
 
     public static bool Initialise(string[] productIds)
@@ -112,18 +112,14 @@ public static class Unibiller
 }
 
 /// <summary>
-/// The hidden object that brings the store's answer on the frame after Initialise.
+/// The hidden object that brings the store's answer at the end of the frame of Initialise, before
+/// the player's next input.
 /// </summary>
 internal sealed class UnibillAnswer : MonoBehaviour
 {
-    private int askedOnFrame = Time.frameCount;
-
-    private void Update()
+    private void LateUpdate()
     {
-        if (Time.frameCount > askedOnFrame)
-        {
-            Destroy(gameObject);
-            Unibiller.Ready();
-        }
+        Destroy(gameObject);
+        Unibiller.Ready();
     }
 }
