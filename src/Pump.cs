@@ -57,7 +57,7 @@ public class Pump : ExtinguishantConnectionPoint
 
     protected override void InitExtinguishantAmount()
     {
-        ExtinguishantAmount = Config.GetExtinguishantAmount(ToolType.WaterPump);
+        ExtinguishantAmount = MaxAmountOfExtinguishant;
     }
 
     /// <summary>

@@ -67,16 +67,25 @@ public class FireTests
         Assert.Equal(-8f, truck.transform.position.x, 0);
     }
 
+    /// <summary>
+    /// The second truck with a bought tank upgrade starts with its own upgraded tank full, and a
+    /// hydrant refills it up to that.
+    /// </summary>
     [Fact]
-    public void SupplyHoseFromHydrantRefillsTruckTank()
+    public void TruckStartsWithItsOwnTankAndSupplyHoseFromHydrantRefillsIt()
     {
-        Rigs.PlayMission(MissionObjective.Missions.HouseAndVictim_1);
+        Rigs.PlayMission(MissionObjective.Missions.HouseAndVictim_1, () =>
+        {
+            PlayerPrefs.SetInt("currentFireEngine", 1);
+            CurrencyUtility.StoreVehicleUpgradeData(1, new IxberioStatics.FireTruckUpgradeData { tankCapacityIncrease = 0.2f });
+        });
         GameObject truck = GameObject.FindWithTag("FireEngine");
         PumpObject pump = truck.GetComponentInChildren<PumpObject>();
+        Assert.Equal(1680f, pump.Pump.ExtinguishantAmount, 1);
         HydrantObject hydrant = Object.FindObjectOfType<HydrantObject>();
         Firefighter[] crew = Rigs.Disembark();
         ObjectCarrier carrier = crew[1].RelatedObject.GetComponent<ObjectCarrier>();
-        pump.Pump.ExtinguishantAmount = 100f;
+        pump.Pump.ExtinguishantAmount = 1000f;
 
         Rigs.Order(crew[1], hydrant.transform.position + new Vector3(1.5f, 0, 0), 4f, "ConnectRefillHoseToHydrant", 4f);
         Assert.True(carrier.CurrentCarried is SupplyHoseObject);
@@ -86,7 +95,7 @@ public class FireTests
         Assert.Null(carrier.CurrentCarried);
         Assert.True(pump.Pump.InputConnected);
         Assert.True(pump.Pump.IsBeingFilled);
-        Assert.True(pump.Pump.ExtinguishantAmount > 100f);
+        Assert.True(pump.Pump.ExtinguishantAmount > 1000f);
 
         Program.Run("wait 10");
 
