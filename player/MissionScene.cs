@@ -83,6 +83,7 @@ public static partial class MissionScene
         // the hose empties.
         MissionObjective bigFire = Marker(randomizer.fireParent, new Vector3(4, 0, 12), MissionObjective.Missions.Tutorial1).GetComponent<MissionObjective>();
         bigFire.relatedPhase = MissionController.GenericPhases.Phase6;
+        bigFire.showAlways = false;
         bigFire.zoomWhenInCorrectPhase = true;
         bigFire.fireHealth = 2500f;
         randomizer.victimParent = Scenes.Child(mission, "Victims");
@@ -91,6 +92,10 @@ public static partial class MissionScene
         Marker(randomizer.hydrantParent, new Vector3(-3, 0, -10), every);
         randomizer.flammablesParent = Scenes.Child(mission, "Flammables");
         Marker(randomizer.flammablesParent, new Vector3(9, 0, 8), gasLeak);
+        // Challenge_Plane_Crash's crate beside the fire: its ignition explodes it and fails the mission.
+        MissionObjective critical = Marker(randomizer.flammablesParent, new Vector3(9, 0, 5), MissionObjective.Missions.Challenge_Plane_Crash).GetComponent<MissionObjective>();
+        critical.failIfIgnited = true;
+        critical.flammableStyle = MissionObjective.FlammableType.ExplosiveCrate;
         randomizer.powerUpParent = Scenes.Child(mission, "PowerUps");
         Marker(randomizer.powerUpParent, new Vector3(-10, 0, 8));
 
@@ -177,6 +182,15 @@ public static partial class MissionScene
         Flammable flammable = crate.AddComponent<Flammable>();
         flammable.firePrefab = FirePrefab("CrateFire");
         flammable.glowPrefab = glow;
+        GameObject explosion = Scenes.Child(crate, "Explosion");
+        explosion.AddComponent<AudioSource>().clip = new AudioClip();
+        flammable.explosionSound = explosion.AddComponent<AudioBase>();
+        flammable.explosionSound.playOnAwake = false;
+        GameObject explosive = UnityHost.CreatePrefab("ExplosiveCrate");
+        ExplosiveObject states = explosive.AddComponent<ExplosiveObject>();
+        states.unexplodedState = Scenes.Child(explosive, "Intact");
+        states.explodedState = Scenes.Child(explosive, "Exploded");
+        flammable.explosiveCratePrefab = explosive;
         return crate;
     }
 

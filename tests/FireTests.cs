@@ -34,6 +34,37 @@ public class FireTests
         Assert.Equal(1, FireManager.Instance.BurningObjectCount);
     }
 
+    /// <summary>
+    /// The plane crash's critical crate: cooling it reports to the mission (a victim turns up), and
+    /// once the fire beside it ignites it, it explodes, the camera shakes and the mission fails.
+    /// </summary>
+    [Fact]
+    public void CriticalCrateReportsItsCoolingAndItsIgnitionExplodesItAndFailsTheMission()
+    {
+        Rigs.PlayMission(MissionObjective.Missions.Challenge_Plane_Crash);
+        Flammable crate = Object.FindObjectOfType<Flammable>();
+        Assert.True(crate.failMissionIfIgnited);
+        Firefighter[] crew = Rigs.Disembark();
+        int victims = Object.FindObjectsOfType<VictimObject>().Length;
+        // From the far side, out of the fire's reach.
+        Rigs.Order(crew[0], crate.transform.position + new Vector3(5, 0, 0), 8f, "Extinguish", 1f);
+        Assert.Equal(MissionController.GenericPhases.Phase1, MissionController.Instance.CurrentPhaseIndex);
+        Assert.Equal(victims + 1, Object.FindObjectsOfType<VictimObject>().Length);
+
+        // The fire heats it again once the extinguisher is empty.
+        Vector3 camera = Camera.main.transform.position;
+        for (int i = 0; i < 6000 && !crate.isBurning; i++)
+        {
+            UnityHost.Step();
+        }
+        UnityHost.Step();
+        Assert.NotEqual(camera, Camera.main.transform.position);
+        Program.Run("wait 3");
+
+        Assert.False(crate.GetComponentInChildren<ExplosiveObject>().unexplodedState.activeSelf);
+        Assert.Equal(MissionStatusManager.MissionFailType.Explosion, MissionStatusManager.Instance.FailType);
+    }
+
     [Fact]
     public void HoseFromTheTrucksPumpPutsOutFireAndOnceHandedBackTheTruckDrivesAgain()
     {

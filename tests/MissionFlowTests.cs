@@ -95,6 +95,8 @@ public class MissionFlowTests
         Click("StartMission");
         UnityHost.Run(3f);
         Assert.Equal(MissionController.GenericPhases.Phase1, MissionController.Instance.CurrentPhaseIndex);
+        // The big fire waits for phase 6.
+        Assert.Single(Object.FindObjectsOfType<Fire>());
         GameObject engine = GameObject.FindWithTag("FireEngine");
         PumpObject pump = engine.GetComponentInChildren<PumpObject>();
         Assert.Same(engine.GetComponent<FireEngineObject>().CurrentUnit, Unit.SelectedUnit);
