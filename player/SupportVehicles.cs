@@ -8,6 +8,7 @@ using Fragment.RescueMobile;
 using Fragment.RescueMobile.AI;
 using Fragment.RescueMobile.Audio;
 using Fragment.RescueMobile.DragPaths;
+using Fragment.RescueMobile.FireSimulation;
 using Fragment.RescueMobile.GUI;
 using Fragment.RescueMobile.Interaction;
 using Fragment.RescueMobile.SelectionSystem;
@@ -102,6 +103,24 @@ public static partial class MissionScene
         load.tag = "LiftableObject";
         load.transform.position = SupportSpawnPoint + new Vector3(5.46f, 0.5f, 11.15f);
         load.AddComponent<BoxCollider>();
+        // The load burns: the crane lifts it only once its fire is out.
+        GameObject fire = Object.Instantiate(randomizer.firePrefab);
+        fire.transform.position = load.transform.position + new Vector3(2, -0.5f, 0);
+        load.AddComponent<RemovebleObstacleFireDependency>().relatedFires = new[] { fire.GetComponent<Fire>() };
+
+        // A hydrant that only the water carrier may draw from, and a pump floating on the flood
+        // water: no hose is taken straight from either, a supply hose is.
+        GameObject hydrant = new GameObject("TankerHydrant");
+        hydrant.transform.position = new Vector3(-12, 0, -14);
+        hydrant.AddComponent<SphereCollider>().radius = 0.5f;
+        hydrant.AddComponent<HydrantObject>().RequiresWaterTanker = true;
+        GameObject floating = Scenes.Child(new GameObject("FloodWater"), "FloatingPump");
+        floating.transform.position = new Vector3(6, 0, -12);
+        floating.AddComponent<SphereCollider>().radius = 0.5f;
+        floating.AddComponent<HydrantObject>();
+        PumpObjectSupportVehicle floatingPump = floating.AddComponent<PumpObjectSupportVehicle>();
+        floatingPump.IsFloatingPump = true;
+        floatingPump.AllowInit = true;
     }
 
     /// <summary>
@@ -150,6 +169,10 @@ public static partial class MissionScene
         support.CraneVehicle = CraneModel();
         support.WaterCarrier = UnityHost.CreatePrefab("WaterCarrierModel");
         VehicleModelParts(support.WaterCarrier);
+        // The water carrier's own pump, for the crew's hoses.
+        GameObject pump = Part(support.WaterCarrier, "Pump", new Vector3(0, 0, 2.5f));
+        pump.AddComponent<SphereCollider>().radius = 1f;
+        pump.AddComponent<PumpObjectSupportVehicle>().AllowInit = true;
         // The water carrier's outlet, a hydrant for the crew's supply hoses once it is deployed.
         support.hydrantObject = Scenes.Child(vehicle, "Hydrant");
         support.hydrantObject.transform.localPosition = new Vector3(0, 0, -2.5f);

@@ -9,6 +9,7 @@ using Fragment.RescueMobile;
 using Fragment.RescueMobile.AI;
 using Fragment.RescueMobile.CarrySystem;
 using Fragment.RescueMobile.DragPaths;
+using Fragment.RescueMobile.FireSimulation;
 using Fragment.RescueMobile.GUI;
 using Fragment.RescueMobile.Interaction;
 using UnityEngine;
@@ -23,7 +24,7 @@ using Xunit;
 public class VehicleTests
 {
     [Fact]
-    public void AddOnIsShutUnpaidAndWhenPaidItsLadderRescuesFromAboveAndItsErrorButtonLowersTheBasketItsCraneLiftsALoadAndTheyGoBack()
+    public void AddOnIsShutUnpaidAndWhenPaidItsLadderRescuesFromAboveAndItsErrorButtonLowersTheBasketAndItGoesBack()
     {
         string prefs = Rigs.NewPrefsFile();
         try
@@ -100,15 +101,45 @@ public class VehicleTests
             Program.Run("drag " + Screen(ladderTruck.transform.position) + " " + Screen(spawn));
             Program.Run("wait 6");
             Assert.True(ladderTruck == null);
+        }
+        finally
+        {
+            Purchases().Remove(AddOn);
+            Close(prefs);
+        }
+    }
 
-            // The crane drives up beside the fallen load, lifts it and sets it down away from where it lay.
+    /// <summary>
+    /// The add-on's crane drives up beside the fallen load but won't lift it while it burns; once
+    /// the fire is out, it lifts the load and sets it down away from where it lay.
+    /// </summary>
+    [Fact]
+    public void PaidAddOnsCraneLiftsTheFallenLoadOnlyOnceItsFireIsOut()
+    {
+        string prefs = Rigs.NewPrefsFile();
+        try
+        {
+            Purchases()[AddOn] = 1;
+            StartAtTheMenu(prefs, PlayedTheAddOnsFirstMissions);
+            Program.Run("click RightButton");
+            PlayAddOnMission(MissionObjective.Missions.Storm_mission5);
+            Vector3 spawn = GameObject.FindWithTag("SpecialVehicleSpawnPoint").transform.position;
             GameObject load = GameObject.FindWithTag("LiftableObject");
             Vector3 blocking = load.transform.position;
+            Fire fire = load.GetComponent<RemovebleObstacleFireDependency>().relatedFires[0];
             Program.Run("click CallCrane");
             Program.Run("wait 2");
             GameObject craneTruck = GameObject.FindWithTag("SupportVehicle");
             Program.Run("drag " + Screen(spawn) + " " + Screen(spawn + new Vector3(0, 0, 8)));
             Program.Run("wait 6");
+            Assert.Null(GameObject.Find("MoveObstacle"));
+
+            // The fire is put out.
+            fire.Health = 0f;
+            Program.Run("wait 1");
+            Assert.False(fire.IsBurning);
+            Program.Run("drag " + Screen(craneTruck.transform.position) + " " + Screen(spawn + new Vector3(0, 0, 8.5f)));
+            Program.Run("wait 2");
             Program.Run("click MoveObstacle");
             Program.Run("wait 1");
             Assert.True(craneTruck.GetComponent<RestrictedMovement>().BlockAllMovement);
@@ -118,6 +149,43 @@ public class VehicleTests
             Assert.True(Vector3.Distance(load.transform.position, blocking) > 4f);
             Assert.Equal(0.5f, load.transform.position.y, 1);
             Assert.False(craneTruck.GetComponent<RestrictedMovement>().BlockAllMovement);
+        }
+        finally
+        {
+            Purchases().Remove(AddOn);
+            Close(prefs);
+        }
+    }
+
+    /// <summary>
+    /// The add-on's water: no hose is taken straight from the floating pump or the hydrant kept for
+    /// the water carrier, but a supply hose from the floating pump reaches the truck.
+    /// </summary>
+    [Fact]
+    public void PaidAddOnsFloatingPumpAndTankerHydrantGiveOnlySupplyHoses()
+    {
+        string prefs = Rigs.NewPrefsFile();
+        try
+        {
+            Purchases()[AddOn] = 1;
+            StartAtTheMenu(prefs, PlayedTheAddOnsFirstMissions);
+            Program.Run("click RightButton");
+            PlayAddOnMission(MissionObjective.Missions.Storm_mission5);
+            PumpObject pump = GameObject.FindWithTag("FireEngine").GetComponentInChildren<PumpObject>();
+            Firefighter[] crew = Rigs.Disembark();
+
+            Rigs.DragOver(crew[1].Position, GameObject.Find("FloatingPump").transform.position + new Vector3(0, 0, 1.5f));
+            UnityHost.Run(8f);
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<ActionButton>(), b => b.name == "TakeHose");
+            Program.Run("click ConnectRefillHoseToHydrant");
+            UnityHost.Run(4f);
+            Rigs.Order(crew[1], pump.transform.position + new Vector3(2, 0, 1), 6f, "ConnectRefillHoseToFiretruck", 4f);
+            Assert.True(pump.Pump.InputConnected);
+
+            Rigs.DragOver(crew[0].Position, GameObject.Find("TankerHydrant").transform.position + new Vector3(0, 0, 1.5f));
+            UnityHost.Run(8f);
+            Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<ActionButton>(), b => b.name == "TakeHose");
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<ActionButton>(), b => b.name == "ConnectRefillHoseToHydrant");
         }
         finally
         {
