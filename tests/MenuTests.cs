@@ -363,26 +363,52 @@ public class MenuTests
     }
 
     /// <summary>
-    /// The faces, the upgrade, shop and customizing menus, the options and the rank dialog show
-    /// text, never a sheet's key.
+    /// The faces, the upgrade, shop and customizing menus, the options' pages, the mission map, the
+    /// crew's biographies and the add-on's crew pick, and the rank dialog show text, never a sheet's
+    /// key, in German and in English (the map icons' help rows aside).
     /// </summary>
     [Fact]
     public void TheMenusScreensShowNoRawKeys()
     {
         StartProcess();
         PlayerPrefs.SetInt("TotalFiresAmount", 250);
+        // Only test code marks the add-on paid; its crew then shows as well.
+        Dictionary<string, int> purchases = (Dictionary<string, int>)typeof(Unibiller)
+            .GetField("purchaseCounts", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        purchases["com.cyderix.upg1"] = 1;
         OpenMenu();
 
+        // Each pass turns from the lobby through the faces and menus back to it; in the add-on's mode
+        // the biographies show all nine crew members, and the map the crew pick.
+        string[] menus = { "click PageTab(Clone) 2", "click PageTab(Clone) 3", "key Escape", "click RightButton", "click Region0",
+            "click RightButton", "click UpgradesButton", "click FirefighterTabButton", "click DeepMenuBackButton", "click VehicleShopButton",
+            "click DeepMenuBackButton", "click CustomizeButton", "click FirefighterTabButton", "click DeepMenuBackButton", "click DlcButton",
+            "click BiographiesButton" };
+        IEnumerable<string> crew = Enumerable.Range(1, 9).Select(i => "click VehicleTile(Clone) " + i)
+            .Concat(new[] { "key Escape", "click LeftButton" }).Concat(Enumerable.Range(1, 8).Select(i => "click CrewItem(Clone) " + i));
+        string[] rank = { "click VanillaButton", "click RankButton", "click RankCloseButton", "click LeftButton" };
         string screens = Program.Screen();
-        foreach (string step in new[] { "click RightButton", "click RightButton", "click UpgradesButton", "click FirefighterTabButton",
-            "click DeepMenuBackButton", "click VehicleShopButton", "click DeepMenuBackButton", "click CustomizeButton",
-            "click FirefighterTabButton", "click DeepMenuBackButton", "click OptionsButton", "key Escape", "click RankButton" })
+        try
         {
-            Run(step, "wait 2");
-            screens += Program.Screen();
+            foreach (string language in new[] { "DE", "EN" })
+            {
+                Run("click OptionsButton", "wait 1");
+                ClickTile<LanguageSelectionItem>(l => l.languageId == language);
+                foreach (string step in menus.Concat(crew).Concat(rank))
+                {
+                    Run(step, "wait 2");
+                    screens += Program.Screen();
+                }
+            }
+        }
+        finally
+        {
+            purchases.Remove("com.cyderix.upg1");
+            Language.SwitchLanguage("EN");
         }
 
         Assert.Contains("label RankTitle: Firefighter", screens);
-        Assert.DoesNotMatch(new Regex(@"^label [^:]*: .*\b[A-Z][A-Z0-9]*_[A-Z0-9_]+\b", RegexOptions.Multiline), screens);
+        Assert.Contains("label NameLabel: ", screens);
+        Assert.DoesNotMatch(new Regex(@"^(?!sprite ).*\b(?!HELP_(SF_)?ICON_)[A-Z][A-Z0-9]*_[A-Z0-9_]+\b", RegexOptions.Multiline), screens);
     }
 }
