@@ -66,6 +66,7 @@ public static partial class MenuScene
         rotator.trialModeLabel = Label(menu, "TrialModeLabel");
         rotator.purchaseSfx = Sound(menu, "PurchaseSound");
         rotator.rankUpSound = Sound(menu, "RankUpSound");
+        MissionScene.Music();
 
         // A drag turns the menu, or in the shop and customizing menus the engine under the finger.
         DragRecognizer drag = menu.AddComponent<DragRecognizer>();
@@ -640,7 +641,7 @@ public static partial class MenuScene
     static AudioBase Sound(GameObject parent, string name)
     {
         GameObject go = Child(parent, name);
-        go.AddComponent<AudioSource>().clip = new AudioClip();
+        go.AddComponent<AudioSource>().clip = MissionScene.SoundClip(name, 1f);
         AudioBase sound = go.AddComponent<AudioBase>();
         sound.playOnAwake = false;
         return sound;

@@ -211,8 +211,9 @@ public static partial class MissionScene
         body.AddComponent<ActionPerformer>();
         body.AddComponent<FollowMovementTarget>().targetPrefab = target;
         GameObject hoseAudio = Scenes.Child(body, "HoseAudio");
-        hoseAudio.AddComponent<AudioSource>().clip = new AudioClip();
+        hoseAudio.AddComponent<AudioSource>().clip = SoundClip("Hose", 1f);
         body.GetComponent<StaffAI>().hoseAudio = hoseAudio.AddComponent<Nozzle_audio>();
+        body.GetComponent<StaffAI>().hoseAudio.playOnAwake = false;
         // The heat receiver's trigger reaches fires within 3 units, as far as a fire's heat is felt.
         GameObject heat = Scenes.Child(body, "HeatReceiver");
         heat.AddComponent<SphereCollider>().radius = 2f;
@@ -230,8 +231,9 @@ public static partial class MissionScene
         UnityHost.RegisterResource("Prefabs/Tools/PortableExtinguisher", extinguisher);
 
         GameObject axe = UnityHost.CreatePrefab("Axe");
-        axe.AddComponent<AudioSource>().clip = new AudioClip();
+        axe.AddComponent<AudioSource>().clip = SoundClip("Axe", 1f);
         axe.AddComponent<AxeObject>().axeAudio = axe.AddComponent<AudioBase>();
+        axe.GetComponent<AxeObject>().axeAudio.playOnAwake = false;
         axe.AddComponent<CarryAnimations>().idleAnimation = Clip("swing", 0.5f);
         UnityHost.RegisterResource("Prefabs/Tools/Axe", axe);
 
@@ -287,8 +289,9 @@ public static partial class MissionScene
         PrePlacedFireEngine placed = truck.AddComponent<PrePlacedFireEngine>();
         placed.startingStaff = new[] { Unit.Type.Firefighter, Unit.Type.Firefighter };
         GameObject siren = Scenes.Child(truck, "Siren");
-        siren.AddComponent<AudioSource>().clip = new AudioClip();
+        siren.AddComponent<AudioSource>().clip = SoundClip("Siren", 1f);
         placed.sirens = new[] { siren.AddComponent<AudioBase>() };
+        placed.sirens[0].playOnAwake = false;
         placed.truckParent = Scenes.Child(truck, "Model");
         placed.fireTruck1 = TruckModel(0);
         placed.fireTruck2 = TruckModel(1);
@@ -395,8 +398,9 @@ public static partial class MissionScene
     }
 
     /// <summary>
-    /// The audio manager with its listener, which it sets on the floor, and one notification sound
-    /// (a blank clip) for each command that the code plays.
+    /// The audio manager with its listener, which it sets on the floor, one notification sound
+    /// (a blank clip of three seconds, named after its command) for each command that the code
+    /// plays, and the level's music.
     /// </summary>
     static void Audio()
     {
@@ -416,10 +420,26 @@ public static partial class MissionScene
         for (int i = 0; i < played.Length; i++)
         {
             GameObject sound = Scenes.Child(audio, played[i].ToString());
-            sound.AddComponent<AudioSource>().clip = new AudioClip();
+            sound.AddComponent<AudioSource>().clip = SoundClip(played[i].ToString(), 3f);
             manager.generalSounds[i] = sound.AddComponent<GeneralNotificationSound>();
             manager.generalSounds[i].command = played[i];
+            manager.generalSounds[i].playOnAwake = false;
         }
+        Music();
+    }
+
+    /// <summary>
+    /// The scene's background music: a looping source tagged as the audio manager gathers music,
+    /// played from the start at the saved music volume.
+    /// </summary>
+    public static void Music()
+    {
+        GameObject music = new GameObject("Music");
+        music.tag = "MUSIC_SOURCE";
+        AudioSource source = music.AddComponent<AudioSource>();
+        source.clip = SoundClip("Music", 1f);
+        source.loop = true;
+        music.AddComponent<AudioBase>();
     }
 
     /// <summary>
@@ -659,7 +679,7 @@ public static partial class MissionScene
         end.totalScoreValue = Label(panel, "TotalScoreValue");
         end.timeLabel = Label(panel, "TimeLabel");
         end.newRecordLabel = Label(panel, "NewRecordLabel");
-        end.audioClipVictory = new AudioClip();
+        end.audioClipVictory = SoundClip("Victory", 1f);
         end.retryButton = Button(panel, "Retry", end, "HandleRetryButtonPressed").gameObject;
         end.shareButton = Button(panel, "Share", end, "ShareResultToFB").gameObject;
         GameObject back = Scenes.Child(panel, "LevelClear");
@@ -711,6 +731,17 @@ public static partial class MissionScene
     public static AnimationClip Clip(string name, float length)
     {
         AnimationClip clip = new AnimationClip();
+        clip.name = name;
+        clip.length = length;
+        return clip;
+    }
+
+    /// <summary>
+    /// A blank audio clip named after its sound, as the audio manager tells sounds apart by name.
+    /// </summary>
+    public static AudioClip SoundClip(string name, float length)
+    {
+        AudioClip clip = new AudioClip();
         clip.name = name;
         clip.length = length;
         return clip;

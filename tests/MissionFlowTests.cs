@@ -40,13 +40,20 @@ public class MissionFlowTests
             PlayerPrefs.SetInt("Level_HouseAndVictim_1_passed", 1);
             PlayerPrefs.SetInt("Level_HouseAndVictim_1_passTime", 5);
         });
+        // Nothing sounds at load but the level's music.
+        Assert.Equal(new[] { "Music" }, Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying).Select(s => s.clip.name));
         Click("StartMission");
         UnityHost.Run(3f);
         int coinsBefore = CurrencyUtility.GetSoftCurrencyValue();
 
         PutOutFireAndRescueVictim();
         Assert.True(EndSound("LevelWin").isPlaying);
-        UnityHost.Run(8f);
+        UnityHost.Run(1f);
+        // The win sound plays while the others are lowered.
+        Assert.Equal(1f, EndSound("LevelWin").volume);
+        Assert.True(GameObject.FindWithTag("MUSIC_SOURCE").GetComponent<AudioSource>().volume < 0.5f);
+        Assert.True(GameObject.Find("Siren").GetComponent<AudioSource>().volume < 0.5f);
+        UnityHost.Run(7f);
 
         Assert.True(MissionStatusManager.Instance.LevelPassed());
         Assert.Equal("0", GameObject.Find("TotalScoreValue").GetComponent<UILabel>().text);

@@ -109,7 +109,8 @@ public class PlayerTests
 
     /// <summary>
     /// NGUI's camera hands the drag to the slider under the finger: the music bar (400 pixels wide)
-    /// moved a quarter to the left, the sound bar left alone, both kept for the next start.
+    /// moved a quarter to the left, the sound bar left alone, both kept for the next start; the
+    /// music plays at that volume in the menu and in the next mission.
     /// </summary>
     [Fact]
     public void DragOverTheMusicSliderSetsTheVolumeKeptForTheNextStart()
@@ -120,11 +121,16 @@ public class PlayerTests
         Program.Run("wait 1");
         Program.Run("drag 740 460 640 460");
         Program.Run("wait 1");
+        Assert.Equal(0.75f, GameObject.FindWithTag("MUSIC_SOURCE").GetComponent<AudioSource>().volume, 3);
         Program.Run("quit");
 
         Start(prefs, null);
         Assert.Equal(0.75f, PlayerPrefs.GetFloat("musicValue", 1f), 3);
         Assert.Equal(1f, PlayerPrefs.GetFloat("sfxValue", 1f));
+        Program.Run("click QuickPlayButton");
+        Program.Run("wait 2");
+        Assert.StartsWith("scene Mission", Program.Screen());
+        Assert.Equal(0.75f, GameObject.FindWithTag("MUSIC_SOURCE").GetComponent<AudioSource>().volume, 3);
     }
 
     /// <summary>
