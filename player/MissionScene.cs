@@ -183,7 +183,7 @@ public static partial class MissionScene
         flammable.firePrefab = FirePrefab("CrateFire");
         flammable.glowPrefab = glow;
         GameObject explosion = Scenes.Child(crate, "Explosion");
-        explosion.AddComponent<AudioSource>().clip = new AudioClip();
+        explosion.AddComponent<AudioSource>().clip = SoundClip("Explosion", 1f);
         flammable.explosionSound = explosion.AddComponent<AudioBase>();
         flammable.explosionSound.playOnAwake = false;
         GameObject explosive = UnityHost.CreatePrefab("ExplosiveCrate");
