@@ -119,10 +119,7 @@ public class VehicleTests
         string prefs = Rigs.NewPrefsFile();
         try
         {
-            Purchases()[AddOn] = 1;
-            StartAtTheMenu(prefs, PlayedTheAddOnsFirstMissions);
-            Program.Run("click RightButton");
-            PlayAddOnMission(MissionObjective.Missions.Storm_mission5);
+            PlayPaidAddOnMission(prefs);
             Vector3 spawn = GameObject.FindWithTag("SpecialVehicleSpawnPoint").transform.position;
             GameObject load = GameObject.FindWithTag("LiftableObject");
             Vector3 blocking = load.transform.position;
@@ -167,10 +164,7 @@ public class VehicleTests
         string prefs = Rigs.NewPrefsFile();
         try
         {
-            Purchases()[AddOn] = 1;
-            StartAtTheMenu(prefs, PlayedTheAddOnsFirstMissions);
-            Program.Run("click RightButton");
-            PlayAddOnMission(MissionObjective.Missions.Storm_mission5);
+            PlayPaidAddOnMission(prefs);
             PumpObject pump = GameObject.FindWithTag("FireEngine").GetComponentInChildren<PumpObject>();
             Firefighter[] crew = Rigs.Disembark();
 
@@ -200,10 +194,7 @@ public class VehicleTests
         string prefs = Rigs.NewPrefsFile();
         try
         {
-            Purchases()[AddOn] = 1;
-            StartAtTheMenu(prefs, PlayedTheAddOnsFirstMissions);
-            Program.Run("click RightButton");
-            PlayAddOnMission(MissionObjective.Missions.Storm_mission5);
+            PlayPaidAddOnMission(prefs);
             Vector3 spawn = GameObject.FindWithTag("SpecialVehicleSpawnPoint").transform.position;
             foreach (string type in new[] { "Ambulance", "WaterCarrier" })
             {
@@ -385,6 +376,17 @@ public class VehicleTests
         Scenes.Register();
         Application.LoadLevel(0);
         Program.Run("wait 10");
+    }
+
+    /// <summary>
+    /// A start with the add-on paid (by test code alone) and its fifth mission played from the map.
+    /// </summary>
+    static void PlayPaidAddOnMission(string prefs)
+    {
+        Purchases()[AddOn] = 1;
+        StartAtTheMenu(prefs, PlayedTheAddOnsFirstMissions);
+        Program.Run("click RightButton");
+        PlayAddOnMission(MissionObjective.Missions.Storm_mission5);
     }
 
     /// <summary>
