@@ -110,8 +110,8 @@ public class VehicleTests
     }
 
     /// <summary>
-    /// The add-on's crane drives up beside the fallen load but won't lift it while it burns; once
-    /// the fire is out, it lifts the load and sets it down away from where it lay.
+    /// The add-on's crane drives up beside the fallen load but won't lift it while it burns; once a
+    /// fireman has put the fire out, it lifts the load and sets it down away from where it lay.
     /// </summary>
     [Fact]
     public void PaidAddOnsCraneLiftsTheFallenLoadOnlyOnceItsFireIsOut()
@@ -131,10 +131,12 @@ public class VehicleTests
             Program.Run("wait 6");
             Assert.Null(GameObject.Find("MoveObstacle"));
 
-            // The fire is put out.
-            fire.Health = 0f;
-            Program.Run("wait 1");
+            // A fireman of the fire engine puts the fire out.
+            Program.Run("tap " + Screen(GameObject.FindWithTag("FireEngine").transform.position));
+            Firefighter[] crew = Rigs.Disembark();
+            Rigs.Order(crew[0], fire.transform.position + new Vector3(0, 0, -2.5f), 4f, "Extinguish", 5f);
             Assert.False(fire.IsBurning);
+            // The crane, chosen again by a short drag, now lifts the load.
             Program.Run("drag " + Screen(craneTruck.transform.position) + " " + Screen(spawn + new Vector3(0, 0, 8.5f)));
             Program.Run("wait 2");
             Program.Run("click MoveObstacle");
@@ -156,10 +158,11 @@ public class VehicleTests
 
     /// <summary>
     /// The add-on's water: no hose is taken straight from the floating pump or the hydrant kept for
-    /// the water carrier, but a supply hose from the floating pump reaches the truck.
+    /// the water carrier, but a supply hose from the floating pump reaches the truck; the water
+    /// carrier's own pump gives hoses.
     /// </summary>
     [Fact]
-    public void PaidAddOnsFloatingPumpAndTankerHydrantGiveOnlySupplyHoses()
+    public void PaidAddOnsFloatingPumpAndTankerHydrantGiveOnlySupplyHosesAndTheWaterCarrierGivesHoses()
     {
         string prefs = Rigs.NewPrefsFile();
         try
@@ -180,6 +183,13 @@ public class VehicleTests
             UnityHost.Run(8f);
             Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<ActionButton>(), b => b.name == "TakeHose");
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<ActionButton>(), b => b.name == "ConnectRefillHoseToHydrant");
+
+            // The water carrier's own pump gives hoses.
+            Program.Run("click CallWaterCarrier");
+            Program.Run("wait 2");
+            PumpObjectSupportVehicle carrierPump = GameObject.FindWithTag("SupportVehicle").GetComponentInChildren<PumpObjectSupportVehicle>();
+            Rigs.Order(crew[0], carrierPump.transform.position + new Vector3(-2, 0, 0), 8f, "TakeHose", 3f);
+            Assert.True(carrierPump.IsConnected());
         }
         finally
         {
