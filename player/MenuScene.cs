@@ -64,8 +64,8 @@ public static partial class MenuScene
         rotator.menuTitleLabel = Label(menu, "MenuTitle");
         rotator.menuTitleLabel2 = Label(menu, "MenuTitleShadow");
         rotator.trialModeLabel = Label(menu, "TrialModeLabel");
-        rotator.purchaseSfx = Sound(menu, "PurchaseSound");
-        rotator.rankUpSound = Sound(menu, "RankUpSound");
+        rotator.purchaseSfx = MissionScene.Sound<AudioBase>(menu, "PurchaseSound", 1f);
+        rotator.rankUpSound = MissionScene.Sound<AudioBase>(menu, "RankUpSound", 1f);
         MissionScene.Music();
 
         // A drag turns the menu, or in the shop and customizing menus the engine under the finger.
@@ -461,8 +461,8 @@ public static partial class MenuScene
         fader.upgBtn = Button(menu, "DlcButton", rotator, "Upg1ButtonClicked");
         Highlight(fader.upgBtn, "DLC_BUTTON");
         fader.sfxParent = Child(world, "StormSounds");
-        fader.rainAmbience = Sound(fader.sfxParent, "RainAmbience");
-        fader.thunderSounds = new[] { Sound(fader.sfxParent, "Thunder") };
+        fader.rainAmbience = MissionScene.Sound<AudioBase>(fader.sfxParent, "RainAmbience", 1f);
+        fader.thunderSounds = new[] { MissionScene.Sound<AudioBase>(fader.sfxParent, "Thunder", 1f) };
         fader.lightningParticleParent = Child(world, "Lightning");
         fader.rainParent = Child(world, "Rain");
         fader.flareLight = Child(world, "FlareLight").AddComponent<Light>();
@@ -636,15 +636,6 @@ public static partial class MenuScene
         ScaleHighlight highlight = button.AddComponent<ScaleHighlight>();
         highlight.registerAtStart = true;
         highlight.id = id;
-    }
-
-    static AudioBase Sound(GameObject parent, string name)
-    {
-        GameObject go = Child(parent, name);
-        go.AddComponent<AudioSource>().clip = MissionScene.SoundClip(name, 1f);
-        AudioBase sound = go.AddComponent<AudioBase>();
-        sound.playOnAwake = false;
-        return sound;
     }
 
     /// <summary>

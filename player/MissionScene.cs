@@ -182,10 +182,7 @@ public static partial class MissionScene
         Flammable flammable = crate.AddComponent<Flammable>();
         flammable.firePrefab = FirePrefab("CrateFire");
         flammable.glowPrefab = glow;
-        GameObject explosion = Scenes.Child(crate, "Explosion");
-        explosion.AddComponent<AudioSource>().clip = SoundClip("Explosion", 1f);
-        flammable.explosionSound = explosion.AddComponent<AudioBase>();
-        flammable.explosionSound.playOnAwake = false;
+        flammable.explosionSound = Sound<AudioBase>(crate, "Explosion", 1f);
         GameObject explosive = UnityHost.CreatePrefab("ExplosiveCrate");
         ExplosiveObject states = explosive.AddComponent<ExplosiveObject>();
         states.unexplodedState = Scenes.Child(explosive, "Intact");
@@ -224,10 +221,7 @@ public static partial class MissionScene
         FiremanLook(body, selector);
         body.AddComponent<ActionPerformer>();
         body.AddComponent<FollowMovementTarget>().targetPrefab = target;
-        GameObject hoseAudio = Scenes.Child(body, "HoseAudio");
-        hoseAudio.AddComponent<AudioSource>().clip = SoundClip("Hose", 1f);
-        body.GetComponent<StaffAI>().hoseAudio = hoseAudio.AddComponent<Nozzle_audio>();
-        body.GetComponent<StaffAI>().hoseAudio.playOnAwake = false;
+        body.GetComponent<StaffAI>().hoseAudio = Sound<Nozzle_audio>(body, "HoseAudio", 1f);
         // The heat receiver's trigger reaches fires within 3 units, as far as a fire's heat is felt.
         GameObject heat = Scenes.Child(body, "HeatReceiver");
         heat.AddComponent<SphereCollider>().radius = 2f;
@@ -302,10 +296,7 @@ public static partial class MissionScene
 
         PrePlacedFireEngine placed = truck.AddComponent<PrePlacedFireEngine>();
         placed.startingStaff = new[] { Unit.Type.Firefighter, Unit.Type.Firefighter };
-        GameObject siren = Scenes.Child(truck, "Siren");
-        siren.AddComponent<AudioSource>().clip = SoundClip("Siren", 1f);
-        placed.sirens = new[] { siren.AddComponent<AudioBase>() };
-        placed.sirens[0].playOnAwake = false;
+        placed.sirens = new[] { Sound<AudioBase>(truck, "Siren", 1f) };
         placed.truckParent = Scenes.Child(truck, "Model");
         placed.fireTruck1 = TruckModel(0);
         placed.fireTruck2 = TruckModel(1);
@@ -433,11 +424,8 @@ public static partial class MissionScene
         manager.generalSounds = new GeneralNotificationSound[played.Length];
         for (int i = 0; i < played.Length; i++)
         {
-            GameObject sound = Scenes.Child(audio, played[i].ToString());
-            sound.AddComponent<AudioSource>().clip = SoundClip(played[i].ToString(), 3f);
-            manager.generalSounds[i] = sound.AddComponent<GeneralNotificationSound>();
+            manager.generalSounds[i] = Sound<GeneralNotificationSound>(audio, played[i].ToString(), 3f);
             manager.generalSounds[i].command = played[i];
-            manager.generalSounds[i].playOnAwake = false;
         }
         Music();
     }
@@ -748,6 +736,19 @@ public static partial class MissionScene
         clip.name = name;
         clip.length = length;
         return clip;
+    }
+
+    /// <summary>
+    /// A sound that the code plays on demand, so silent at load: a child with its sound component
+    /// and a blank clip named after it.
+    /// </summary>
+    public static T Sound<T>(GameObject parent, string name, float length) where T : AudioBase
+    {
+        GameObject go = Scenes.Child(parent, name);
+        go.AddComponent<AudioSource>().clip = SoundClip(name, length);
+        T sound = go.AddComponent<T>();
+        sound.playOnAwake = false;
+        return sound;
     }
 
     /// <summary>

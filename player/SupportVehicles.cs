@@ -160,10 +160,7 @@ public static partial class MissionScene
 
         InvokableSupportVehicle support = vehicle.AddComponent<InvokableSupportVehicle>();
         support.startingStaff = new Unit.Type[0];
-        GameObject siren = Scenes.Child(vehicle, "Siren");
-        siren.AddComponent<AudioSource>().clip = SoundClip("Siren", 1f);
-        support.sirens = new[] { siren.AddComponent<AudioBase>() };
-        support.sirens[0].playOnAwake = false;
+        support.sirens = new[] { Sound<AudioBase>(vehicle, "Siren", 1f) };
         support.truckParent = Scenes.Child(vehicle, "Model");
         support.LadderVehicle = LadderModel();
         support.SupportAmbulance = AmbulanceModel();

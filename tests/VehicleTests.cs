@@ -116,10 +116,8 @@ public class VehicleTests
     [Fact]
     public void PaidAddOnsCraneLiftsTheFallenLoadOnlyOnceItsFireIsOut()
     {
-        string prefs = Rigs.NewPrefsFile();
-        try
+        PlayPaidAddOnMission(() =>
         {
-            PlayPaidAddOnMission(prefs);
             Vector3 spawn = GameObject.FindWithTag("SpecialVehicleSpawnPoint").transform.position;
             GameObject load = GameObject.FindWithTag("LiftableObject");
             Vector3 blocking = load.transform.position;
@@ -148,12 +146,7 @@ public class VehicleTests
             Assert.True(Vector3.Distance(load.transform.position, blocking) > 4f);
             Assert.Equal(0.5f, load.transform.position.y, 1);
             Assert.False(craneTruck.GetComponent<RestrictedMovement>().BlockAllMovement);
-        }
-        finally
-        {
-            Purchases().Remove(AddOn);
-            Close(prefs);
-        }
+        });
     }
 
     /// <summary>
@@ -164,10 +157,8 @@ public class VehicleTests
     [Fact]
     public void PaidAddOnsFloatingPumpAndTankerHydrantGiveOnlySupplyHosesAndTheWaterCarrierGivesHoses()
     {
-        string prefs = Rigs.NewPrefsFile();
-        try
+        PlayPaidAddOnMission(() =>
         {
-            PlayPaidAddOnMission(prefs);
             PumpObject pump = GameObject.FindWithTag("FireEngine").GetComponentInChildren<PumpObject>();
             Firefighter[] crew = Rigs.Disembark();
 
@@ -190,21 +181,14 @@ public class VehicleTests
             PumpObjectSupportVehicle carrierPump = GameObject.FindWithTag("SupportVehicle").GetComponentInChildren<PumpObjectSupportVehicle>();
             Rigs.Order(crew[0], carrierPump.transform.position + new Vector3(-2, 0, 0), 8f, "TakeHose", 3f);
             Assert.True(carrierPump.IsConnected());
-        }
-        finally
-        {
-            Purchases().Remove(AddOn);
-            Close(prefs);
-        }
+        });
     }
 
     [Fact]
     public void PaidAddOnsAmbulanceAndWaterCarrierDeployAndUndeployFromTheirButtons()
     {
-        string prefs = Rigs.NewPrefsFile();
-        try
+        PlayPaidAddOnMission(() =>
         {
-            PlayPaidAddOnMission(prefs);
             Vector3 spawn = GameObject.FindWithTag("SpecialVehicleSpawnPoint").transform.position;
             foreach (string type in new[] { "Ambulance", "WaterCarrier" })
             {
@@ -229,12 +213,7 @@ public class VehicleTests
                 Program.Run("wait 6");
                 Assert.True(vehicle == null);
             }
-        }
-        finally
-        {
-            Purchases().Remove(AddOn);
-            Close(prefs);
-        }
+        });
     }
 
     [Theory]
@@ -389,14 +368,25 @@ public class VehicleTests
     }
 
     /// <summary>
-    /// A start with the add-on paid (by test code alone) and its fifth mission played from the map.
+    /// A start with the add-on paid (by test code alone), its fifth mission played from the map and
+    /// the given play in it; then the purchase and the run's saved game go.
     /// </summary>
-    static void PlayPaidAddOnMission(string prefs)
+    static void PlayPaidAddOnMission(Action play)
     {
-        Purchases()[AddOn] = 1;
-        StartAtTheMenu(prefs, PlayedTheAddOnsFirstMissions);
-        Program.Run("click RightButton");
-        PlayAddOnMission(MissionObjective.Missions.Storm_mission5);
+        string prefs = Rigs.NewPrefsFile();
+        try
+        {
+            Purchases()[AddOn] = 1;
+            StartAtTheMenu(prefs, PlayedTheAddOnsFirstMissions);
+            Program.Run("click RightButton");
+            PlayAddOnMission(MissionObjective.Missions.Storm_mission5);
+            play();
+        }
+        finally
+        {
+            Purchases().Remove(AddOn);
+            Close(prefs);
+        }
     }
 
     /// <summary>

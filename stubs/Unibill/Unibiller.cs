@@ -1,4 +1,4 @@
-// Stand-in for the Unibill billing plugin's Unibiller: a store that answers at the end of the frame in which it was asked, not at once as no real store does, and always answers unpaid.
+// Stand-in for the Unibill billing plugin's Unibiller: a store that answers at the end of the frame in which it was asked (a real store answers later, never at once), and always answers unpaid.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
