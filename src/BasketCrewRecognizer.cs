@@ -62,11 +62,11 @@ public class BasketCrewRecognizer : MonoBehaviour
                 && other.gameObject.GetComponent<ActionPerformer>() != null && this.ladderController.CurrentState == LadderVehicleController.State.WaitForFireman)
             {
                 
-                // CurrentPerformer is set even when the unit is carrying something, which blocks
-                // further boarding until it is cleared.
-                CurrentPerformer = other.gameObject.GetComponent<ActionPerformer>();
-                if (CurrentPerformer.GetCurrentCarried() == null)
+                // CurrentPerformer is set only when the unit is not carrying anything.
+                ActionPerformer performer = other.gameObject.GetComponent<ActionPerformer>();
+                if (performer.GetCurrentCarried() == null)
                 {
+                    CurrentPerformer = performer;
 
                     CurrentPerformer.GetComponent<FollowMovementTarget>().UnitIsInLadderBasket();
                     this.orgininalPerformerParent = other.transform.parent;

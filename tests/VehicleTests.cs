@@ -65,10 +65,18 @@ public class VehicleTests
             Assert.True(ladderTruck.GetComponent<RestrictedMovement>().BlockAllMovement);
             Vector3 landing = ladder.basketPickupPoint.position;
 
-            // A fireman of the fire engine's crew steps into the basket, which takes him up.
+            // A fireman holding a hose doesn't board; once he has put it back, the basket still
+            // takes an empty-handed one up.
             Program.Run("tap " + Screen(engine.transform.position));
             Program.Run("click Disembark");
             Firefighter[] crew = StaffManager.Instance.allUnits.OfType<Firefighter>().ToArray();
+            Vector3 pump = engine.GetComponentInChildren<PumpObject>().transform.position + new Vector3(2, 0, 0);
+            Rigs.Order(crew[0], pump, 3f, "TakeHose", 3f);
+            Program.Run("drag " + Screen(crew[0].Position) + " " + Screen(landing));
+            Program.Run("wait 8");
+            Assert.Equal(LadderVehicleController.State.WaitForFireman, ladder.CurrentState);
+            Rigs.Order(crew[0], pump, 8f, "RemoveHose", 3f);
+            Assert.Null(crew[0].RelatedObject.GetComponent<ObjectCarrier>().CurrentCarried);
             Program.Run("drag " + Screen(crew[0].Position) + " " + Screen(landing));
             Program.Run("wait 8");
             Assert.Equal(LadderVehicleController.State.WaitToPickupVictim, ladder.CurrentState);
