@@ -63,7 +63,7 @@ public class BoxVolume : MonoBehaviour {
         // Destroying the mesh and material copies from an earlier enable keeps re-enabling from
         // leaving orphaned instances behind.
         if (meshInstance != null)
-            Destroy(meshInstance);
+            if (Application.isPlaying) Destroy(meshInstance); else DestroyImmediate(meshInstance);
 
         meshInstance = CreateCube();
 
@@ -71,7 +71,7 @@ public class BoxVolume : MonoBehaviour {
         meshFilter.sharedMesh = meshInstance;
 
         if (materialInstance != null)
-            Destroy(materialInstance);
+            if (Application.isPlaying) Destroy(materialInstance); else DestroyImmediate(materialInstance);
 
         var boxMeshRenderer = GetComponent<MeshRenderer>();
         // A per-object copy lets each box set its own material parameters without changing the

@@ -24,6 +24,11 @@ namespace UnityEngine
             get { return false; }
         }
 
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
         public static SystemLanguage systemLanguage
         {
             get { return SystemLanguage.English; }
