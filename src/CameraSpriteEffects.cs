@@ -26,7 +26,7 @@ public class CameraSpriteEffects : MonoBehaviour {
 					reverse = true;
 				}
 			} else {
-				explosionEffect.color = new Color(explosionEffect.color.r, explosionEffect.color.g, explosionEffect.color.b, explosionEffect.color.a - Time.deltaTime * speed);
+				explosionEffect.color = new Color(explosionEffect.color.r, explosionEffect.color.g, explosionEffect.color.b, Mathf.Max(0f, explosionEffect.color.a - Time.deltaTime * speed));
 			}
 		}
 	}
