@@ -74,7 +74,7 @@ public class CraneLifterController : MonoBehaviour
 			transform.rotation = Quaternion.Euler(tempRot);
 			break;
 		case RotationState.Undeploy:
-			if(transform.localRotation.eulerAngles.x < rotationXAtDeploy)
+			if(Mathf.DeltaAngle(rotationXAtDeploy, transform.localRotation.eulerAngles.x) < 0.0f)
 			{
 				Vector3 temp = transform.localRotation.eulerAngles;
 				temp.x += Time.deltaTime * 15.0f;
@@ -83,7 +83,7 @@ public class CraneLifterController : MonoBehaviour
 
 				// Snaps to the start value so the 15 degrees-per-second step cannot leave it
 				// overshot.
-				if(transform.localRotation.eulerAngles.x > rotationXAtDeploy)
+				if(Mathf.DeltaAngle(rotationXAtDeploy, transform.localRotation.eulerAngles.x) >= 0.0f)
 				{
 					temp.x = rotationXAtDeploy;
 					transform.localRotation = Quaternion.Euler(temp);

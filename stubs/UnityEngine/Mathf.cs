@@ -63,6 +63,15 @@ namespace UnityEngine
             return a + (b - a) * Clamp01(t);
         }
 
+        // The shortest signed turn from current to target, in degrees (-180 to 180].
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = (target - current) % 360f;
+            if (delta > 180f) delta -= 360f;
+            else if (delta <= -180f) delta += 360f;
+            return delta;
+        }
+
         public static bool Approximately(float a, float b)
         {
             return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
