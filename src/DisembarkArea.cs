@@ -168,7 +168,7 @@ public class DisembarkArea : MonoBehaviour
                 points[index] = _disembarkAreaGrid[z, x];
                 _disembarkAreaGrid[z, x].isFree = false;
                 index++;
-                if (index >= numberOfPoints - 1)
+                if (index >= numberOfPoints)
                 {
                     return points;
                 }
@@ -200,6 +200,10 @@ public class DisembarkArea : MonoBehaviour
                         return true;
                     }
                 }
+            }
+            for (int k = 0; k < index; k++)
+            {
+                points[k].isFree = true;
             }
         }
         return false;
