@@ -134,6 +134,7 @@ public class FiremanAnimator : MonoBehaviour, IObjectCarrierAnimator
 
         foreach (AnimationClip clip in _clips)
         {
+            if (clip == null) { continue; }
             targetAnimationComponent.AddClip(clip, clip.name);
         }
 
@@ -152,7 +153,7 @@ public class FiremanAnimator : MonoBehaviour, IObjectCarrierAnimator
 
             foreach (AnimationState animationState in targetAnimationComponent)
             {
-                if (animationState.name == runAnimation.name)
+                if (runAnimation != null && animationState.name == runAnimation.name)
                 {
                     animationState.speed = aaa;
                 }
