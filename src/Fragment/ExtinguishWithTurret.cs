@@ -38,7 +38,7 @@ namespace Fragment
             get
             {
                 if (_turret == null)
-                    return _turret.Turret.Range * _turret.Pump.tankPowerIncrease;
+                    return 0f;
                 else
                     return _turret.Turret.Range * _turret.Pump.tankPowerIncrease * _turret.TurretPowerMultiplier;
 
