@@ -13,7 +13,7 @@ namespace Fragment
 
     void Update()
     {
-      if (_prevTarget != target) GetComponent<Fragment.RescueMobile.GUI.HealthBar>().TargetUnit = target.Unit;
+      if (_prevTarget != target) GetComponent<Fragment.RescueMobile.GUI.HealthBar>().TargetUnit = target != null ? target.Unit : null;
       _prevTarget = target;
     }
   }

@@ -32,7 +32,7 @@ namespace Fragment.RescueMobile.GUI
       set
       {
         _targetUnit = value;
-        if (anchorToUnit)
+        if (anchorToUnit && _targetUnit != null)
         {
           Anchor.SetAnchor(_targetUnit.RelatedObject.gameObject, xOffset, yOffset, xOffset, yOffset); // Note: We need both items here or our Y offset will change when the anchor is more than 5% off the screen.
         }
