@@ -80,6 +80,12 @@ public class HudTests
         Program.Run("click FiresButton");
         Program.Run("wait 1");
         Assert.Equal(0f, Vector2.Distance(Flat(fire.transform.position), Flat(Camera.main.transform.position)), 2);
+
+        // A second tap while the view still glides to the first takes the view to the second.
+        Program.Run("click VictimsButton");
+        Program.Run("click FiresButton");
+        Program.Run("wait 1");
+        Assert.Equal(0f, Vector2.Distance(Flat(fire.transform.position), Flat(Camera.main.transform.position)), 2);
     }
 
     [Fact]

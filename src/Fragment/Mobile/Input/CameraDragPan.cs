@@ -347,6 +347,14 @@ namespace Fragment.Mobile.Input
             // LookTo has no effect in overview mode.
             if (!OverviewMode.overviewEnabled)
             {
+                // A running glide is stopped so the requested point takes over from here.
+                if (skipUpdate && toUnitPosTweener != null)
+                {
+                    toUnitPosTweener.Kill();
+                    TeleportTo(_cachedTransform.position);
+                    skipUpdate = false;
+                }
+
                 currentSelectedUnitPosition = worldPos;
                 moveToCalled = true;
 
