@@ -138,9 +138,9 @@ namespace Fragment
                 return;
             
             Vector2 delta = gesture.DeltaMove;
-            // Divides by the orthographic size, as the code states it; the pan is negated so the
+            // Scales pixels to world units from the orthographic size; the pan is negated so the
             // view follows the finger.
-            Vector3 movement = (delta.x * AxisRight + delta.y * AxisForward) / _camera.orthographicSize;
+            Vector3 movement = (delta.x * AxisRight + delta.y * AxisForward) * (2f * _camera.orthographicSize / Screen.height);
             Pan(-movement);
         }
         #endregion
