@@ -40,7 +40,7 @@ namespace Fragment
                 // Outside a game this reports unconnected.
                 return AppManager.Game.ExtinguishingSystem.IsNodeOutputConnected(_pump) ||
                     AppManager.Game.ExtinguishingSystem.IsNodeInputConnected(_pump) ||
-                        _pump.InputConnected;
+                        (_pump != null && _pump.InputConnected);
             }
             else
             {
@@ -125,8 +125,8 @@ namespace Fragment
             if (move != null && AppManager.Game != null)
             {
                 // The engine stays put while hoses are attached or units are targeting it.
-                move.BlockAllMovement = AppManager.Game.ExtinguishingSystem.IsNodeOutputConnected(_pump) ||
-                    _pump.InputConnected || CurrentTargeters > 0;
+                move.BlockAllMovement = (_pump != null && (AppManager.Game.ExtinguishingSystem.IsNodeOutputConnected(_pump) ||
+                    _pump.InputConnected)) || CurrentTargeters > 0;
             }
         }
 

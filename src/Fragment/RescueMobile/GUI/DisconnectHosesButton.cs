@@ -95,7 +95,7 @@ namespace Fragment.RescueMobile.GUI
 		{
 			// The target argument is ignored; visibility depends only on the watched pump having
 			// an output connection or a connected input.
-			gameObject.SetActive(TargetPump != null && (TargetPump.IsConnected() || TargetPump.Pump.InputConnected));
+			gameObject.SetActive(TargetPump != null && TargetPump.Pump != null && (TargetPump.IsConnected() || TargetPump.Pump.InputConnected));
 		}
 
 		void HandleSelectionChanged(Fragment.RescueMobile.SelectionSystem.Selectable selected)
