@@ -47,7 +47,7 @@ namespace Fragment
 		{
 			// False whenever no game is running, even if the pump reports a connected input.
 			return AppManager.Game != null && (AppManager.Game.ExtinguishingSystem.IsNodeOutputConnected(_pump) || AppManager.Game.ExtinguishingSystem.IsNodeInputConnected(_pump)
-					|| _pump.InputConnected);
+					|| (_pump != null && _pump.InputConnected));
 		}		
 		
 		public Pump Pump
@@ -121,8 +121,8 @@ namespace Fragment
 		
 		private void CheckMovability()
 		{
-			// Assumes _pump already exists; the block reads IsNodeOutputConnected and
-			// InputConnected on it directly.
+			// Connection state is read from _pump only when it exists; targeters alone still
+			// block movement.
 			if (transform.parent == null) return;
 			
 			var mover = transform.parent.GetComponent<RestrictedMovement>();
@@ -130,7 +130,7 @@ namespace Fragment
 			{
 				// The vehicle is locked while it feeds a hose, is being fed, or has units
 				// travelling to it.
-				mover.BlockAllMovement = AppManager.Game.ExtinguishingSystem.IsNodeOutputConnected(_pump) || _pump.InputConnected
+				mover.BlockAllMovement = (_pump != null && (AppManager.Game.ExtinguishingSystem.IsNodeOutputConnected(_pump) || _pump.InputConnected))
 					 || CurrentTargeters > 0;
 			}
 		}
