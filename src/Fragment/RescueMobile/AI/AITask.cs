@@ -68,8 +68,8 @@ namespace Fragment.RescueMobile.AI
 
         public virtual void Resume()
         {
-            // A failed task can be resumed and goes back to Active.
-            if (Status == TaskStatus.Paused || Status == TaskStatus.Failed)
+            // Only a paused task can be resumed and goes back to Active.
+            if (Status == TaskStatus.Paused)
                 Status = TaskStatus.Active;
         }
 
