@@ -92,7 +92,7 @@ namespace Fragment.RescueMobile.AI
         {
             // IsValidTarget also stores the target and its original parent and position, so it has
             // to run before anything below uses _currentTarget.
-            if (this.IsValidTarget(_currentTarget) == false || _currentState != State.Idle)
+            if (_currentState != State.Idle || this.IsValidTarget(_currentTarget) == false)
                 return;
 
             // NaN marks "no previous sample", so the first distance check in RotateTowards cannot
@@ -286,15 +286,16 @@ namespace Fragment.RescueMobile.AI
                     }
                     break;
                 case State.DropGrabble:
-                    // MoveDownward returning false means the grabble can go no lower. The state
-                    // goes straight to LiftGrabble, so Grab only runs when GrabbleTargetReached
-                    // sets it first.
+                    // MoveDownward returning false means the grabble can go no lower. The lift is
+                    // then abandoned and the crane returns to idle, so Grab only runs when
+                    // GrabbleTargetReached sets it first.
                     if (grabble.MoveDownward(Time.deltaTime, _currentTarget))
                     {
                     }
                     else
                     {
-                        _currentState = State.LiftGrabble;
+                        checkGrabble = true;
+                        _currentState = State.ReturnToIdle;
                     }
                     break;
                 case State.Grab:
@@ -505,7 +506,7 @@ namespace Fragment.RescueMobile.AI
             var movingGrabbleMonitorPosition = this.grabbleMonitor.transform.position;
             movingGrabbleMonitorPosition.y = heigthCorrectedTarget.y;
 
-            var currentPositionDistance = Vector3.Distance(ladderComponents[currentMotorIndex].transform.position, this._currentTarget.position);
+            var currentPositionDistance = Vector3.Distance(ladderComponents[currentMotorIndex].transform.position, heigthCorrectedTarget);
             var grabbleDistance = Vector3.Distance(movingGrabbleMonitorPosition,ladderComponents[currentMotorIndex].transform.position);
 
             return (currentPositionDistance > grabbleDistance);
@@ -521,6 +522,7 @@ namespace Fragment.RescueMobile.AI
             movingGrabbleMonitorPosition.y = ladderComponents[0].transform.position.y;
 
             var grabbleDistance = Vector3.Distance(movingGrabbleMonitorPosition, ladderComponents[0].transform.position);
+            target.y = moveTargetPos.y;
             return Vector3.Distance(moveTargetPos, target) > grabbleDistance;
         }
 
