@@ -57,6 +57,7 @@ namespace Fragment.RescueMobile.AI
 
         public bool Start(Vector3 position)
         {
+            IsPathValid = false;
             _path = new TransformPath();
             _prevNode = CreateNode(position);
             _path.AddNode(_prevNode);
@@ -105,6 +106,12 @@ namespace Fragment.RescueMobile.AI
             // Throws if Start or ForceNode has not created a path.
             _path.Discard();
             _path = null;
+            IsPathValid = false;
+            if (_currentNode != null)
+            {
+                GameObject.Destroy(_currentNode.gameObject);
+                _currentNode = null;
+            }
         }
 
         public bool Finish(Vector3 position)
