@@ -104,6 +104,7 @@ namespace Fragment.RescueMobile.AI
                     break;
 
                 case TaskStatus.Completed:
+                case TaskStatus.Failed:
                 case TaskStatus.Aborted:
                     CurrentTask = null;
                     break;
