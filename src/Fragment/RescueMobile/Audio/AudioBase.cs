@@ -80,7 +80,10 @@ namespace Fragment.RescueMobile.Audio
             // Music and effects keep separate saved levels; both default to 1 when nothing is
             // saved.
             float volumeLevel = gameObject.tag == "MUSIC_SOURCE" ? PlayerPrefs.GetFloat("musicValue", 1) : PlayerPrefs.GetFloat("sfxValue", 1);
-            MySource.volume = startLevel * volumeLevel;
+            if (MySource != null)
+            {
+                MySource.volume = startLevel * volumeLevel;
+            }
         }
 
         protected virtual void Start()

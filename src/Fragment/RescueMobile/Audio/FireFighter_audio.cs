@@ -11,7 +11,7 @@ namespace Fragment.RescueMobile.Audio
             base.Start();
             // Picks one clip at random per instance, so PlayCommandAccepted always plays the same
             // clip for that object.
-            MySource.clip = commandAcceptedClips[Random.Range(0, commandAcceptedClips.Length)];
+            if (MySource != null) MySource.clip = commandAcceptedClips[Random.Range(0, commandAcceptedClips.Length)];
         }
 
         public void PlayCommandAccepted()
