@@ -127,7 +127,10 @@ namespace Fragment.RescueMobile.Audio
             _instance = null;
             foreach (UnityEngine.Object obj in destroyedAssets)
             {
-                Resources.UnloadAsset(obj);
+                if (!(obj is Component) && !(obj is GameObject))
+                {
+                    Resources.UnloadAsset(obj);
+                }
             }
             destroyedAssets.Clear();
             Resources.UnloadUnusedAssets();
@@ -184,7 +187,7 @@ namespace Fragment.RescueMobile.Audio
         /// </summary>
         private void SetListenerToGround()
         {
-            if (Camera.main != null)
+            if (Camera.main != null && audioListener != null)
             {
                 // Casts through the centre of the view, up to 150 units away, and puts the
                 // listener on the first floor hit.
