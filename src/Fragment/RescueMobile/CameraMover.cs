@@ -48,10 +48,10 @@ namespace Fragment.RescueMobile
         public void StoreDefaultPosition()
         {
             IsInDefaultPosition = true;
-            // Stores the local position with the world rotation, but ResetPosition tweens both as
+            // Stores the local position and local rotation, which ResetPosition tweens as
             // local values.
             _defaultPosition = transform.localPosition;
-            _defaultRotation = transform.rotation;
+            _defaultRotation = transform.localRotation;
         }
 
         /// <summary>
