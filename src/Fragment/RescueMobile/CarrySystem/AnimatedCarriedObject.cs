@@ -50,7 +50,9 @@ namespace Fragment.RescueMobile.CarrySystem
 
         protected virtual void Awake()
         {
-            // With no component set here, setup waits until TargetAnimationComponent is assigned.
+            // With no component set here or found in children, setup waits until
+            // TargetAnimationComponent is assigned.
+            _targetAnimationComponent = _targetAnimationComponent ?? GetComponentInChildren<Animation>();
             if (_targetAnimationComponent != null)
             {
                 InitAnimationComponent();
@@ -69,6 +71,10 @@ namespace Fragment.RescueMobile.CarrySystem
 
         public void UpdateAnimation()
         {
+            if (_targetAnimationComponent == null)
+            {
+                return;
+            }
             if (CurrentCarrier == null)
             {
                 // The carried clip cross-fades in, but the not-carried clip replaces it at once.
