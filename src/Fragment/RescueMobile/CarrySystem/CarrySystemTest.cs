@@ -63,10 +63,10 @@ namespace Fragment.RescueMobile.CarrySystem
 			// current spot, not the object's old carried offset.
 			int mask = LayerTools.CreateMask(new Layer[] { Layer.Ground, Layer.Floor });
 			if (Physics.Raycast(_carrier.transform.position + Vector3.up, Vector3.down, out hit, 2f, mask))
-				oldTarget.transform.position = hit.point;
+				restoreLocation = hit.point;
 			
-			// The raycast result above is overwritten here, so the object always ends at the
-			// carrier's position after being unparented.
+			// The object ends at the ground point if one was hit, else at the
+			// carrier's position, after being unparented.
 			oldTarget.transform.parent = null;
 			oldTarget.transform.position = restoreLocation;
 		}
