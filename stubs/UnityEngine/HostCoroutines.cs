@@ -209,6 +209,11 @@ namespace UnityEngine
             }
         }
 
+        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
+        {
+            return invokes.Exists(entry => (object)entry.owner == (object)owner && entry.name == methodName);
+        }
+
         private static void RunInvokes()
         {
             List<InvokeEntry> due = new List<InvokeEntry>();

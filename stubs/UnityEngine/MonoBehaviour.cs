@@ -35,5 +35,10 @@ namespace UnityEngine
         {
             UnityHost.CancelInvokes(this, methodName);
         }
+
+        public bool IsInvoking(string methodName)
+        {
+            return UnityHost.IsInvoking(this, methodName);
+        }
     }
 }

@@ -59,9 +59,9 @@ namespace Fragment.RescueMobile {
                 if (Vector3.Distance(transform.position, movePosition) <= Time.deltaTime * IxberioStatics.copterSpeed && !loadDropped)
                 {
                     loadDropped = true;
-                    // directionOfMovement is treated as an absolute position from here on. Its y
-                    // was set to the flight height, so the exit leg stays level.
-                    movePosition = directionOfMovement;
+                    // The exit leg continues onward by the same horizontal offset as the approach,
+                    // so it stays level.
+                    movePosition = transform.position + new Vector3(directionOfMovement.x, 0, directionOfMovement.z);
                     spray.Stop();
                     for (int i = 0; i < firesWithinRange.Count; i++)
                     {
@@ -75,7 +75,7 @@ namespace Fragment.RescueMobile {
                     // The delay lets the water visually land before the damage is applied.
                     Invoke("ExtinguishFires", 1.2f);
                 }
-                else if (loadDropped && Vector3.Distance(transform.position, movePosition) <= Time.deltaTime * IxberioStatics.copterSpeed)
+                else if (loadDropped && !IsInvoking("ExtinguishFires") && Vector3.Distance(transform.position, movePosition) <= Time.deltaTime * IxberioStatics.copterSpeed)
                 {
                     Destroy(gameObject);
                 }
