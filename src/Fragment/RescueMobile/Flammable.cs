@@ -161,7 +161,7 @@ namespace Fragment.RescueMobile
 					endVal.z = rect.yMax;
 					s.Append(HOTween.To(Camera.main.transform, time, new TweenParms().Prop("position", endVal).Ease(ease)));
 					endVal.x = rect.xMax;
-					endVal.z = rect.yMin;
+					endVal.z = rect.yMax;
 					s.Append(HOTween.To(Camera.main.transform, time, new TweenParms().Prop("position", endVal).Ease(ease)));
 					endVal.x = rect.xMax;
 					endVal.z = rect.y;
