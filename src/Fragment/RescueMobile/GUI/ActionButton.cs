@@ -94,7 +94,7 @@ namespace Fragment.RescueMobile.GUI
 
     private void UpdateVisibility()
     {
-      ActionPerformer aperformer = SelectionController.ActiveInstance.CurrentSelection.GetComponent<ActionPerformer>();
+      ActionPerformer aperformer = SelectionController.ActiveInstance.CurrentSelection != null ? SelectionController.ActiveInstance.CurrentSelection.GetComponent<ActionPerformer>() : null;
       // Performers are compared by reference, so a button for another unit's action hides itself
       // even when that action can be performed.
       this.gameObject.SetActive(Action != null && Action.Performer == aperformer && Action.CanBePerformed);
