@@ -30,6 +30,7 @@ namespace Fragment.RescueMobile.GUI
 					gameObject.SetActive(
 						engine != null &&
 						engine.currentSpecialType == SupportVehicleDialog.SpecialVehicleType.Ambulance &&
+						mover != null &&
 						!mover.BlockAllMovement 
 					);               
 				}
