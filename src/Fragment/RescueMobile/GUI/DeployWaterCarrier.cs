@@ -28,6 +28,7 @@ namespace Fragment.RescueMobile.GUI
 					gameObject.SetActive(
 						engine != null &&
 						engine.currentSpecialType == SupportVehicleDialog.SpecialVehicleType.WaterCarrier &&
+						mover != null &&
 						!mover.BlockAllMovement 
 					);
 				}

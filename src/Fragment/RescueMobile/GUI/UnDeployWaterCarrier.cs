@@ -33,6 +33,7 @@ namespace Fragment.RescueMobile.GUI
 					gameObject.SetActive(
 						engine != null &&
 						engine.currentSpecialType == SupportVehicleDialog.SpecialVehicleType.WaterCarrier &&
+						mover != null &&
 						mover.BlockAllMovement 
 					);               
 				}
