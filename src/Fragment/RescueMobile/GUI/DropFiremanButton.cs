@@ -30,11 +30,12 @@ namespace Fragment.RescueMobile.GUI
 						UnityEngine.Debug.LogError("DropFiremanButton::UpdateVisibility -mover null");
 					}
 
-					// If the selection has no fire engine component, the ladder check throws.
+					// If the selection has no fire engine component, the button stays hidden.
 					gameObject.SetActive(
                     	obj != null &&
                         mover != null &&
                         mover.BlockAllMovement &&
+                        engine != null &&
                         engine._ladderController != null &&
                         engine._ladderController.CheckErrorStatus() &&
 						!engine._ladderController.IsIdle()
