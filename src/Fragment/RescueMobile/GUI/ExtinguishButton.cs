@@ -20,6 +20,11 @@ namespace Fragment.RescueMobile.GUI
 
 		private void OnDestroy()
 		{
+			if (_ai != null)
+			{
+				_ai.TaskChanged -= HandleTaskChanged;
+				_ai = null;
+			}
 		}
 
 		void HandleTaskChanged(IUnitTask obj)
