@@ -111,7 +111,11 @@ namespace Fragment.RescueMobile.GUI
         void UnregisterEventHandlers()
         {
             SelectionController.ActiveInstance.SelectionChanged -= HandleSelectionChanged;
-            _movementTarget.StatusChanged -= UpdateVisibility;
+            if (_movementTarget != null)
+                _movementTarget.StatusChanged -= UpdateVisibility;
+
+            if (_buttons == null)
+                return;
 
             foreach (var button in _buttons)
             {
@@ -173,11 +177,13 @@ namespace Fragment.RescueMobile.GUI
         
         void UpdateButtons()
         {
+            var selected = SelectionController.ActiveInstance.CurrentSelection;
+            // With no selection (only when onlyShowWhenSelected is false) the buttons follow this
+            // menu's own engine.
+            Transform target = selected != null ? selected.transform : _targetTransform;
             foreach (var button in _buttons)
             {
-                // Only called when visible, which in both branches means a selection exists unless
-                // onlyShowWhenSelected is false.
-                button.UpdateVisibility(SelectionController.ActiveInstance.CurrentSelection.transform);
+                button.UpdateVisibility(target);
             }
             // Repositions after the buttons toggle so hidden buttons leave no gaps.
             buttonGrid.Reposition();
