@@ -40,12 +40,14 @@ namespace Fragment.RescueMobile.GUI {
 					{
 						this.meshRenderer.material = mat.customMaterial;
 
-                        for (int i = 0; i < meshRenderer.materials.Length; i++)
+                        Material[] slotMaterials = meshRenderer.sharedMaterials;
+                        for (int i = 0; i < slotMaterials.Length; i++)
                         {
-                            // Renderer.materials returns a copy, so writing into it here does not
-                            // change the renderer; only the assignment above takes effect.
-                            this.meshRenderer.materials[i] = mat.customMaterial;
+                            // The renderer hands out a copy of its material array, so the slots
+                            // are filled in a local array and assigned back below.
+                            slotMaterials[i] = mat.customMaterial;
                         }
+                        this.meshRenderer.materials = slotMaterials;
 
                         if (customization == CustomizingMenu.UnitCustomizations.US)
                         {
