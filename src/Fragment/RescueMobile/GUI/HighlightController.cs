@@ -87,7 +87,9 @@ namespace Fragment.RescueMobile.GUI
     public void SetHighlight(string id, bool isActive)
     {
       if (isActive)
-        _activeHighlights.Add(id);
+      {
+        if (!_activeHighlights.Contains(id)) _activeHighlights.Add(id);
+      }
       else
         _activeHighlights.Remove(id);
 
