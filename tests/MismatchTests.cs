@@ -1,5 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using Fragment.RescueMobile.GUI;
 using UnityEngine;
 using Xunit;
 
@@ -26,5 +29,31 @@ public class MismatchTests
         double stored = double.Parse(PlayerPrefs.GetString("firstRunDate", string.Empty));
         Assert.Equal(new DateTime(2025, 3, 1), DateTime.FromOADate(stored));
         Assert.Equal(4, PlayerPrefs.GetInt("serializedDataVersion", 0));
+    }
+
+    /// <summary>
+    /// A first-run date saved with a decimal point is read on a device whose numbers use a comma:
+    /// the menu's news ticker still shows it.
+    /// </summary>
+    [Fact]
+    public void NewsTickerReadsTheFirstRunDateUnderAnotherNumberFormat()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        Rigs.StartProcess(Rigs.NewPrefsFile());
+        PlayerPrefs.SetString("firstRunDate", "45000.5");
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+        try
+        {
+            Scenes.Register();
+            Application.LoadLevel(1);
+            UnityHost.Run(3f);
+
+            string date = DateTime.FromOADate(45000.5).ToString(NewsRotator.DateFormat());
+            Assert.Contains(UnityEngine.Object.FindObjectOfType<NewsRotator>().GetComponentsInChildren<UILabel>(), l => l.text.Contains(date));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }

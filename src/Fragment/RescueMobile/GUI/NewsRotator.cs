@@ -3,6 +3,7 @@ using Fragment.RescueMobile.Localization;
 using Fragment.RescueMobile.Tracking;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using Holoville.HOTween;
 
 namespace Fragment.RescueMobile.GUI {
@@ -57,7 +58,7 @@ namespace Fragment.RescueMobile.GUI {
             // Dates are stored as OLE Automation numbers. If the value does not parse as a number,
             // it is read as a date string instead.
             try {
-                firstLaunchDate = DateTime.FromOADate(double.Parse(firstLaunch));
+                firstLaunchDate = DateTime.FromOADate(double.Parse(firstLaunch.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture));
             } catch(Exception) {
                 firstLaunchDate = DateTime.Parse(firstLaunch);
             }
@@ -75,7 +76,7 @@ namespace Fragment.RescueMobile.GUI {
                     string missionData = PlayerPrefs.GetString("Level_" + mission.mission.ToString() + "_passedDate", DateTime.Now.ToOADate().ToString());
                     DateTime passedTime = DateTime.Now;
                     try {
-                        passedTime = DateTime.FromOADate(double.Parse(missionData));
+                        passedTime = DateTime.FromOADate(double.Parse(missionData.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture));
                     } catch(Exception) {
                         passedTime = DateTime.Parse(missionData);
                     }
