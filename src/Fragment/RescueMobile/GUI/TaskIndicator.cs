@@ -15,6 +15,7 @@ namespace Fragment.RescueMobile.GUI
             get { return _task; }
             set
             {
+                UnregisterEventHandlers();
                 _task = value;
                 RegisterEventHandlers();
             }
@@ -26,7 +27,7 @@ namespace Fragment.RescueMobile.GUI
 
         private void RegisterEventHandlers()
         {
-            // Drops the old task's handler first so reassigning Task never leaves two
+            // Drops the current task's handler first so registering again never leaves two
             // subscriptions.
             UnregisterEventHandlers();
             if (_task != null)
