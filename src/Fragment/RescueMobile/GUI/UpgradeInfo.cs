@@ -145,12 +145,12 @@ namespace Fragment.RescueMobile.GUI
 	
 		/// <summary>
 		/// A null or empty dictionary never turns isRequired on, and a later call with
-		/// isRequirement false never turns it off. Only OnDisable resets it. The dictionary is
-		/// stored by reference.
+		/// isRequirement false never turns it off. Only OnDisable resets it. A non-null dictionary
+		/// is stored by reference.
 		/// </summary>
 		public void SetRequiredTruckUpgradeValues(Dictionary<FireTruckUpgrades, float> values, bool isRequirement)
 		{
-			truckUpgradesValues = values;
+			truckUpgradesValues = values ?? new Dictionary<FireTruckUpgrades, float>();
 			if (values != null && values.Count > 0 && isRequirement) {
 				isRequired = true;
 			}
@@ -158,7 +158,7 @@ namespace Fragment.RescueMobile.GUI
 
 		public void SetRequiredFighterUpgradeValues(Dictionary<FirefighterUpgrades, float> values, bool isRequirement)
 		{
-			fighterUpgradesValues = values;
+			fighterUpgradesValues = values ?? new Dictionary<FirefighterUpgrades, float>();
 			if (values != null && values.Count > 0 && isRequirement) {
 				isRequired = true;
 			}
