@@ -62,6 +62,7 @@ namespace Fragment.RescueMobile
 		{
 			// Removing a solved dependency shortens the list, so ZoomToFirstDependency moves on to
 			// the next unsolved one.
+			obj.DependencySolved -= item_DependencySolved;
 			if (dependencies != null)
 				dependencies.Remove(obj);
 		}
@@ -93,8 +94,7 @@ namespace Fragment.RescueMobile
 		}
 
 		/// <summary>
-		/// The force flag is never reset, so EnableObject cannot show the GUI object again
-		/// afterwards.
+		/// The force flag stays set until EnableObject is called, which shows the GUI object again.
 		/// </summary>
 		public void DisableObject()
 		{
@@ -104,6 +104,7 @@ namespace Fragment.RescueMobile
 
 		public void EnableObject()
 		{
+			wasForceDisabled = false;
 			OnEnable();
 		}
 
