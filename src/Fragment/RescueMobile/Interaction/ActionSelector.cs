@@ -136,7 +136,7 @@ namespace Fragment.RescueMobile.Interaction
 				// fires.
 				_selectedAction = value;
 				RecheckTargets();
-				if (ActionSelected != null) ActionSelected(value);
+				if (_selectedAction == value && ActionSelected != null) ActionSelected(value);
 			}
 		}
 		/// <summary>
