@@ -93,7 +93,10 @@ namespace Fragment.RescueMobile
         public void End()
         {
             if (_renderer != null)
+            {
+                GameObject.Destroy(_renderer.sharedMaterial);
                 GameObject.Destroy(_renderer.gameObject);
+            }
             // Clearing the reference makes the setters skip the renderer and lets a later Start
             // build a new one.
             _renderer = null;
