@@ -131,7 +131,7 @@ namespace Fragment.RescueMobile
 
         void Update()
         {
-            if ( !sendProgressMessage )
+            if ( !sendProgressMessage || _loadOperation == null )
             {
                 return;
             }
