@@ -69,7 +69,7 @@ namespace Fragment.RescueMobile.Localization
 			grid.Reposition();
 		}
 		
-		private void OnDestoy()
+		private void OnDestroy()
 		{
 			foreach(LanguageSelectionItem item in languageItems)
 			{
