@@ -75,6 +75,7 @@ namespace Fragment.RescueMobile
             Highlights.DisableHighlight("BackButton");
             Highlights.DisableHighlight("OpenUpgradeMenu");
             Highlights.DisableHighlight("BuyUpgradeButton");
+            Highlights.DisableHighlight("UpgradeFireFighters");
         }
     }
 }
