@@ -184,8 +184,11 @@ namespace Fragment.RescueMobile
 				LevelStartArguments arguments = ob.GetComponent<LevelStartArguments>();
 				if (arguments.startLevelAsRandom)
 				{
-					// This dereferences missionLog even when no help window was found.
-					missionLog.Show(false);
+					// The backlog is hidden only when a help window was found.
+					if (missionLog != null)
+					{
+						missionLog.Show(false);
+					}
 					if (disablingObjects != null)
 					{
 						foreach (ObjectsToDisable o in disablingObjects)
@@ -1250,9 +1253,8 @@ namespace Fragment.RescueMobile
 	
 		public void EnableCorrectTrigger() 
 		{			
-			// This returns only when both conditions are true, so a null phaseTriggerParent while
-			// running throws in the loop.
-			if (MissionRunning == false && phaseTriggerParent == null)
+			// Without a trigger parent there is nothing to toggle.
+			if (phaseTriggerParent == null)
 				return;
 
 			for (int a = 0; a < phaseTriggerParent.transform.childCount; a++)
@@ -1660,7 +1662,8 @@ namespace Fragment.RescueMobile
 			}
 			else
 			{
-				missionLog = GameObject.FindGameObjectWithTag("TutorialHelpWindow").GetComponent<MissionBackLog>();
+				GameObject helpWindow = GameObject.FindGameObjectWithTag("TutorialHelpWindow");
+				if (helpWindow != null) missionLog = helpWindow.GetComponent<MissionBackLog>();
 				if (missionLog != null)
 				{
 					missionLog.gameObject.SetActive(false);
