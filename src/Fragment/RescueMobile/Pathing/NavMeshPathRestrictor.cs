@@ -7,7 +7,7 @@ namespace Fragment.RescueMobile.Pathing
         /// <summary>
         /// The mask is looked up once, when the class is first used.
         /// </summary>
-        private static readonly int DefaultWalkableMask = NavMesh.GetNavMeshLayerFromName("default");
+        private static readonly int DefaultWalkableMask = 1 << NavMesh.GetNavMeshLayerFromName("default");
         private const float DefaultMaxDistance = 0.5f;
 
         public NavMeshPathRestrictor(float maxDistance = DefaultMaxDistance)
