@@ -26,8 +26,9 @@ namespace Fragment.RescueMobile
 			label.text = arg2;
 			label.effectStyle = UILabel.Effect.Shadow;
 
-			// Earlier pending hides are not cancelled, so a newer label can be hidden before its
+			// Earlier pending hides are cancelled, so a newer label is shown for its
 			// full timeout.
+			CancelInvoke("HideAfterTimeout");
 			Invoke("HideAfterTimeout", MattisStatics.powerUpTextTimeout);
 		}
 
