@@ -25,6 +25,9 @@ namespace Fragment.RescueMobile
 
         void OnDestroy()
         {
+            if (_selectionSystem != null)
+                UnregisterEventHandlers();
+
             // The indicators are destroyed along with this, so they cannot outlive it.
             if (movementRangeIndicator != null)
                 Destroy(movementRangeIndicator.gameObject);
