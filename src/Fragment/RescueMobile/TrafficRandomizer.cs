@@ -37,7 +37,7 @@ namespace Fragment.RescueMobile
             {
                 if(i == 0)
                 {
-                    firstHeading = paths[path].transform;
+                    firstHeading = paths[path].transform.GetChild(i);
                 }
                 positions[i] = paths[path].transform.GetChild(i).position;
             }
@@ -47,7 +47,7 @@ namespace Fragment.RescueMobile
             spawnedGraphics.transform.localScale = new Vector3(2, 2, 2);
             // Tilts the model by -90 degrees about X to stand upright inside the spawned parent,
             // while the parent follows the path.
-            spawnedGraphics.transform.rotation = Quaternion.Euler(new Vector3(-90, 0, 0));
+            spawnedGraphics.transform.localRotation = Quaternion.Euler(new Vector3(-90, 0, 0));
             spawnedGraphics.AddComponent<FindAndRotateWheels>();
             spawned.transform.position = positions[0];
             try
