@@ -2,7 +2,7 @@
  * Adapts the static Unit selection to two selection-controller interfaces: one exposes the
  * selected Unit and one its related UnitObject. Both read and write the single shared
  * Unit.SelectedUnit. The constructor forwards Unit's static SelectionChanged to this instance's
- * event, and CleanUp clears the selection.
+ * event, and CleanUp clears the selection and stops forwarding.
  */
 using System;
 using UnityEngine;
@@ -32,7 +32,7 @@ namespace Fragment.RescueMobile
 
         UnitObject ISelectionController<UnitObject>.CurrentSelection
         {
-            get { return Unit.SelectedUnit.RelatedObject; }
+            get { return Unit.SelectedUnit != null ? Unit.SelectedUnit.RelatedObject : null; }
             set
             {
                 // A null object clears the selection; otherwise the object's CurrentUnit becomes
@@ -63,6 +63,7 @@ namespace Fragment.RescueMobile
         public void CleanUp()
         {
             Unit.SelectedUnit = null;
+            Unit.SelectionChanged -= HandleSelectionChanged;
         }
 
 
