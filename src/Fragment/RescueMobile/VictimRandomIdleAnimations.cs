@@ -57,6 +57,8 @@ namespace Fragment.RescueMobile
 			
 			if (carriedAnimator == null)
 				carriedAnimator = GetComponent<AnimatedCarriedObject>();
+			if (carriedAnimator == null)
+				return;
 			
 			// Each call spawns another model under this transform and makes it the animation
 			// target; earlier models are left in place.
