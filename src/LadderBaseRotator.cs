@@ -25,7 +25,7 @@ public class LadderBaseRotator : LadderMotorBase
             firstRotate = false;
             if (difference.y > 180)
             {
-                rotateToPositive = true;
+                rotateToPositive = false;
             }
             else if (difference.y < 0 && difference.y > -180)
             {
