@@ -96,7 +96,7 @@ public class LadderTiltBoomUp : LadderMotorBase
         // target.
         if (_state == RotateState.MonitorBasket && _currentTarget != null && basket != null)
         {
-            while (basket.position.y > _currentTarget.transform.position.y)
+            if (basket.position.y > _currentTarget.transform.position.y)
             {
                 transform.Rotate(new Vector3(Time.deltaTime, 0, 0));
             }
