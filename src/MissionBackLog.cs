@@ -70,7 +70,7 @@ public class MissionBackLog : MonoBehaviour
     internal void Show(bool p)
     {
         // Stops a running slide so two tweens do not pull the bar in opposite directions.
-        HOTween.Kill(missionLineParent);
+        HOTween.Kill(missionLineParent.transform);
         missionLogBtn.gameObject.SetActive(!p);
         float time = 1f;
         if (p)
