@@ -71,7 +71,7 @@ public class Pump : ExtinguishantConnectionPoint
 
         // The sound plays only on the frame the amount crosses to zero; an already empty tank
         // stays silent.
-        if (extinguishantBeforeConsume > ExtinguishantAmount && ExtinguishantAmount <= 0)
+        if (extinguishantBeforeConsume > 0 && ExtinguishantAmount <= 0)
         {
             AudioManager.Instance.PlayGeneralSound(
                GeneralNotificationSound.Command.TankEmpty);
