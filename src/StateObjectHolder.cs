@@ -409,6 +409,8 @@ public abstract class StateObjectHolder : MonoBehaviour
 
             _stateRelatedObjectParent = go.transform;
 
+            _stateRelatedObjectParent.parent = transform;
+
             _stateRelatedObjectParent.localPosition = Vector3.zero;
 
             _stateRelatedObjectParent.localScale = Vector3.one;
@@ -440,8 +442,9 @@ public abstract class StateObjectHolder : MonoBehaviour
 
     private void DeleteObjects()
     {
-        // Only forgets the registration; the object itself is already being destroyed.
-        RemoveFromDictionary(CurrentGameState);
+        // Only forgets this object's own registration; the object itself is already being destroyed.
+        if (object.ReferenceEquals(GetObjectsRelatedToState(CurrentGameState), gameObject))
+            RemoveFromDictionary(CurrentGameState);
     }
     #endregion
 
