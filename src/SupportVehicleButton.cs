@@ -37,7 +37,7 @@ public class SupportVehicleButton : MonoBehaviour
 
     void ActiveInstance_SelectionChanged(Selectable obj)
     {
-        // A null selection leaves the highlight as it was.
+        // A null selection clears the highlight.
         if (obj != null)
         {
             if (obj.tag == "SupportVehicle")
@@ -57,6 +57,10 @@ public class SupportVehicleButton : MonoBehaviour
             {
                 SetSelectedSprite(false);
             }
+        }
+        else
+        {
+            SetSelectedSprite(false);
         }
     }
 
