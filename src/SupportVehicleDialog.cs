@@ -125,6 +125,11 @@ public class SupportVehicleDialog : MonoBehaviour
         if (currentType == SpecialVehicleType.None)
         {
             GameObject spawnpoint = GameObject.FindGameObjectWithTag("SpecialVehicleSpawnPoint");
+            if (spawnpoint == null)
+            {
+                SetButtonsEnabled(true);
+                return;
+            }
             currentType = vType;
             if (spawnpoint != null)
             {
