@@ -34,7 +34,8 @@ public class TireMudThrower : MonoBehaviour {
     void target_StatusChanged(){
         if (_currentTarget != null){
             for (int i=0;i<particles.Length;i++)
-                particles[i].gameObject.SetActive (_currentTarget.IsMoving);
+                if (particles[i] != null)
+                    particles[i].gameObject.SetActive (_currentTarget.IsMoving);
         }
     }
 
