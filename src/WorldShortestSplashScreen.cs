@@ -73,7 +73,8 @@ public class WorldShortestSplashScreen: MonoBehaviour
             _startNotified = true;
             ReadyToLaunch();
             // The later StartGame call below then does nothing, because _isLoading is already set.
-            StartGame();
+            if (obbReady)
+                StartGame();
         }
         if (obbReady)
             StartGame();
@@ -107,7 +108,7 @@ public class WorldShortestSplashScreen: MonoBehaviour
         {
             if (obbReady)
                 StartGame();
-            else if (!downloadStarted){
+            else if (!downloadStarted && !IsInvoking("CheckObbStatus")){
                 StartObbDownload();
             }
         }
@@ -121,7 +122,8 @@ public class WorldShortestSplashScreen: MonoBehaviour
         {
             _startNotified = true;
             ReadyToLaunch();
-            StartGame();			
+            if (obbReady)
+                StartGame();
         }
     }
 
