@@ -107,7 +107,7 @@ namespace Fragment.RescueMobile.AI
             }
         }
 
-        void OnDestoy()
+        void OnDestroy()
         {
             crewInBasket.onBoardStatusChanged -= OnBoardStatusChanged;
             crewInBasket.criticalErrorCleared -= CurrentCriticalColliderCleared;
