@@ -54,22 +54,22 @@ public class ChildWatcher : MonoBehaviour {
             // ResetPosition (NGUI function) moves the scrollview to its correct position and also moves the Slider to the right position.
             //also , hop it's not a massive performance hit.
 
-            float vvv = -1.0f;
+            float scrollValue = -1.0f;
 
             if (scrollView.verticalScrollBar != null)
             {
                 // -1 marks that no scrollbar value was read; ResetPosition moves the scrollbar, so
                 // the saved value is written back afterwards.
-                vvv = (scrollView.verticalScrollBar.value);
+                scrollValue = (scrollView.verticalScrollBar.value);
             }
 
             scrollView.ResetPosition();
 
             if (scrollView.verticalScrollBar != null)
             {
-                if (vvv >= 0)
+                if (scrollValue >= 0)
                 {
-                    scrollView.verticalScrollBar.value = vvv;
+                    scrollView.verticalScrollBar.value = scrollValue;
                 }
             }
 
@@ -97,11 +97,11 @@ public class ChildWatcher : MonoBehaviour {
                 // ResetPosition (NGUI function) moves the scrollview to its correct position and also moves the Slider to the right position.
                 //also , hop it's not a massive performance hit.
 
-                float vvv = -1.0f;
+                float scrollValue = -1.0f;
 
                 if (scrollView.verticalScrollBar != null)
                 {
-                    vvv = (scrollView.verticalScrollBar.value);
+                    scrollValue = (scrollView.verticalScrollBar.value);
                 }
 
                 scrollView.ResetPosition();
@@ -110,9 +110,9 @@ public class ChildWatcher : MonoBehaviour {
 
                 if (scrollView.verticalScrollBar != null)
                 {
-                    if (vvv >= 0)
+                    if (scrollValue >= 0)
                     {
-                        scrollView.verticalScrollBar.value = vvv;
+                        scrollView.verticalScrollBar.value = scrollValue;
                     }
                 }
 

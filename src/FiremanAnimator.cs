@@ -143,19 +143,19 @@ public class FiremanAnimator : MonoBehaviour, IObjectCarrierAnimator
             // Run playback speed starts at 0.6 and rises with "unitStr". For example, with unitStr
             // 1 the ratio is 1 - 1/2 = 0.5, times 0.4 gives 0.2, so the speed is 0.8. The result
             // is capped at 1.
-            var aaa = (1f - tempStartSpeed / (tempStartSpeed * (1f + CurrencyUtility.GetFloat("unitStr", 0f)))) * 0.4f;
+            var runSpeed = (1f - tempStartSpeed / (tempStartSpeed * (1f + CurrencyUtility.GetFloat("unitStr", 0f)))) * 0.4f;
             
-            aaa = 0.6f + aaa;
-            if(aaa > 1)
+            runSpeed = 0.6f + runSpeed;
+            if(runSpeed > 1)
             {
-                aaa = 1f;
+                runSpeed = 1f;
             }
 
             foreach (AnimationState animationState in targetAnimationComponent)
             {
                 if (runAnimation != null && animationState.name == runAnimation.name)
                 {
-                    animationState.speed = aaa;
+                    animationState.speed = runSpeed;
                 }
             }
     }

@@ -432,7 +432,7 @@ public class MenuRotator : MonoBehaviour
 
         float fraction = (float)IxberioStatics.maxRankVictimsFires / (float)IxberioStatics.maxAmountOfRanks;
 
-        int hugos = (int)fraction - totalFires % (int)fraction;
+        int pointsToNextRank = (int)fraction - totalFires % (int)fraction;
         currentRank = totalFires / (int)fraction;
 
         string diffName = "rank";
@@ -481,7 +481,7 @@ public class MenuRotator : MonoBehaviour
         }
         else
         {
-            this.rankPointsToNext.SetLocalizedText(LocalizationSheets.Sheet.Menus, "RANK_POINTS_NEXT", hugos);
+            this.rankPointsToNext.SetLocalizedText(LocalizationSheets.Sheet.Menus, "RANK_POINTS_NEXT", pointsToNextRank);
         }
         int previousRank = PlayerPrefs.GetInt("previousRank", -1);
         this.rankParent.gameObject.SetActive(false);

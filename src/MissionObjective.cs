@@ -499,7 +499,7 @@ public class MissionObjective : MonoBehaviour
 			rdBackground = MissionObjective.Missions.None;
 		}
 
-		MissionDescription tmp = new MissionDescription(
+		MissionDescription randomMission = new MissionDescription(
 			Language.Get("MISSION_RANDOM", LocalizationSheets.GetName(LocalizationSheets.Sheet.Missions)),
 			missionText,
 			(int)(IxberioStatics.defaultMissionTime / 60f),
@@ -521,9 +521,9 @@ public class MissionObjective : MonoBehaviour
 			rdBackground,
 				MissionObjective.Characters.None);
 
-		tmp.isRandom = true;
+		randomMission.isRandom = true;
 
-		return tmp;
+		return randomMission;
 	}
 
 	/// <summary>

@@ -83,8 +83,8 @@ namespace Fragment
             {
                 // The distance is measured from the vehicle's movement target, so a victim out of
                 // reach of where the vehicle is heading is rejected.
-                FollowMovementTarget fucker = _mover.GetComponent<FollowMovementTarget>();
-                if(fucker != null && fucker.Target != null && Vector3.Distance(fucker.Target.transform.position, target.position) > _ladderController.MaxRange())
+                FollowMovementTarget follower = _mover.GetComponent<FollowMovementTarget>();
+                if(follower != null && follower.Target != null && Vector3.Distance(follower.Target.transform.position, target.position) > _ladderController.MaxRange())
                 {
                     isValid = false;
                 }

@@ -104,9 +104,9 @@ namespace Fragment.RescueMobile {
 			// SetCustomColors. A stored colour id with no match in colorMap leaves the material
 			// colour unchanged.
 			for (int i = 1; i <= 2; ++i) {
-				var i2 = (CustomizingMenu.UsableColors)PlayerPrefs.GetInt("vehicle_" + (CustomizingMenu.VehicleCustomizations)i + "_Cl", 0);
+				var savedColor = (CustomizingMenu.UsableColors)PlayerPrefs.GetInt("vehicle_" + (CustomizingMenu.VehicleCustomizations)i + "_Cl", 0);
 				foreach(var c in CustomizingMenu.colorMap) {
-					if(c.colorId == i2) {
+					if(c.colorId == savedColor) {
 						SetCustomColors((CustomizingMenu.VehicleCustomizations)i, c.customColor);
 						break;
 					}

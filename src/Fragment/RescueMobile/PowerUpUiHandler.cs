@@ -19,11 +19,11 @@ namespace Fragment.RescueMobile
 			}
 		}
 
-		void pu_PowerUpGiven (GameObject arg1, string arg2)
+		void pu_PowerUpGiven (GameObject powerUpObject, string text)
 		{
 			label.gameObject.SetActive(true);
-			label.SetAnchor(arg1, -100, 0, 100, 80);
-			label.text = arg2;
+			label.SetAnchor(powerUpObject, -100, 0, 100, 80);
+			label.text = text;
 			label.effectStyle = UILabel.Effect.Shadow;
 
 			// Earlier pending hides are cancelled, so a newer label is shown for its
