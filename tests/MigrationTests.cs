@@ -10,7 +10,7 @@ using Xunit;
 /// Saved data that the menu migrates from an older data version.
 /// </summary>
 [Collection("engine")]
-public class MismatchTests
+public class MigrationTests
 {
     /// <summary>
     /// The save-data migration (data version 3 to 4) turns the stored first-run date into an
