@@ -6,6 +6,7 @@
 using UnityEngine;
 using Fragment.RescueMobile;
 using Fragment.RescueMobile.FireSimulation;
+using Fragment.Utility;
 
 public class FlammableObject : WarmableObject
 {
@@ -41,7 +42,7 @@ public class FlammableObject : WarmableObject
 		OriginalMass = Mass;
 
 		FireManager.Instance.flammableObjects.Add(this);
-		gameObject.layer = 14;
+		gameObject.layer = LayerTools.ToInt(Layer.Fire);
 
 	    if (collider != null)
 	        collider.isTrigger = true;

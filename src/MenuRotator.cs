@@ -151,7 +151,7 @@ public class MenuRotator : MonoBehaviour
             if (this._missionButtonPool == null)
             {
                 this._missionButtonPool = new GameObject("ButtonPool").AddComponent<GameObjectPool>();
-                this._missionButtonPool.gameObject.layer = 8;
+                this._missionButtonPool.gameObject.layer = LayerTools.ToInt(Layer.GUI);
                 //Add the pool to the scene
                 this._missionButtonPool.transform.Reparent(transform);
             }

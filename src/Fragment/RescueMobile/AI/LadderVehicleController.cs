@@ -6,8 +6,8 @@ namespace Fragment.RescueMobile.AI
     public class LadderVehicleController : MonoBehaviour
     {
         /// <summary>
-        /// The ordinal order is relied upon: states advance with ++, and comparisons against 1, 2,
-        /// 6 and 10 below pick groups of states.
+        /// The ordinal order is relied upon: states advance with ++, and the comparisons below
+        /// pick groups of states.
         /// </summary>
         public enum State
         {
@@ -92,11 +92,11 @@ namespace Fragment.RescueMobile.AI
             // Cancel works only up to WaitToPickupVictim, and once until the cycle returns to
             // Idle. Before RaiseBasket, nothing is extended, so it just raises and idles; later it
             // retracts first.
-            if (!cancelCalled && (int)CurrentState <= 6)
+            if (!cancelCalled && CurrentState <= State.WaitToPickupVictim)
             {
                 cancelCalled = true;
                 Debug.LogError("LadderVehicleController::CancelDeployment");
-                if ((int) CurrentState <= 2)
+                if (CurrentState <= State.WaitForFireman)
                 {
                     CurrentState = State.ReturnToIdle;
                 }
@@ -159,7 +159,7 @@ namespace Fragment.RescueMobile.AI
 					}
 					// Still lowering means nothing is extended, so return straight to idle; while
 					// moving forward, retract.
-					if ((int) CurrentState <= 1)
+					if (CurrentState <= State.LowerToPickUpFirefighter)
 					{
 						CurrentState = State.ReturnToIdle;
 					}
@@ -318,14 +318,14 @@ namespace Fragment.RescueMobile.AI
                 delta *= 2;
             }
             // Supports extend in every active state and retract in Idle and ReturnToIdle.
-            if ((int)CurrentState >= 1 && (int)CurrentState < 10)
+            if (CurrentState >= State.LowerToPickUpFirefighter && CurrentState < State.ReturnToIdle)
             {
                 for (int i = 0; i < supportMovers.Count; ++i)
                 {
                     supportMovers[i].MoveForward(delta);
                 }
             }
-            if(CurrentState == State.ReturnToIdle || (int) CurrentState == 0)
+            if(CurrentState == State.ReturnToIdle || CurrentState == State.Idle)
             {
                 for (int i = 0; i < supportMovers.Count; ++i)
                 {
@@ -463,7 +463,7 @@ namespace Fragment.RescueMobile.AI
 
  		internal bool CanCancel () {
 			// Matches the range CancelDeployment accepts, without Idle.
-			return (int)CurrentState <= 6 && (int)CurrentState > 0;
+			return CurrentState <= State.WaitToPickupVictim && CurrentState > State.Idle;
 		}
                 
 	}

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using Fragment.RescueMobile.Localization;
+using Fragment.Utility;
 using Fragment.Utility.TransformExtensions;
 
 namespace Fragment.RescueMobile.GUI {
@@ -129,8 +130,8 @@ namespace Fragment.RescueMobile.GUI {
         private GameObjectPool CreatePool(string name) {
             GameObjectPool pool = new GameObject(name).AddComponent<GameObjectPool>();
             pool.transform.Reparent(transform);
-            // Layer 8 keeps pooled icons on the same layer the rest of this UI uses.
-            pool.gameObject.layer = 8;
+            // The GUI layer keeps pooled icons on the same layer the rest of this UI uses.
+            pool.gameObject.layer = LayerTools.ToInt(Layer.GUI);
             return pool;
         }
 
