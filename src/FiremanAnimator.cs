@@ -138,12 +138,10 @@ public class FiremanAnimator : MonoBehaviour, IObjectCarrierAnimator
             targetAnimationComponent.AddClip(clip, clip.name);
         }
 
-            var tempStartSpeed = IxberioStatics.firefighterStrenghtStart;
-
             // Run playback speed starts at 0.6 and rises with "unitStr". For example, with unitStr
             // 1 the ratio is 1 - 1/2 = 0.5, times 0.4 gives 0.2, so the speed is 0.8. The result
             // is capped at 1.
-            var runSpeed = (1f - tempStartSpeed / (tempStartSpeed * (1f + CurrencyUtility.GetFloat("unitStr", 0f)))) * 0.4f;
+            var runSpeed = (1f - IxberioStatics.firefighterStrenghtStart / (IxberioStatics.firefighterStrenghtStart * (1f + CurrencyUtility.GetFloat("unitStr", 0f)))) * 0.4f;
             
             runSpeed = 0.6f + runSpeed;
             if(runSpeed > 1)

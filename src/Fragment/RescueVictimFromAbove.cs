@@ -68,9 +68,7 @@ namespace Fragment
         public override bool IsPotentialTarget(GameObject target)
         {
             VictimObject victim = target.GetComponent<VictimObject>();
-            bool result = victim != null && !victim.Victim.IsStable && !victim.IsCarried && _ladderController.CheckForVictims(target.transform);
-
-            return result;
+            return victim != null && !victim.Victim.IsStable && !victim.IsCarried && _ladderController.CheckForVictims(target.transform);
         }
 
         protected override bool IsValidTarget(Transform target)

@@ -116,7 +116,6 @@ public class UITable : MonoBehaviour
                 max = Vector3.Max(max, hi);
             }
         }
-        Bounds bounds = new Bounds((min + max) * 0.5f, max - min);
-        return bounds;
+        return new Bounds((min + max) * 0.5f, max - min);
     }
 }

@@ -193,9 +193,8 @@ namespace Fragment.RescueMobile
                 if (reversedCount)
                 {
                     float temp = min;
-                    float temp2 = max;
 
-                    min = 1 - temp2;
+                    min = 1 - max;
                     max = 1 - temp;
                 }
 

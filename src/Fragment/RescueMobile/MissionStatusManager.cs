@@ -208,8 +208,7 @@ namespace Fragment.RescueMobile
 		public float GetTimeProgress() {
 			// Example: 90 seconds left of 300 gives 0.3. Relies on Start having set
 			// originalMissionTime.
-			float timeProgress = missionTime / (float)originalMissionTime;
-			return timeProgress;
+			return missionTime / originalMissionTime;
 		}
 
 		public int NumberOfInjuredFirefighters() {

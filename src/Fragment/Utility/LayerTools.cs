@@ -30,8 +30,7 @@ namespace Fragment.Utility
             {
                 mask |= 1 << (int)layer;
             }
-            LayerMask result = mask;
-            return result;
+            return mask;
         }
     }
 }

@@ -54,8 +54,7 @@ namespace Fragment.RescueMobile.AI
             {
                 // Horizontal distance only: height is ignored by projecting both positions onto
                 // the x/z plane.
-                var offset = Vector2.Distance( new Vector2(this.transform.position.x, this.transform.position.z), new Vector2(this.transform.parent.position.x, this.transform.parent.position.z));
-                return offset;
+                return Vector2.Distance( new Vector2(this.transform.position.x, this.transform.position.z), new Vector2(this.transform.parent.position.x, this.transform.parent.position.z));
             }
         }
 

@@ -48,8 +48,7 @@ namespace Fragment.RescueMobile.AI
                 Vector3 v1 = this.transform.position;
                 Vector3 v2 = this.transform.parent.position;
                 // Horizontal distance only; height is ignored.
-                float result = Vector2.Distance(new Vector2(v1.x, v1.z), new Vector2(v2.x, v2.z));
-                return result;
+                return Vector2.Distance(new Vector2(v1.x, v1.z), new Vector2(v2.x, v2.z));
             }
         }
 
