@@ -34,7 +34,7 @@ public class BasketCrewRecognizer : MonoBehaviour
     void Awake()
     {
         this.groundRecognizer.GroundHit += this.IsBasketInTheAir;
-        this.ladderController = (LadderVehicleController)GetComponentInParent<LadderVehicleController>();
+        this.ladderController = GetComponentInParent<LadderVehicleController>();
     }
 
     void OnDestroy()

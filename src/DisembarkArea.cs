@@ -114,8 +114,8 @@ public class DisembarkArea : MonoBehaviour
     /// </summary>
     private void InitDisembarkArea()
     {
-        int xCount = (int) (_areaWidth/_gridSize);
-        int zCount = (int) (_areaHeight/_gridSize);
+        int xCount = _areaWidth/_gridSize;
+        int zCount = _areaHeight/_gridSize;
         _disembarkAreaGrid = new DisembarkAreaPoint[zCount,xCount];
         Vector3 center = transform.position;
         

@@ -424,7 +424,7 @@ public class MenuRotator : MonoBehaviour
         totalFires += PlayerPrefs.GetInt("TotalVictimsAmount", 0);
 
         float victims = totalFires;
-        victims = victims / (float)IxberioStatics.maxRankVictimsFires;
+        victims = victims / IxberioStatics.maxRankVictimsFires;
         if (victims > 1.0f)
         {
             victims = 1.0f;

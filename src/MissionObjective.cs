@@ -396,7 +396,7 @@ public class MissionObjective : MonoBehaviour
 	{
 		for (int i = 0; i < transform.childCount; i++)
 		{
-			GuiHighlightableObject goLink = (GuiHighlightableObject)transform.GetChild(i).GetComponent<GuiHighlightableObject>();
+			GuiHighlightableObject goLink = transform.GetChild(i).GetComponent<GuiHighlightableObject>();
 			if (null != goLink && null != goLink.guiObject)
 			{
 				goLink.gameObject.SetActive(true);
@@ -411,7 +411,7 @@ public class MissionObjective : MonoBehaviour
 	{
 		for (int i = 0; i < transform.childCount; i++)
 		{
-			GuiHighlightableObject goLink = (GuiHighlightableObject)transform.GetChild(i).GetComponent<GuiHighlightableObject>();
+			GuiHighlightableObject goLink = transform.GetChild(i).GetComponent<GuiHighlightableObject>();
 			if (null != goLink && null != goLink.guiObject)
 			{
 				goLink.gameObject.SetActive(false);

@@ -116,7 +116,7 @@ namespace UnityEngine
             {
                 if (!m_Instanced)
                 {
-                    sharedMesh = (object)sharedMesh == null ? new Mesh() : (Mesh)Object.Instantiate(sharedMesh);
+                    sharedMesh = (object)sharedMesh == null ? new Mesh() : Object.Instantiate(sharedMesh);
                     m_Instanced = true;
                 }
                 return sharedMesh;

@@ -15,7 +15,7 @@ namespace Fragment.Mobile.GUI
 
 		UIRoot _uiRootComponent;
 		
-		public float defaultDPI = (float)160;
+		public float defaultDPI = 160f;
 
         public static ScaleForDPI instance = null;
 
