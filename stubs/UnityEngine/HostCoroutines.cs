@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop, part 3: coroutines and Invoke/InvokeRepeating, resumed by the frame loop.
+// Stand-in for the Unity player loop: coroutines and Invoke/InvokeRepeating, resumed by the frame loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;

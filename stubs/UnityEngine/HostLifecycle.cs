@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop, part 2: message methods found by name (most-derived only), activation, Start and Destroy.
+// Stand-in for the Unity player loop: message methods found by name (most-derived only), activation, Start and Destroy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
