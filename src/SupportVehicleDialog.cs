@@ -125,14 +125,9 @@ public class SupportVehicleDialog : MonoBehaviour
         if (currentType == SpecialVehicleType.None)
         {
             GameObject spawnpoint = GameObject.FindGameObjectWithTag("SpecialVehicleSpawnPoint");
-            if (spawnpoint == null)
-            {
-                SetButtonsEnabled(true);
-                return;
-            }
-            currentType = vType;
             if (spawnpoint != null)
             {
+                currentType = vType;
                 currentVehicle = Instantiate(fireTruckBasePrefab, spawnpoint.transform.position, spawnpoint.transform.rotation) as GameObject;
                 currentVehicle.GetComponent<Fragment.RescueMobile.InvokableSupportVehicle>().Initialize(vType);
                 Camera.main.GetComponent<Fragment.Mobile.Input.CameraDragPan>().LookTo(currentVehicle.transform.position);
@@ -151,6 +146,10 @@ public class SupportVehicleDialog : MonoBehaviour
                 evParams.Add("Mission", Fragment.RescueMobile.LevelStartArguments.Instance.startMission.ToString());
                 evParams.Add("IsRandom", Fragment.RescueMobile.LevelStartArguments.Instance.startLevelAsRandom.ToString());
                 Fragment.RescueMobile.Tracking.FlurryTracker.LogEvent("DLC_SUPPORT_VEHICLE_INITIATED", evParams, false);
+            }
+            else
+            {
+                SetButtonsEnabled(true);
             }
         }
         else if (currentType == vType && currentVehicle != null)

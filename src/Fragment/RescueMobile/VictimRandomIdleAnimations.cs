@@ -57,15 +57,13 @@ namespace Fragment.RescueMobile
 			
 			if (carriedAnimator == null)
 				carriedAnimator = GetComponent<AnimatedCarriedObject>();
-			if (carriedAnimator == null)
-				return;
-			
-			// Each call spawns another model under this transform and makes it the animation
-			// target; earlier models are left in place.
-			InitializeModel();			
 			
 			if (carriedAnimator != null)
 			{
+				// Each call spawns another model under this transform and makes it the animation
+				// target; earlier models are left in place.
+				InitializeModel();			
+				
 				foreach (AnimationClip clip in victimStandingClips)
 				{
 					carriedAnimator.TargetAnimationComponent.AddClip(clip, clip.name);
