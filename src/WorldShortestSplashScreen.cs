@@ -72,9 +72,6 @@ public class WorldShortestSplashScreen: MonoBehaviour
         {
             _startNotified = true;
             ReadyToLaunch();
-            // The later StartGame call below then does nothing, because _isLoading is already set.
-            if (obbReady)
-                StartGame();
         }
         if (obbReady)
             StartGame();

@@ -54,10 +54,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static void UnloadAsset(Object assetToUnload)
-        {
-        }
-
         public static AsyncOperation UnloadUnusedAssets()
         {
             AsyncOperation operation = new AsyncOperation();

@@ -111,7 +111,6 @@ namespace Fragment.RescueMobile {
 			movePosition = new Vector3(targetPosition.x, transform.position.y, target.z);
 			transform.LookAt(movePosition);
 			directionOfMovement = movePosition - transform.position;
-			directionOfMovement.y = transform.position.y;
 			isOnMission = true;
 			// The trigger capsule hangs below the helicopter down to ground level. Its height is
 			// 1.2 times the altitude, centred half that height below, so it reaches fires on the

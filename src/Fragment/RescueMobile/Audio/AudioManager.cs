@@ -72,15 +72,12 @@ namespace Fragment.RescueMobile.Audio
         #region Unity event functions
         private void OnDestroy()
         {
-            List<Object> destroyedAssets = new List<Object>();
             if (generalSounds != null)
             {
                 for (int i = 0; i < generalSounds.Length; i++)
                 {
                     if (generalSounds[i] != null)
                     {
-                        destroyedAssets.Add(generalSounds[i]);
-                        // Each component is added to destroyedAssets before it is destroyed.
                         DestroyImmediate(generalSounds[i]);
                     }
                 }
@@ -90,7 +87,6 @@ namespace Fragment.RescueMobile.Audio
                 if (sfxClips[i] != null)
                 {
                     sfxClips[i].Stop();
-                    destroyedAssets.Add(sfxClips[i]);
                     DestroyImmediate(sfxClips[i]);
                 }
             }
@@ -100,7 +96,6 @@ namespace Fragment.RescueMobile.Audio
                 if (musicClips[i] != null)
                 {
                     musicClips[i].Stop();
-                    destroyedAssets.Add(musicClips[i]);
                     DestroyImmediate(musicClips[i]);
                 }
             }
@@ -109,8 +104,6 @@ namespace Fragment.RescueMobile.Audio
             {
                 if (_tempFadeClips[i] != null)
                 {
-                    // For these the GameObject is added to the list, not the AudioSource.
-                    destroyedAssets.Add(_tempFadeClips[i].gameObject);
                     _tempFadeClips[i].Stop();
 
                     DestroyImmediate(_tempFadeClips[i]);
@@ -125,14 +118,6 @@ namespace Fragment.RescueMobile.Audio
             // Cleared so a later Instance call looks for a manager, or makes a new one, instead of
             // keeping the destroyed one.
             _instance = null;
-            foreach (UnityEngine.Object obj in destroyedAssets)
-            {
-                if (!(obj is Component) && !(obj is GameObject))
-                {
-                    Resources.UnloadAsset(obj);
-                }
-            }
-            destroyedAssets.Clear();
             Resources.UnloadUnusedAssets();
         }
 
