@@ -1,13 +1,13 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using Fragment.RescueMobile.GUI;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Saved data that the menu migrates from an older data version.
+/// Saved data that the menu reads: migrated from an older data version, or saved under another
+/// number format.
 /// </summary>
 [Collection("engine")]
 public class MigrationTests
