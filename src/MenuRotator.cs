@@ -1564,9 +1564,12 @@ public class MenuRotator : MonoBehaviour
                                             this.crewSelectionDialog.FillAllPositions();
                                         }
 
+                                        PlayerPrefs.SetInt("lastPlayedLevel", this.selectedLevel);
+                                        this.isLoadingLevel = true;
                                         int number = PlayerPrefs.GetInt("levelsPlayedForRate", 0);
                                         number++;
                                         PlayerPrefs.SetInt("levelsPlayedForRate", number);
+                                        INMenus = false;
 
                                         LoadScene.Load((IxberioStatics.LevelOffset + mdscr.region * 3 + mdscr.area));
                                     }

@@ -363,6 +363,23 @@ public class MenuTests
     }
 
     /// <summary>
+    /// Quick play starts the first open mission once: one more play counted for the rating prompt.
+    /// </summary>
+    [Fact]
+    public void QuickPlayStartsTheFirstOpenMissionOnce()
+    {
+        StartProcess();
+        Passed(Missions.Tutorial1, Missions.Tutorial2);
+        OpenMenu();
+
+        Run("click QuickPlayButton", "wait 2");
+
+        Assert.Equal(Missions.HouseAndVictim_1, LevelStartArguments.Instance.startMission);
+        Assert.StartsWith("scene Mission", Program.Screen());
+        Assert.Equal(1, PlayerPrefs.GetInt("levelsPlayedForRate", 0));
+    }
+
+    /// <summary>
     /// The faces, the upgrade, shop and customizing menus, the options' pages, the mission map, the
     /// crew's biographies and the add-on's crew pick, and the rank dialog show text, never a sheet's
     /// key, in German and in English (the map icons' help rows aside).
