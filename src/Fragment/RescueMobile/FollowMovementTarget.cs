@@ -154,12 +154,16 @@ namespace Fragment.RescueMobile
 		}
 
 		/// <summary>
-		/// Subscribes until a related vehicle is set, then unsubscribes. If the component has no
-		/// PrePlacedFireEngine, truck is null and the else branch dereferences it.
+		/// Subscribes until a related vehicle is set, then unsubscribes. A unit without a
+		/// PrePlacedFireEngine keeps its own speed.
 		/// </summary>
 		private void truck_RelatedVehicleChanged()
 		{
 			PrePlacedFireEngine truck = this.gameObject.GetComponent<PrePlacedFireEngine>();
+			if (truck == null)
+			{
+				return;
+			}
 			if (truck != null && truck.RelatedVehicle != null)
 			{
                 truck.RelatedVehicleChanged -= truck_RelatedVehicleChanged;
