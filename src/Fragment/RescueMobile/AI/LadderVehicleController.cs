@@ -381,10 +381,10 @@ namespace Fragment.RescueMobile.AI
 						}
 					
 					// Reaching within 2.5 units of the target ends Forward no matter which motor
-					// is running.
+					// is running, also on the frame the last motor stopped short.
 					if(Vector3.Distance(basketPickupPoint.position, currentTarget.transform.position) < 2.5f)
 					{
-						CurrentState++;
+						CurrentState = State.PickUpVictim;
 					}
 				break;
 			case State.PickUpVictim:
