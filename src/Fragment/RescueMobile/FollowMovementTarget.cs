@@ -164,7 +164,7 @@ namespace Fragment.RescueMobile
 			{
 				return;
 			}
-			if (truck != null && truck.RelatedVehicle != null)
+			if (truck.RelatedVehicle != null)
 			{
                 truck.RelatedVehicleChanged -= truck_RelatedVehicleChanged;
             }
@@ -175,7 +175,7 @@ namespace Fragment.RescueMobile
 
             // Turn speed follows engine speed at half its value, e.g. speed 8 gives turnSpeed 4.
             FireEngine fe = truck.RelatedVehicle as FireEngine;
-            if (fe != null && truck != null)
+            if (fe != null)
 			{
 				speed = fe.GetEngineSpeed();
 				RotateTowardsVelocity rotation = this.gameObject.GetComponent<RotateTowardsVelocity>();
